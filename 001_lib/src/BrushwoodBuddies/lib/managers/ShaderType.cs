@@ -1,0 +1,7 @@
+namespace BrushwoodBuddies.lib.managers
+{
+  public enum ShaderType
+  {
+    Dummy,
+  }
+}

@@ -1,0 +1,8 @@
+namespace BrushwoodBuddies.lib.managers
+{
+
+	public class Global
+	{
+	}
+
+}

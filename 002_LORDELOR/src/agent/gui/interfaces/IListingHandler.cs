@@ -1,0 +1,13 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+namespace LORDELOR.managers.gui {
+	public interface IListingHandler {
+		void notifyElementAdded(IListingElement element);
+		void notifyElementRemoved(IListingElement element);
+	}
+}

@@ -1,0 +1,7 @@
+namespace LORDELOR.managers.steam {
+	public interface ISteamCallResult {
+
+		bool IsValid { get; set; }
+
+	}
+}
