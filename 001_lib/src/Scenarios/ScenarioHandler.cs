@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BrushwoodBuddies.lib.managers.assets;
-using BrushwoodBuddies.lib.utils;
 using BrushwoodBuddies.lib.managers.game.scenario;
-using BrushwoodBuddies.lib.config;
 using Microsoft.Xna.Framework;
 
 namespace BrushwoodBuddies.lib.managers.game

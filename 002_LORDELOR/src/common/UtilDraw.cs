@@ -6,11 +6,8 @@ using System;
 
 namespace LORDELOR.common
 {
-  public class UtilDraw
+  public static class UtilDraw
   {
-    private UtilDraw()
-    {
-    }
     public static void drawLine(Vector2 from, Vector2 to, Color color, int thickness, int layer)
     {
       UtilDraw.drawLine(new Line(new Point((int) from.X, (int) from.Y), new Point((int) to.X, (int) to.Y)), Vector2.Zero, color, thickness, layer);
@@ -31,7 +28,7 @@ namespace LORDELOR.common
     {
       UtilDraw.drawLine(line, position, Manager2D.DebugManager.DebugColor, 1, Manager2D.DrawManager.DebugLayer);
     }
-    public static void drawLine(Line line, Vector2 position, Color color)
+    public static void drawLine(this Line line, Vector2 position, Color color)
     {
       UtilDraw.drawLine(line, position, color, 1, Manager2D.DrawManager.DebugLayer);
     }

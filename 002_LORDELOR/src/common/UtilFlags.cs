@@ -5,8 +5,8 @@ using System;
 namespace LORDELOR.common {
     public class UtilFlags {
         public enum Axis {
-            X,
-            Y
+            Horizontal,
+            Vertical
         }
 
         public enum Border {

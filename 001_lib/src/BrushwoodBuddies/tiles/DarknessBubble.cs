@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 
 using LORDELOR.agent;
 using LORDELOR.common;
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 using LORDELOR.managers.input;
 using LORDELOR.managers.input.regions;
 
@@ -120,7 +120,7 @@ namespace BrushwoodBuddies.lib.agent.tiles
         {
             M.Draw.drawCentered(TextureName.Tiles, this.Parent.Log.Item.BodilyPart.Center + this.StaticOffset + this.Offset,
                 new Rectangle(1002, 0, 200, 200), this.Color, 0.0f, new Vector2(this.Scale),
-                (int)DrawManager.DrawLayer.GUI);
+                (int)LayerType.MainOverlay);
         }
     }
 }

@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 
 using LORDELOR.agent;
 using LORDELOR.common;
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 using LORDELOR.managers.input;
 using LORDELOR.managers.input.regions;
 
@@ -52,7 +52,7 @@ namespace BrushwoodBuddies.lib.agent.tiles
             M.Draw.drawCentered(TextureName.Tiles, this.Parent.BodilyPart.Center + M.Params.FogOffsets[this.Index]
                 + new Vector2((this.OffsetX.Current - 0.5f) * M.Params.FogOffsetMax, 0),
                 this.Source, new Color(1.0f, 1.0f, 1.0f, 0.2f + (0.2f * this.Alpha.Current)),
-                0.0f, Vector2.One, (int)DrawManager.DrawLayer.GUI);
+                0.0f, Vector2.One, (int)LayerType.MainOverlay);
         }
     }
 }

@@ -2,7 +2,7 @@ using Microsoft.Xna.Framework;
 
 using LORDELOR.agent;
 using LORDELOR.common;
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 using LORDELOR.managers.input;
 using LORDELOR.managers.input.regions;
 
@@ -47,11 +47,11 @@ namespace BrushwoodBuddies.lib.agent.tiles
 
             this.InputClick = new PlayerInput("click_tile", 0,
                 null, null,
-                new InputMouse(PlayerInput.UsePressLock.FREE, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.MOUSE_CLICK_PRIMARY),
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.LeftClick),
                 null, null, true);
             this.InputHover = new PlayerInput("hover_tile", 0,
                 null, null,
-                new InputMouse(PlayerInput.UsePressLock.NONE, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.MOUSE_PRIMARY_HOVER),
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.Hover),
                 null, null, true);
             this.CursorDistance = float.MaxValue;
 

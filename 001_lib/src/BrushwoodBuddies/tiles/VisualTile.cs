@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 
 using LORDELOR.agent;
 using LORDELOR.common;
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 using LORDELOR.managers.input;
 using LORDELOR.managers.input.regions;
 
@@ -47,7 +47,7 @@ namespace BrushwoodBuddies.lib.agent.tiles
         public int ModdedTextureId;
 
         public VisualTile()
-            : base(new BasicProperties((int)DrawManager.DrawLayer.GUI - 1, (int)TextureName.Animated))
+            : base(new BasicProperties((int)TextureName.Tiles, (int)LayerType.Tiles))
         {
             this.Decorations = new List<AgentTileDecoration>();
             this.FogClouds = new List<Fog>();
@@ -257,7 +257,7 @@ namespace BrushwoodBuddies.lib.agent.tiles
 
                 if (this.ID == M.Game.State.Board.GamepadSelectedTileId
                     && !M.Input.IsMousePrimaryUse
-                    && M.Game.State.ScenarioTypeIndex != BoardState.ScenarioType.TUTORIAL)
+                    && M.Game.State.ScenarioTypeIndex != (int)ScenarioHandler.ScenarioType.MainMenu)
                 {
                     this.drawGamepadSelection();
                 }

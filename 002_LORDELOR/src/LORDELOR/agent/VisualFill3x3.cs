@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR;
 using LORDELOR.common;
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 	
 namespace LORDELOR.agent{
 	public class VisualFill3x3 : Visual{

@@ -1,4 +1,3 @@
-using LORDELOR.managers.Manager2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
@@ -82,7 +81,7 @@ namespace LORDELOR.common
         /// </summary>
         /// <param name="color"></param>
         /// <param name="alpha">0..255</param>
-        public static Color setAlpha(Color color, int alpha)
+        public static Color setAlpha(this Color color, int alpha)
         {
             return setAlpha(color, alpha / 255.0f);
         }
@@ -92,7 +91,7 @@ namespace LORDELOR.common
         /// </summary>
         /// <param name="color"></param>
         /// <param name="alpha">0.0f..1.0f</param>
-        public static Color setAlpha(Color color, float alpha)
+        public static Color setAlpha(this Color color, float alpha)
         {
             Vector3 colorValues = color.ToVector3();
             return new Color(colorValues.X, colorValues.Y, colorValues.Z, alpha);
@@ -249,6 +248,20 @@ namespace LORDELOR.common
         public static float weightByGameTime(int ms, float perSec)
         {
             return ((float)perSec / 1000) * ms;
+        }
+
+        /// <summary>
+        /// Whether a value appears more than once, found by comparing the neighbours of the sorted values.
+        /// </summary>
+        /// <param name="isSorted">whether the values are sorted already, else a sorted copy is checked</param>
+        public static bool hasSortedDuplicates(System.Collections.Generic.List<int> values, bool isSorted)
+        {
+            var sorted = isSorted ? values : values.OrderBy(v => v).ToList();
+            for (int i = 1; i < sorted.Count; i++)
+            {
+                if (sorted[i] == sorted[i - 1]) return true;
+            }
+            return false;
         }
     }
 }

@@ -9,12 +9,8 @@ namespace LORDELOR.common
     /// <summary>
     /// General purpose utility collection for mathematical calculations.
     /// </summary>
-    public class UtilMath
+    public static class UtilMath
     {
-        protected UtilMath()
-        {
-        }
-        
         /// <summary>
         /// Returns the smaller of two numbers.
         /// </summary>
@@ -151,7 +147,7 @@ namespace LORDELOR.common
         /// </summary>
         /// <param name="a">Number float.</param>
         /// <param name="b">Number float.</param>
-        public static float max(float a, float b)
+        public static float max(this float a, float b)
         {
             return (float)Math.Max(a, b);
         }
@@ -238,7 +234,7 @@ namespace LORDELOR.common
         /// Returns the absolute value of a float number.
         /// </summary>
         /// <param name="value">Value float.</param>
-        public static float abs(float value)
+        public static float abs(this float value)
         {
             return (float)Math.Abs(value);
         }
@@ -401,7 +397,7 @@ namespace LORDELOR.common
         /// Returns values rounded mathematical.
         /// </summary>
         /// <param name="vector">Vector.</param>
-        public static Vector2 round(Vector2 vector)
+        public static Vector2 round(this Vector2 vector)
         {
             return new Vector2((float)Math.Round(vector.X),
                                (float)Math.Round(vector.Y));
@@ -507,7 +503,7 @@ namespace LORDELOR.common
         /// <param name="value">Value int.</param>
         /// <param name="min">Min int.</param>
         /// <param name="max">Max int.</param>
-        public static int force(int value, int min, int max)
+        public static int force(this int value, int min, int max)
         {
             if (max < min) // should never happen, but to be sure we cannot return a value that is not within the bounds, i do this anyway!
                 max = min; // enlarge max to min so that the method will always return min (see code below)
@@ -529,7 +525,7 @@ namespace LORDELOR.common
         /// <param name="value">Value float.</param>
         /// <param name="min">Min float.</param>
         /// <param name="max">Max float.</param>
-        public static float force(float value, float min, float max)
+        public static float force(this float value, float min, float max)
         {
             if (max < min) // should never happen, but to be sure we cannot return a value that is not within the bounds, i do this anyway!
                 max = min; // enlarge max to min so that the method will always return min (see code below)
@@ -596,7 +592,7 @@ namespace LORDELOR.common
         /// </summary>
         /// <param name="value">Value int.</param>
         /// <param name="min">Min int.</param>
-        public static int forceBottom(int value, int min)
+        public static int forceBottom(this int value, int min)
         {
             if (value < min)
                 return min;
@@ -649,7 +645,7 @@ namespace LORDELOR.common
         /// <param name="value">Value.</param>
         /// <param name="min">Min.</param>
         /// <param name="max">Max.</param>
-        public bool isInRange(int value, int min, int max)
+        public static bool isInRange(int value, int min, int max)
         {
             return value >= min && value <= max;
         }
@@ -660,7 +656,7 @@ namespace LORDELOR.common
         /// <param name="value">Value.</param>
         /// <param name="min">Min.</param>
         /// <param name="max">Max.</param>
-        public bool isInRange(float value, float min, float max)
+        public static bool isInRange(float value, float min, float max)
         {
             return value >= min && value <= max;
         }
@@ -671,7 +667,7 @@ namespace LORDELOR.common
         /// <param name="value">Value.</param>
         /// <param name="min">Min.</param>
         /// <param name="max">Max.</param>
-        public bool isInRange(double value, double min, double max)
+        public static bool isInRange(double value, double min, double max)
         {
             return value >= min && value <= max;
         }
@@ -681,7 +677,7 @@ namespace LORDELOR.common
         /// </summary>
         /// <param name="a">Point a.</param>
         /// <param name="b">Point b.</param>
-        public static Point add(Point a, Point b)
+        public static Point add(this Point a, Point b)
         {
             return new Point(a.X+b.X, a.Y+b.Y);
         }

@@ -1,6 +1,4 @@
-using LORDELOR.ai;
 using LORDELOR.managers;
-using LORDELOR.physic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using System;

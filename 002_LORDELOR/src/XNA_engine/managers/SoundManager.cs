@@ -70,7 +70,7 @@ namespace LORDELOR.managers
         {
             if (!this.firstRun)
             {
-                this.get(soundId).play(0);
+                this.get(soundId).play(0f);
             }
         }
 
@@ -86,7 +86,7 @@ namespace LORDELOR.managers
          * Plays sound with given id and with random volume and pitch in the given range % (0 - 1) (simulates sound variaton by real live).
          * Note that volume of SoundSource will be changed. Set 0 for no change, get before calling to reset.
          */
-        public virtual void play(int soundId, float volumeRange, float pitchRange, float distance)
+        public virtual void play(int soundId, float volumeRange, float pitchRange, float distance = 0)
         {
             if (!this.firstRun)
             {
@@ -196,7 +196,7 @@ namespace LORDELOR.managers
         {
             foreach (SoundContainer container in this.Containers)
             {
-                if (container.Usage == Sound.UsageType.Sound)
+                if (container.Usage == Sound.UsageType.Effect)
                 {
                     container.setVolume(volume);
                 }
@@ -249,7 +249,7 @@ namespace LORDELOR.managers
         {
             foreach (SoundContainer container in this.Containers)
             {
-                if (container.Usage == Sound.UsageType.Sound)
+                if (container.Usage == Sound.UsageType.Effect)
                 {
                     container.doMute(mute);
                 }

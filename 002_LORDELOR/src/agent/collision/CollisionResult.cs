@@ -65,7 +65,7 @@ namespace LORDELOR.agent.collision {
 			Line = line;
 
 			if(Holder.CollisionablePart != null &&
-				Holder.CollisionablePart.SupportsBorderInCollisionResult) {
+				Holder.CollisionablePart.supportsBorderInCollisionResult) {
 
 				Border = UtilFlags.whichBorderIsMeant(
 					line,

@@ -8,21 +8,18 @@ using Microsoft.Xna.Framework.Input;
 
 namespace LORDELOR.common
 {
-    public class UtilClone
+    public static class UtilClone
     {
-        protected UtilClone() {
-        }
-
-        public static Vector2 clone(Vector2 value) {
+        public static Vector2 clone(this Vector2 value) {
             return new Vector2(value.X, value.Y);
         }
-        public static Point clone(Point value) {
+        public static Point clone(this Point value) {
             return new Point(value.X, value.Y);
         }
-        public static Rectangle clone(Rectangle value) {
+        public static Rectangle clone(this Rectangle value) {
             return new Rectangle(value.X, value.Y, value.Width, value.Height);
         }
-        public static Color clone(Color value) {
+        public static Color clone(this Color value) {
             return new Color((int)value.R, (int)value.G, (int)value.B, (int)value.A);
         }
         public static int[] clone(int[] array) {
@@ -39,7 +36,7 @@ namespace LORDELOR.common
             }
             return value;
         }
-        public static List<T> clone<T>(List<T> list) {
+        public static List<T> clone<T>(this List<T> list) {
             if (list == null) {
                 return null;
             } else {

@@ -35,6 +35,9 @@ namespace LORDELOR.managers.input
         private static bool mouseButtonMiddlePressed;
         private static bool wasMouseButtonMiddlePressed;
 
+        private static bool mouseButtonBackPressed;
+        private static bool mouseButtonForwardPressed;
+
         public static bool HadInputThisTick;
         #endregion
 
@@ -135,6 +138,28 @@ namespace LORDELOR.managers.input
                 return wasMouseButtonMiddlePressed;
             }
         }
+
+        /// <summary>
+        /// Is the side button for "back" (XButton1) pressed?
+        /// </summary>
+        public static bool MouseButtonBackPressed
+        {
+            get
+            {
+                return mouseButtonBackPressed;
+            }
+        }
+
+        /// <summary>
+        /// Is the side button for "forward" (XButton2) pressed?
+        /// </summary>
+        public static bool MouseButtonForwardPressed
+        {
+            get
+            {
+                return mouseButtonForwardPressed;
+            }
+        }
         #endregion
 
         #region Initialize
@@ -185,6 +210,8 @@ namespace LORDELOR.managers.input
             mouseButtonLeftPressed = Mouse.GetState().LeftButton == ButtonState.Pressed;
             mouseButtonRightPressed = Mouse.GetState().RightButton == ButtonState.Pressed;
             mouseButtonMiddlePressed = Mouse.GetState().MiddleButton == ButtonState.Pressed;
+            mouseButtonBackPressed = Mouse.GetState().XButton1 == ButtonState.Pressed;
+            mouseButtonForwardPressed = Mouse.GetState().XButton2 == ButtonState.Pressed;
 
             HadInputThisTick = MouseDelta != Vector2.Zero || MouseWheelDelta != 0 || MouseButtonLeftPressed || MouseButtonMiddlePressed || MouseButtonRightPressed;
         }

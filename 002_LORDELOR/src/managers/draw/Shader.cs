@@ -126,4 +126,14 @@ namespace LORDELOR.managers.draw {
       this.intensity.reset();
     }
   }
+
+  public class ShaderWeighted : Shader {
+
+    public float Weight {
+      get { return this.effect.Parameters["weight"].GetValueSingle(); }
+      set { this.effect.Parameters["weight"].SetValue(value); }
+    }
+
+    public ShaderWeighted(Effect effect) : base(effect) {}
+  }
 }

@@ -221,7 +221,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.Hover
@@ -237,7 +237,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.HoverEnter
@@ -253,7 +253,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.HoverLeave
@@ -375,9 +375,9 @@ namespace LORDELOR.managers.gui
 				if( UseHoverSource && InputHover.IsActive )
 					useSource = HoverSource;
 				
-				if( DrawType == UtilFlags.DrawType.Default || DrawType == UtilFlags.DrawType.None  )
+				if( DrawType == UtilFlags.DrawType.Normal || DrawType == UtilFlags.DrawType.None  )
 				{
-					if( DrawType == UtilFlags.DrawType.Default )
+					if( DrawType == UtilFlags.DrawType.Normal )
 					{
 						if( !IgnoreSourceDrawing )
 						{

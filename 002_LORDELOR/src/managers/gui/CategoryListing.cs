@@ -3,10 +3,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using LORDELOR.managers.input;
 using LORDELOR.common;
-using Manager2D;
 using Microsoft.Xna.Framework.Content;
 using LORDELOR.managers.sound;
-using LORDELOR.savegame.settings;
 using LORDELOR.managers.input.regions;
 
 namespace LORDELOR.managers.gui
@@ -210,8 +208,8 @@ namespace LORDELOR.managers.gui
 
         private void drawCategory(int index)
         {
-            DrawManager.drawText(DrawManager.Fonts.get(this.CategoryFontId), this.CategoryTitles[index], CategoryButtons[index].OriginPosition + this.ElementTextOffset, CategoryTextColor, 0f, Vector2.Zero, new Vector2(CategoryButtons[index].EffectPop.Current), SpriteEffects.None, this.Layer);
-            DrawManager.draw(DrawManager.Textures.get(this.CategoryBackgroundTextureId), CategoryButtons[index].OriginPosition + this.CategoryVisOffset, CategoryVisSource, CategoryVisColor, 0f, Vector2.Zero, Vector2.One, CategoryButtons[index].IsSelected ? SpriteEffects.None : SpriteEffects.FlipHorizontally, this.Layer);
+            Manager2D.DrawManager.drawText(Manager2D.DrawManager.Fonts.get(this.CategoryFontId), this.CategoryTitles[index], CategoryButtons[index].OriginPosition + this.ElementTextOffset, CategoryTextColor, 0f, Vector2.Zero, new Vector2(CategoryButtons[index].EffectPop.Current), SpriteEffects.None, this.Layer);
+            Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.get(this.CategoryBackgroundTextureId), CategoryButtons[index].OriginPosition + this.CategoryVisOffset, CategoryVisSource, CategoryVisColor, 0f, Vector2.Zero, Vector2.One, CategoryButtons[index].IsSelected ? SpriteEffects.None : SpriteEffects.FlipHorizontally, this.Layer);
         }
 
         public void addElement(int category, IListingElement data)

@@ -3,7 +3,6 @@ using LORDELOR.managers.gui.text;
 using LORDELOR.managers.gui.text.textelements;
 using LORDELOR.managers.input;
 using LORDELOR.managers.input.regions;
-using Manager2D;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -61,7 +60,7 @@ namespace LORDELOR.managers.gui
         #endregion
 
         #region IElementText
-        public SpriteFont Font { get { return DrawManager.Fonts.get(fontId); } }
+        public SpriteFont Font { get { return Manager2D.DrawManager.Fonts.get(fontId); } }
 
         protected int fontId;
         public int FontId
@@ -187,8 +186,8 @@ namespace LORDELOR.managers.gui
             this.Block.show();
 
             AllowedKeys = new List<String>();
-            this.addLetterSet(KeyboardHandler.LetterSetType.AZlower);
-            this.addLetterSet(KeyboardHandler.LetterSetType.AZupper);
+            this.addLetterSet(KeyboardHandler.LetterSetType.Lowercase);
+            this.addLetterSet(KeyboardHandler.LetterSetType.Uppercase);
             UnallowedKeys = new List<String>();
 
             this.Cursor = 0;
@@ -220,8 +219,8 @@ namespace LORDELOR.managers.gui
             this.BackgroundColor = Color.Black;
             this.BackgroundPadding = Point4.Zero;
 
-            this.InputEnter = new PlayerInput("edit_enter", 0, new InputKeyboard(PlayerInput.UsePressLock.Yes, Keys.Enter), null, null, null, null, true);
-            this.InputClick = new PlayerInput("edit_click", 0, null, null, new InputMouse(PlayerInput.UsePressLock.Yes, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.LeftClick), null, null, true);
+            this.InputEnter = new PlayerInput("edit_enter", 0, new InputKeyboard(PlayerInput.UsePressLock.IsPressLocked, Keys.Enter), null, null, null, null, true);
+            this.InputClick = new PlayerInput("edit_click", 0, null, null, new InputMouse(PlayerInput.UsePressLock.IsPressLocked, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.LeftClick), null, null, true);
 
             this.IsFocused = false;
             this.FocusOrderIndex = -1;

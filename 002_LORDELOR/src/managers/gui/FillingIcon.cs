@@ -273,7 +273,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.Hover
@@ -289,7 +289,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.HoverEnter
@@ -305,7 +305,7 @@ namespace LORDELOR.managers.gui
 				null,
 				null,
 				new InputMouse(
-					PlayerInput.UsePressLock.No,
+					PlayerInput.UsePressLock.DoesNotUsePressLock,
 					new RegionBox( 0, 0, 0, 0 ),
 					true,
 					InputMouse.MouseEvent.HoverLeave

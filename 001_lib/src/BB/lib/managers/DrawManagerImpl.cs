@@ -107,7 +107,7 @@ namespace BrushwoodBuddies.lib.managers
 					//WhitePixel
 					new ParticleHandler.IdParticleEmitter(ParticleEmitterName.Something,
 					new ParticleEmitter(
-						new ParticleType(TextureName.WhitePixel),
+						new ParticleType(TextureName.WhitePixel, null),
 						new EmitterType(
 							new EmitterType.EmittingAmount(1),
 							new EmitterType.EmittingChance(1f),

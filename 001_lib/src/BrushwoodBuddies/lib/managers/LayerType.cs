@@ -7,6 +7,7 @@ namespace BrushwoodBuddies.lib.managers
     Sky_1, Sky_2,
     Interface_1, Interface_2, Interface_3,
     Offscreen,
-    Debug
+    Debug,
+    Main2, Main_Top
   }
 }

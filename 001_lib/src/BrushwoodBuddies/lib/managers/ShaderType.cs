@@ -3,5 +3,6 @@ namespace BrushwoodBuddies.lib.managers
   public enum ShaderType
   {
     Dummy,
+    No,
   }
 }

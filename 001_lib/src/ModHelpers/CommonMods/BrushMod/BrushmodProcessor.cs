@@ -90,7 +90,7 @@ namespace BrushwoodBuddies.lib.managers.modding
                 texture.GetData(colors);
                 for (var j = 0; j < colors.Length; j++)
                 {
-                    colors[j] = new Color(255, 255, 255, colors[j].A);
+                    colors[j] = new Color(255, 255, 255, (int)colors[j].A);
                 }
                 content.SilhouetteTextures[i].SetData(colors);
 

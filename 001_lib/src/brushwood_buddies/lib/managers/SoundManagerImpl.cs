@@ -37,42 +37,42 @@ namespace BrushwoodBuddies.lib.managers
 
             sC[(int)ContainerName.Ambiente] = new SoundContainer(Sound.UsageType.Ambient, new List<Sound>()
             {
-                new Sound(SoundName.AmbientForest0, "ambient_forest_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.AmbientSteppe0, "ambient_steppe_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.AmbientMagetower0, "ambient_magetower_0", Sound.InstanceType.Single, false),
+                new Sound(SoundName.AmbientForest0, "ambient_forest_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.AmbientSteppe0, "ambient_steppe_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.AmbientMagetower0, "ambient_magetower_0", Sound.InstanceType.SingleProtected, false),
             }, 0, 0);
 
             sC[(int)ContainerName.Music] = new SoundContainer(Sound.UsageType.Music, new List<Sound>()
             {
-                new Sound(SoundName.Music0, "music_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Music1, "music_1", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Music0, "music_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Music1, "music_1", Sound.InstanceType.SingleProtected, false),
             }, (int)M.Params.MusicPauseDefault.Min, (int)M.Params.MusicPauseDefault.Max);
 
-            sC[(int)ContainerName.Sounds] = new SoundContainer(Sound.UsageType.Sounds, new List<Sound>()
+            sC[(int)ContainerName.Sounds] = new SoundContainer(Sound.UsageType.Effect, new List<Sound>()
             {
-                new Sound(SoundName.Click, "click", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Tick, "tick", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Click, "click", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Tick, "tick", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Wood0, "wood_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Wood1, "wood_1", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Wood2, "wood_2", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Wood0, "wood_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Wood1, "wood_1", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Wood2, "wood_2", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Stone0, "stone_0", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Stone0, "stone_0", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Meat0, "meat_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Meat1, "meat_1", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Meat0, "meat_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Meat1, "meat_1", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Paper0, "paper_0", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Paper0, "paper_0", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Coins0, "coins_0", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Coins1, "coins_1", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Coins0, "coins_0", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Coins1, "coins_1", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Discard, "discard", Sound.InstanceType.Single, false),
-                new Sound(SoundName.DiscardShort, "discard_short", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Discard, "discard", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.DiscardShort, "discard_short", Sound.InstanceType.SingleProtected, false),
 
-                new Sound(SoundName.Wind, "wind", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Slide, "slide", Sound.InstanceType.Single, false),
-                new Sound(SoundName.Burst, "burst", Sound.InstanceType.Single, false),
+                new Sound(SoundName.Wind, "wind", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Slide, "slide", Sound.InstanceType.SingleProtected, false),
+                new Sound(SoundName.Burst, "burst", Sound.InstanceType.SingleProtected, false),
 
                 new Sound(SoundName.Step, "step", Sound.InstanceType.Multiple, false),
 

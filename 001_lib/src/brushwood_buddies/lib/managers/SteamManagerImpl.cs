@@ -1,6 +1,7 @@
 using System;
 
 using LORDELOR.common;
+using LORDELOR.managers;
 using LORDELOR.managers.steam;
 
 using Steamworks;
@@ -8,10 +9,6 @@ using System.Xml.Serialization;
 
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-
-using LORDELOR.gui;
-using LORDELOR.gui.widget;
-using LORDELOR.gui.window;
 
 namespace BrushwoodBuddies.lib.managers
 {
@@ -22,18 +19,18 @@ namespace BrushwoodBuddies.lib.managers
         public static string[]           SteamStatFlags = UtilEnum.getFlags(SteamStatFlagTypes);
 
         public static SteamStatHandler.DataTypeFlag[] SteamStatDataTypes = new SteamStatHandler.DataTypeFlag[] {
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_INT,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_INT,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
-            SteamStatHandler.DataTypeFlag.STEAM_STAT_NONE,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Int,
+            SteamStatHandler.DataTypeFlag.Int,
+            SteamStatHandler.DataTypeFlag.Float,
+            SteamStatHandler.DataTypeFlag.Float,
         };
 
         public enum SteamAchievementFlagType { ACHIEVEMENT_VAGABOND, ACHIEVEMENT_CHALLENGER, ACHIEVEMENT_EXPLORER, ACHIEVEMENT_MODDER, ACHIEVEMENT_WISHINGWELL, ACHIEVEMENT_THRILLERNIGHT, ACHIEVEMENT_CUTERABBIT, ACHIEVEMENT_DEADRABBIT, ACHIEVEMENT_WOODIE, ACHIEVEMENT_TURNIP, ACHIEVEMENT_GRAVEDIGGER, ACHIEVEMENT_WITCH, ACHIEVEMENT_MACHICKEN }

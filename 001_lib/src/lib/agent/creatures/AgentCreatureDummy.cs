@@ -31,7 +31,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
                 case CreatureHandler.CreatureType.Witch: VisualPart = new VisualCreatureWitch(); break;
                 case CreatureHandler.CreatureType.Machicken: VisualPart = new VisualCreatureMachicken(); break;
             }
-            VisualPart.Layer = (int)LayerType.Missing;
+            VisualPart.Layer = (int)LayerType.Interface_1;
             VisualPart.Parent = this;
             BodilyPart.Size = ((VisualAnimated)VisualPart).Rows[0].FrameSize;
             VisualPart.initialize();

@@ -70,7 +70,7 @@ namespace BrushwoodBuddies.lib.agent.items
                 {
                     if (!BlockTravelMode)
                     {
-                        if (M.Game.State.Scenario.TypeIndex != (int)ScenarioManager.ScenarioType.Tutorial)
+                        if (M.Game.State.Scenario.TypeIndex != (int)managers.game.ScenarioHandler.ScenarioType.MainMenu)
                         {
                             M.Draw.Particles.getEmitter(ParticleEmitterName.BurstTravelBubble).emitAt(P.BodilyPart.Center);
                             M.Sound.play(SoundName.Burst);

@@ -38,7 +38,7 @@ namespace BrushwoodBuddies.lib.agent.items
         #endregion
 
         public VisualItem() : base(
-            new BasicProperties(TextureName.Items, new Rectangle(0, 0, 50, 50), (int)LayerType.Item))
+            new BasicProperties(TextureName.Items, new Rectangle(0, 0, 50, 50), (int)LayerType.Main))
         {
             Origin = new Vector2(25);
 
@@ -162,16 +162,16 @@ namespace BrushwoodBuddies.lib.agent.items
                 {
                     if (M.Gui.IsIngameInteractionAllowed)
                     {
-                        Layer = (int)LayerType.ItemFocus;
+                        Layer = (int)LayerType.MainOverlay;
                     }
                     else
                     {
-                        Layer = (int)LayerType.ItemFlow;
+                        Layer = (int)LayerType.MainOverlay;
                     }
                 }
                 else if (Flow.Current == 0)
                 {
-                    Layer = (int)LayerType.Item;
+                    Layer = (int)LayerType.Main;
                 }
 
                 // As soon as an item flowed to its packed position, emit some additional dust at the item's bottom center.
@@ -195,7 +195,7 @@ namespace BrushwoodBuddies.lib.agent.items
                 if (!TileReference.IsSelected && !M.Opts.TurnOffWhiteItemCircles)
                 {
                     M.Draw.drawCentered(
-                        (int)TextureName.Patches,
+                        (int)TextureName.Interface,
                         P.BodilyPart.Center,
                         new Rectangle(327, 469, 72, 72),
                         TileReference.IsSelected ? new Color(255, 66, 128) : new Color(1f, 1f, 1f, 1f),
@@ -211,7 +211,7 @@ namespace BrushwoodBuddies.lib.agent.items
                 else if (TileReference.IsSelected || Flow.Current != 0)
                 {
                     M.Draw.drawCentered(
-                        (int)TextureName.Patches,
+                        (int)TextureName.Interface,
                         P.BodilyPart.Center,
                         new Rectangle(257, 452, 70, 70),
                         new Color(1, 1, 1, UtilMath.force(Flow.Current, 0, 0)),

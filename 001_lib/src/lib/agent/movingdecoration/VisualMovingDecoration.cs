@@ -91,7 +91,7 @@ namespace BrushwoodBuddies.lib.agent.movingdecoration
                             Rows[0].FrameSize = new Point(Source.Value.Width, Source.Value.Height);
                         }
 
-                        Layer = M.Gui.MainMenu.IsActive ? (int)LayerType.Menu : (int)LayerType.Background;
+                        Layer = M.Gui.MainMenu.IsActive ? (int)LayerType.Interface_2 : (int)LayerType.Background;
                         UsedSpriteEffect = UtilRandom.occurs(0.5f) ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
                         BaseScale = 0.2f + UtilRandom.randomFloat(0.8f);
                         ExtraScale = 0.1f;

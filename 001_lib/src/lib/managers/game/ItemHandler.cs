@@ -43,7 +43,12 @@ namespace BrushwoodBuddies.lib.managers.game
             ElementalSpear = 139, BossHeart = 140, BrokenBossHeart = 141,
             Upstairs = 142, Downstairs = 143,
             SpellbookSpider = 144, SpellbookZombie = 145, SpellbookEvilMushroom = 146, SpellbookWerewolf = 147, SpellbookRabbit = 148,
-            FinalHeart_0 = 149, FinalHeart_1 = 150, FinalHeart_2 = 151,FinalHeart_3 = 152, FinalHeart_4 = 153, FinalHeartPiece = 154,TradeLeather = 155
+            FinalHeart_0 = 149, FinalHeart_1 = 150, FinalHeart_2 = 151,FinalHeart_3 = 152, FinalHeart_4 = 153, FinalHeartPiece = 154,TradeLeather = 155,
+            Bandage = 156, Sequence = 157, Flower = 158, MirrorOrdinary = 159, MirrorAlteredDestroyed = 160, Ring = 161, Puppet = 162,
+            GraveSmall = 163, GraveBig = 164, GraveExtinguish = 165, TradePotion = 166, TradeKatana = 167, TradeNest = 168, TradeDice = 169,
+            TradeCoin = 170, ElevatorUp = 171, ElevatorDown = 172, ShopDice = 173, ShopFeather = 174, ShopPotion = 175, ShopKatana = 176,
+            ShopNest = 177, BranchJunk = 178, Bones = 179, Skull = 180, Whisk = 181, EggTrash = 182, Light = 183, Gems = 184,
+            GlowingBranch = 185, Birth = 186, Dearth = 187, Rebirth = 188, RabbitPetterDroppings = 189
         }
         public static ItemType[] ItemTypes = (ItemType[])Enum.GetValues(typeof(ItemType));
 
@@ -214,6 +219,10 @@ namespace BrushwoodBuddies.lib.managers.game
             ItemsByOrder.Add(new Item((int)ItemType.Dummy_0, false, 0));
             ItemsByOrder.Add(new Item((int)ItemType.Dummy_1, false, 0));
             ItemsByOrder.Add(new Item((int)ItemType.Dummy_2, false, 0));
+            for (int i = (int)ItemType.Bandage; i <= (int)ItemType.RabbitPetterDroppings; i++)
+            {
+                ItemsByOrder.Add(new Item(i, false, 0));
+            }
 
             ItemsByType = UtilClone.clone(ItemsByOrder);
             ItemsByType.Sort(new ItemSortByType());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrushwoodBuddies.lib.xna.rendering;
 using LORDELOR.common;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 
 namespace BrushwoodBuddies.lib.managers.game
 {
-    using M = GameManager;
+    using M = BrushwoodBuddies.lib.managers.M;
 
     public class Story
     {

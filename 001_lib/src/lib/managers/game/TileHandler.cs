@@ -6,10 +6,7 @@ using BrushwoodBuddies.lib.agent.tiles;
 using BrushwoodBuddies.lib.agent.tiles.decorations;
 using Microsoft.Xna.Framework;
 using BrushwoodBuddies.lib.managers.modding;
-using BrushwoodBuddies.lib.agent.tiles.attachables;
-using BrushwoodBuddies.lib.agent.character;
 using BrushwoodBuddies.lib.agent;
-using BrushwoodBuddies.lib.agent.position;
 using LORDELOR.common;
 
 namespace BrushwoodBuddies.lib.managers.game {
@@ -58,7 +55,10 @@ namespace BrushwoodBuddies.lib.managers.game {
 			MageTowerBoss,
 			MageTowerGate,
 			VillageMarketCampaign,
-
+			BlackBox,
+			Chocolate,
+			TradeShopSmallEnd,
+			TradeShopSpecial,
 		}
 
 		public static TileType[] TileTypes = (TileType[]) Enum.GetValues(typeof(TileType));
@@ -147,6 +147,10 @@ namespace BrushwoodBuddies.lib.managers.game {
 				(int)TileType.MageTowerRoom,
 				(int)TileType.MageTowerTrap,
 				(int)TileType.MagicalOutpost,
+				(int)TileType.BlackBox,
+				(int)TileType.Chocolate,
+				(int)TileType.TradeShopSmallEnd,
+				(int)TileType.TradeShopSpecial,
 			};
 			TileTypesProtectedFromGlitchBeam = new List<int>()
 			{
@@ -504,7 +508,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 				});
 
 			DecoObjectEnvironmentSets = new DecorationSuperSet[TileBoard.EnvironmentTypes.Length];
-			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.ForestGlade] = new DecorationSuperSet(
+			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.Forest] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoObjectSets[(int)DecorationObjectSetType.Trees].copy(1000),
@@ -513,7 +517,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 					DecoObjectSets[(int)DecorationObjectSetType.Shrubs].copy(100),
 					DecoObjectSets[(int)DecorationObjectSetType.Grass].copy(100),
 				});
-			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.SteppeGrassland] = new DecorationSuperSet(
+			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.Steppe] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoObjectSets[(int)DecorationObjectSetType.HighGrass].copy(2000),
@@ -526,7 +530,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 					DecoObjectSets[(int)DecorationObjectSetType.TreeStumps].copy(10),
 					DecoObjectSets[(int)DecorationObjectSetType.RuinPiles].copy(10),
 				});
-			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.VillageGraveyard] = new DecorationSuperSet(
+			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.Village] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoObjectSets[(int)DecorationObjectSetType.Houses].copy(1000),
@@ -537,7 +541,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 					DecoObjectSets[(int)DecorationObjectSetType.Gravestones].copy(20),
 					DecoObjectSets[(int)DecorationObjectSetType.Gates].copy(100),
 				});
-			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.SteppeGrove] = new DecorationSuperSet(
+			DecoObjectEnvironmentSets[(int)TileBoard.EnvironmentType.MagicalForest] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoObjectSets[(int)DecorationObjectSetType.Trees].copy(3000),
@@ -839,23 +843,23 @@ namespace BrushwoodBuddies.lib.managers.game {
 			});
 
 			DecoFloorEnvironmentSets = new DecorationSuperSet[TileBoard.EnvironmentTypes.Length];
-			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.ForestGlade] = new DecorationSuperSet(
+			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.Forest] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoFloorSets[(int)DecorationFloorSetType.Patches].copy(1000),
 				});
-			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.SteppeGrassland] = new DecorationSuperSet(
+			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.Steppe] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoFloorSets[(int)DecorationFloorSetType.Patches].copy(1000),
 				});
-			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.VillageGraveyard] = new DecorationSuperSet(
+			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.Village] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoFloorSets[(int)DecorationFloorSetType.Cobblestone].copy(1000),
 					DecoFloorSets[(int)DecorationFloorSetType.Patches].copy(500),
 				});
-			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.SteppeGrove] = new DecorationSuperSet(
+			DecoFloorEnvironmentSets[(int)TileBoard.EnvironmentType.MagicalForest] = new DecorationSuperSet(
 				new List<DecorationSet>()
 				{
 					DecoFloorSets[(int)DecorationFloorSetType.Patches].copy(1000),
@@ -1143,6 +1147,10 @@ namespace BrushwoodBuddies.lib.managers.game {
 				{
 					new SampleOutcome(154, 1000),
 				});
+			addSampler(TileType.BlackBox, new List<SampleOutcome>());
+			addSampler(TileType.Chocolate, new List<SampleOutcome>());
+			addSampler(TileType.TradeShopSmallEnd, new List<SampleOutcome>());
+			addSampler(TileType.TradeShopSpecial, new List<SampleOutcome>());
 
 
 		}

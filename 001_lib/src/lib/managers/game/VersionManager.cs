@@ -1,5 +1,5 @@
 using LORDELOR.common;
-using LORDELOR.Game2D;
+using static LORDELOR.Game2D;
 using System;
 
 namespace BrushwoodBuddies.lib.managers.game

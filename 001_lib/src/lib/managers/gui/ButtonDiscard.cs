@@ -141,7 +141,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 				Vector2 origin = Position + new Vector2 (0, Size.Y * 0.4f);
 				M.Draw.drawCentered (TextureName.Interface, origin, new Rectangle (611, 459, 135, 24), Color, 0f, Vector2.One, Layer);
 
-				TextFontDescriptor tfd = new TextFontDescriptor (Font.Quicksand20, text);
+				TextFontDescriptor tfd = new TextFontDescriptor ((int)FontName.Normal, text);
 				M.Draw.drawTextCentered (
 					tfd.Font,
 					tfd.Text,

@@ -152,13 +152,13 @@ namespace BrushwoodBuddies.lib.managers.gui
 					if (!M.Params.TrailerVersion) {
 						Color c = new Color(1f, 1f, 1f, Alpha);
 
-						M.Draw.draw(TextureName.Interface, PositionSlowed + new Vector2(-490, 0), new Rectangle(0, 452, 257, 100), c, 0, new Vector2(129, 50), Vector2.One, (int)DrawLayer.Interface);
-						M.Draw.draw(TextureName.Interface, PositionSlowed + new Vector2(490, 0), new Rectangle(0, 552, 257, 100), c, 0, new Vector2(129, 50), Vector2.One, (int)DrawLayer.Interface);
-						M.Draw.draw(TextureName.Interface, Position, new Rectangle(0, 652, 732, 120), c, 0, new Vector2(366, 60), Vector2.One, (int)DrawLayer.Interface);
+						M.Draw.draw(TextureName.Interface, PositionSlowed + new Vector2(-490, 0), new Rectangle(0, 452, 257, 100), c, 0, new Vector2(129, 50), Vector2.One, (int)LayerType.Interface_1);
+						M.Draw.draw(TextureName.Interface, PositionSlowed + new Vector2(490, 0), new Rectangle(0, 552, 257, 100), c, 0, new Vector2(129, 50), Vector2.One, (int)LayerType.Interface_1);
+						M.Draw.draw(TextureName.Interface, Position, new Rectangle(0, 652, 732, 120), c, 0, new Vector2(366, 60), Vector2.One, (int)LayerType.Interface_1);
 
 						if (IsShowingScore)
 						{
-							M.Draw.drawTextCentered(FontName.BigNumbers, UtilFormat.toString(M.Game.State.Score), Position + M.Params.ScoreOffset, Color.White, 0, new Vector2(ScorePop.Current), SpriteEffects.None, (int)DrawLayer.Interface);
+							M.Draw.drawTextCentered(FontName.BigNumbers, UtilFormat.toString(M.Game.State.Score), Position + M.Params.ScoreOffset, Color.White, 0, new Vector2(ScorePop.Current), SpriteEffects.None, (int)LayerType.Interface_1);
 
 							string score = "";
 							int scoreData = M.Game.State.ScoreModeData;
@@ -189,7 +189,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 							{
 								scoreDataColor = (scoreData <= M.Params.NotMuchDiscardsLeft ? new Color(255, 75, 100) : Color.White);
 							}
-							M.Draw.drawTextCentered(FontName.BigText, score, Position + M.Params.ScoreDataOffset, Util.setAlpha(scoreDataColor, Alpha), 0, new Vector2(0.4f * ScoreDataPop.Current), SpriteEffects.None, (int)DrawLayer.Interface);
+							M.Draw.drawTextCentered(FontName.BigText, score, Position + M.Params.ScoreDataOffset, Util.setAlpha(scoreDataColor, Alpha), 0, new Vector2(0.4f * ScoreDataPop.Current), SpriteEffects.None, (int)LayerType.Interface_1);
 						}
 						else
 						{
@@ -200,7 +200,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 								if (b.InputHover.IsActive)
 								{
-									M.Draw.drawTextCentered(FontName.Normal, M.Game.Items.ItemsByType[b.ItemID].Name, b.Position + new Vector2(0, -30), new Color(255, 255, 255, b.Color.A), -0.015f * UtilMath.Rotation360, Vector2.One, SpriteEffects.None, (int)DrawLayer.Interface + 1, 2, new Color(15, 20, 27, b.Color.A));
+									M.Draw.drawTextCentered(FontName.Normal, M.Game.Items.ItemsByType[b.ItemID].Name, b.Position + new Vector2(0, -30), new Color(255, 255, 255, (int)b.Color.A), -0.015f * UtilMath.Rotation360, Vector2.One, SpriteEffects.None, (int)LayerType.Interface_1 + 1, 2, new Color(15, 20, 27, (int)b.Color.A));
 								}
 							}	
 						}

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using LORDELOR.common;
-using LORDELOR.graph;
 using LORDELOR.managers.gui;
 
 using BrushwoodBuddies.lib.agent;
@@ -315,8 +314,8 @@ namespace BrushwoodBuddies.lib.managers.gui
 			for (int i = 0; i < Creatures.Count; i++) {
 				Creatures [i].BodilyPart.Center = creaturePositionOffset + new Vector2 (-150 + i * 75, 0);
 				Creatures [i].update (gameTime);
-				if (!Creatures [i].VisualPart.IsAnimating) {
-					Creatures [i].VisualPart.animate (4);
+				if (!((LORDELOR.agent.VisualAnimated)Creatures [i].VisualPart).IsAnimating) {
+					((LORDELOR.agent.VisualAnimated)Creatures [i].VisualPart).animate (4);
 				}
 			}
 
@@ -359,7 +358,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		{
 			if (IsVisible) {
 				M.Draw.draw (TextureName.WhitePixel, Vector2.Zero, null, new Color (15, 31, 37).setAlpha (Fade.Current * .98f),
-					0f, Vector2.Zero, M.Screen.RealScreenSize.pointToVector2 (), (int)LevelDepth.PartyGames);
+					0f, Vector2.Zero, M.Screen.RealScreenSize.pointToVector2 (), (int)LayerType.Interface_1);
 
 				if (Mode != EndingScreenManager.EndingScreenModeType.OnlineSync) {
 					((Element)YesButton).draw (gameTime);
@@ -375,9 +374,9 @@ namespace BrushwoodBuddies.lib.managers.gui
 				if (M.Game.Player.Leaderboards.IsSyncing &&
 					Mode == EndingScreenManager.EndingScreenModeType.OnlineSync) {
 					M.Draw.draw (TextureName.WhitePixel, Vector2.Zero, null, new Color (15, 31, 37).setAlpha (.7f),
-						0f, Vector2.Zero, M.Screen.RealScreenSize.pointToVector2 (), (int)LevelDepth.PartyGames);
+						0f, Vector2.Zero, M.Screen.RealScreenSize.pointToVector2 (), (int)LayerType.Interface_1);
 					M.Draw.drawCentered (TextureName.Interface, M.Screen.ScreenCenter, new Rectangle (662, 534, 55, 55),
-						Color.White, WaitForSyncRotation.Current, Vector2.One, (int)LevelDepth.PartyGamesElements);
+						Color.White, WaitForSyncRotation.Current, Vector2.One, (int)LayerType.Interface_2);
 				}
 			}
 		}
@@ -385,7 +384,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		private void drawScoreScreen (GameTime gameTime)
 		{
 			M.Draw.drawTextCentered (FontName.BigNumbers, UtilFormat.toString (Score), ScorePosition, Color.White.setAlpha (Alpha),
-				0, new Vector2 (ScorePop.Current), SpriteEffects.None, (int)LevelDepth.PartyGames);
+				0, new Vector2 (ScorePop.Current), SpriteEffects.None, (int)LayerType.Interface_1);
 			foreach (EndingScreenManager.ItemIcon item in Items) {
 				item.draw (gameTime);
 			}
@@ -398,7 +397,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 				if (AutoNextModeIn <= M.Params.ScoringDisplayTime - 3000 && Medal > 0) {
 					M.Draw.draw (TextureName.Interface, ScorePosition + new Vector2 (ScoreTextWidth / 2f + 10, -23),
 						new Rectangle (97 + (Medal - 1) * 36, 398, 35, 35), new Color (1f, 1f, 1f, Fade.Current * .98f),
-						0f, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+						0f, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 				}
 
 				if (NewPersonalBest && AutoNextModeIn <= M.Params.ScoringDisplayTime - 2000 && Rank > 0) {
@@ -407,7 +406,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 					);
 					M.Draw.drawTextCentered (bestDesc.Font, bestDesc.Text, ScorePosition + new Vector2 (0, 25),
 						new Color (255, 204, 66).setAlpha (Alpha), NewBestRotation.Current, new Vector2 (.25f * NewBestScale.Current),
-						SpriteEffects.None, (int)LevelDepth.PartyGames);
+						SpriteEffects.None, (int)LayerType.Interface_1);
 				}
 
 				if (AutoNextModeIn <= M.Params.ScoringDisplayTime - 4000 && Rank > 0) {
@@ -416,13 +415,13 @@ namespace BrushwoodBuddies.lib.managers.gui
 						M.Gui.Localization.get (TextFlag.Leaderboards, 0).Replace ("#", UtilFormat.toString (Rank))
 					);
 					M.Draw.drawTextCentered (rankDesc.Font, rankDesc.Text, ScorePosition + new Vector2 (0, 60),
-						new Color (255, 204, 66).setAlpha (Alpha), 0f, new Vector2 (1f), SpriteEffects.None, (int)LevelDepth.PartyGames);
+						new Color (255, 204, 66).setAlpha (Alpha), 0f, new Vector2 (1f), SpriteEffects.None, (int)LayerType.Interface_1);
 
 					if (PrevRank > 0 && PrevRank < Rank && NewPersonalBest) {
 						rankDesc = new TextFontDescriptor (0,
 							M.Gui.Localization.get (TextFlag.Leaderboards, 4).Replace ("#", UtilFormat.toString (PrevRank)));
 						M.Draw.drawTextCentered (rankDesc.Font, rankDesc.Text, ScorePosition + new Vector2 (0, 90),
-							new Color (255, 204, 66).setAlpha (Alpha), 0f, new Vector2 (1f), SpriteEffects.None, (int)LevelDepth.PartyGames);
+							new Color (255, 204, 66).setAlpha (Alpha), 0f, new Vector2 (1f), SpriteEffects.None, (int)LayerType.Interface_1);
 					}
 				}
 			}
@@ -436,7 +435,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 			if (Entries.Count > 0) {
 				UtilDraw.drawLine (Entries.Last ().Position + new Vector2 (0, 80), Entries.Last ().Position + new Vector2 (800, 80),
-					new Color (1f, 1f, 1f, Alpha), 5, (int)LevelDepth.PartyGames);
+					new Color (1f, 1f, 1f, Alpha), 5, (int)LayerType.Interface_1);
 
 				Scenario scenario = M.Game.Scenarios.Scenarios [ModeId];
 
@@ -445,7 +444,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 						M.Gui.Localization.get (TextFlag.Leaderboards, 3).Replace ("#1", UtilFormat.toString (BestRank))
 							.Replace ("#2", UtilFormat.toString (BestScore)).Replace ("#3", scenario.Name).Replace ("#4", UtilFormat.toString (M.Params.LeaderboardVersion)));
 					M.Draw.drawText (bestScoreDesc.Font, bestScoreDesc.Text, Entries.Last ().Position + new Vector2 (0, 100),
-						new Color (91, 255, 133).setAlpha (Alpha), (int)LevelDepth.PartyGames);
+						new Color (91, 255, 133).setAlpha (Alpha), (int)LayerType.Interface_1);
 				}
 
 				TextFontDescriptor bronze = new TextFontDescriptor (0, UtilFormat.toString (scenario.PointsForBronze));
@@ -457,19 +456,19 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 				Vector2 grid = new Vector2 (M.Screen.Center.X + 400 - totalWidth, Entries.Last ().Position.Y + 100);
 				M.Draw.draw (TextureName.Interface, grid + new Vector2 (0f, 2f), new Rectangle (43, 398, 17, 17), new Color (1f, 1f, 1f, Alpha),
-					0, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+					0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 				M.Draw.drawText (bronze.Font, bronze.Text, grid + new Vector2 (spaceImage + spaceFont, 0), new Color (1f, 1f, 1f, Alpha),
-					(int)LevelDepth.PartyGames);
+					(int)LayerType.Interface_1);
 				M.Draw.draw (TextureName.Interface, grid + new Vector2 (bronze.Bounds.X + spaceImage + 2 * spaceFont, 2f),
 					new Rectangle (61, 398, 17, 17), new Color (1f, 1f, 1f, Alpha),
-					0, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+					0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 				M.Draw.drawText (silver.Font, silver.Text, grid + new Vector2 (bronze.Bounds.X + 2 * spaceImage + 3 * spaceFont, 0),
-					new Color (1f, 1f, 1f, Alpha), (int)LevelDepth.PartyGames);
+					new Color (1f, 1f, 1f, Alpha), (int)LayerType.Interface_1);
 				M.Draw.draw (TextureName.Interface, grid + new Vector2 (bronze.Bounds.X + silver.Bounds.X + 2 * spaceImage + 4 * spaceFont, 2f),
 					new Rectangle (79, 398, 17, 17), new Color (1f, 1f, 1f, Alpha),
-					0, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+					0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 				M.Draw.drawText (gold.Font, gold.Text, grid + new Vector2 (bronze.Bounds.X + silver.Bounds.X + 3 * spaceImage + 5 * spaceFont, 0),
-					new Color (1f, 1f, 1f, Alpha), (int)LevelDepth.PartyGames);
+					new Color (1f, 1f, 1f, Alpha), (int)LayerType.Interface_1);
 			}
 		}
 
@@ -766,20 +765,20 @@ namespace BrushwoodBuddies.lib.managers.gui
 			private void drawText (string text, Vector2 offset, Color color)
 			{
 				M.Draw.drawText (FontName.MediumText, text, Position + offset, color.setAlpha (Alpha),
-				0, Vector2.Zero, Vector2.One, SpriteEffects.None, (int)LevelDepth.PartyGames);
+				0, Vector2.Zero, Vector2.One, SpriteEffects.None, (int)LayerType.Interface_1);
 			}
 
 			private void drawMedal (int medal, Vector2 offset)
 			{
 				M.Draw.draw (TextureName.Interface, Position + offset, new Rectangle (97 + (medal - 1) * 36, 398, 35, 35), new Color (1f, 1f, 1f, Alpha),
-				0, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+				0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 			}
 
 			private void drawAvatar ()
 			{
 				if (Avatar != null) {
 					M.Draw.draw (Avatar, Position + new Vector2 (230 + TextScoreLength, 7), new Rectangle (1, 1, Avatar.Width - 2, Avatar.Height - 2),
-						new Color (1f, 1f, 1f, Alpha), 0, Vector2.Zero, Vector2.One, (int)LevelDepth.PartyGames);
+						new Color (1f, 1f, 1f, Alpha), 0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_1);
 				}
 			}
 		}
@@ -838,7 +837,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 				if (IsVisible) {
 					BrushwoodBuddies.lib.managers.game.Item itemObj = M.Game.Items.ItemsByType [Item];
 					M.Draw.drawCentered (itemObj.getTextureId (), Position, itemObj.getSource (), new Color (1f, 1f, 1f, M.Gui.EndingScreen.Alpha),
-						0, Vector2.One, (int)LevelDepth.PartyGames);
+						0, Vector2.One, (int)LayerType.Interface_1);
 				}
 			}
 		}

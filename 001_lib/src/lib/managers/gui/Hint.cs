@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LORDELOR.common;
-using LORDELOR.font;
 using Microsoft.Xna.Framework;
 using BrushwoodBuddies.lib.managers.game;
 using BrushwoodBuddies.lib.managers.gui.recipescreen;
@@ -48,7 +47,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 			ValidState = state;
 			IsStateRelevant = ValidState >= 0;
 			Positions = new List<Vector2> ();
-			Layer = (int)DrawLayer.Interface;
+			Layer = (int)LayerType.Interface_1;
 
 			Offset = Vector2.Zero;
 			switch (dockType)
@@ -76,11 +75,11 @@ namespace BrushwoodBuddies.lib.managers.gui
 				break;
 			case HintManager.HintDockType.ButtonRecipeIngredients:
 				Offset = new Vector2 (0, -54);
-				Layer = (int)DrawLayer.Interface+1;
+				Layer = (int)LayerType.Interface_1+1;
 				break;
 			case HintManager.HintDockType.ButtonRecipeMatrixItem:
 				Offset = new Vector2 (0, -54);
-				Layer = (int)DrawLayer.Interface+1;
+				Layer = (int)LayerType.Interface_1+1;
 				break;
 			}
 

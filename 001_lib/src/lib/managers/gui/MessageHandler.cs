@@ -1,14 +1,10 @@
 using System;
 using LORDELOR;
 using LORDELOR.common;
-using LORDELOR.common.shape;
-using LORDELOR.managers.content;
 using LORDELOR.managers.draw;
 using Microsoft.Xna.Framework;
-using LORDELOR.managers.screen;
 using LORDELOR.managers.gui;
 using LORDELOR.managers.gui.text;
-using LORDELOR.managers.draw.shape;
 using LORDELOR.managers.input;
 using Microsoft.Xna.Framework.Graphics;
 

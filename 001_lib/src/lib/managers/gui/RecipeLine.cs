@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using LORDELOR.common;
 using LORDELOR.managers.draw;
 using Microsoft.Xna.Framework.Graphics;
-using LORDELOR.managers.content;
 
 namespace BrushwoodBuddies.lib.managers.gui
 {
@@ -108,13 +107,13 @@ namespace BrushwoodBuddies.lib.managers.gui
                                 FontName.Normal,
                                 M.Game.Items.ItemsByType[button.ItemID].Name,
                                 button.Position + new Vector2(0, -30),
-                                new Color(255, 255, 255, button.Color.A),
+                                new Color(255, 255, 255, (int)button.Color.A),
                                 -0.015f * UtilMath.Rotation360,
                                 Vector2.One,
                                 SpriteEffects.None,
                                 8,
                                 2,
-                                new Color(15, 20, 27, button.Color.A)
+                                new Color(15, 20, 27, (int)button.Color.A)
                             );
                         }
                     }

@@ -3,7 +3,6 @@ using LORDELOR.common;
 using LORDELOR.managers.draw;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using LORDELOR.managers.content;
 
 namespace BrushwoodBuddies.lib.managers.gui
 {

@@ -1,13 +1,10 @@
 using LORDELOR;
 using LORDELOR.common;
 using LORDELOR.managers.draw;
-using LORDELOR.managers.draw.shape;
 using LORDELOR.managers.gui.text;
 using LORDELOR.managers.input;
-using LORDELOR.managers.screen;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using LORDELOR.managers.content;
 
 namespace BrushwoodBuddies.lib.managers.gui
 {

@@ -4,16 +4,12 @@ using Microsoft.Xna.Framework;
 using LORDELOR.common;
 using LORDELOR.agent;
 using LORDELOR.managers.gui;
-using LORDELOR.managers.gui.container;
 using LORDELOR.managers.gui.text;
 using BrushwoodBuddies.lib;
 using BrushwoodBuddies.lib.agent.board;
-using BrushwoodBuddies.lib.agent.cursor;
-using BrushwoodBuddies.lib.agent.magic;
 using BrushwoodBuddies.lib.agent.creatures;
 using BrushwoodBuddies.lib.managers;
 using BrushwoodBuddies.lib.managers.game;
-using BrushwoodBuddies.lib.managers.game.scoring;
 
 namespace BrushwoodBuddies.lib.managers.map {
   public class CreatureManager {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using LORDELOR.common;
 using LORDELOR.agent;
-using LORDELOR.render;
 using BrushwoodBuddies.lib.managers;
 using BrushwoodBuddies.lib.agent.board;
 using BrushwoodBuddies.lib.agent.movingdecoration;

@@ -70,10 +70,10 @@ namespace LORDELOR.agent.visual{
 			active = true;
 			if(fadeOut){
 				fade = new Dynamic(Dynamic.Style.Single, new float[]{1.0f, 0.0f}, speed);
-				holder.TextureColor = new Color(originalColor.R, originalColor.G, originalColor.B, 255);
+				holder.TextureColor = new Color(originalColor.R, originalColor.G, originalColor.B, (byte)255);
 			}else{
 				fade = new Dynamic(Dynamic.Style.Single, new float[]{0.0f, 1.0f}, speed);
-				holder.TextureColor = new Color(originalColor.R, originalColor.G, originalColor.B, 0);
+				holder.TextureColor = new Color(originalColor.R, originalColor.G, originalColor.B, (byte)0);
 			}
 			if(onStartMethod != null) onStartMethod();
 		}

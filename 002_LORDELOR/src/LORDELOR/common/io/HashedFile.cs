@@ -1,4 +1,4 @@
-using LORDELOR.managers.Manager2D;
+using static LORDELOR.managers.Manager2D;
 using System;
 using System.IO;
 using System.Security.Cryptography;

@@ -1,3 +1,4 @@
+using LORDELOR.common;
 using LORDELOR.managers.modding;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

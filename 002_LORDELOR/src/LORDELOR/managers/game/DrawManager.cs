@@ -6,13 +6,9 @@ using Microsoft.Xna.Framework.Content;
 
 using LORDELOR;
 using LORDELOR.common;
-using LORDELOR.common.content;
 using LORDELOR.managers.draw;
-using LORDELOR.managers.settings;
-using LORDELOR.managers.screen;
 using LORDELOR.managers.draw.particle;
 using System.IO;
-using LORDELOR.managers.content;
 
 ////////////////////////////////////////////////////////////////////////////////
 namespace LORDELOR.managers {

@@ -361,15 +361,15 @@ namespace LORDELOR.managers.gui
             base.registerInputs();
 
             this.InputHover = new PlayerInput("", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No,
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock,
                     new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.Hover), null, null, true);
 
             this.InputHoverEnter = new PlayerInput("", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No,
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock,
                     new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverEnter), null, null, true);
 
             this.InputHoverLeave = new PlayerInput("", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No,
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock,
                     new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverLeave), null, null, true);
 
             this.Inputs = new List<PlayerInput>()

@@ -4,14 +4,12 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
 using LORDELOR.agent;
-using LORDELOR.agent.gui;
 using LORDELOR.common;
 using LORDELOR.managers.gui;
 using LORDELOR.managers.input;
 using LORDELOR.managers.gui.text;
 using LORDELOR.managers.gui.helper;
 using LORDELOR.managers.gui.intro;
-using LORDELOR.managers.gui.font;
 using LORDELOR.managers.gui.localization;
 using LORDELOR.managers.gui.old;
 

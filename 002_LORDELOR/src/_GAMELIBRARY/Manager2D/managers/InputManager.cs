@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 
 using LORDELOR.managers.input;
 using LORDELOR.agent;
-using LORDELOR.managers.state;
 using LORDELOR.agent.logical;
 using LORDELOR.managers.input.regions;
 

@@ -4,12 +4,8 @@ using Microsoft.Xna.Framework;
 
 namespace LORDELOR.common
 {
-    public class UtilFormat
+    public static class UtilFormat
     {
-        protected UtilFormat()
-        {
-        }
-
         /// <summary> Extracts the line representations of a given rectangle object. </summary>
         public static Line[] rectangleToLines(Rectangle rect)
         {
@@ -22,12 +18,12 @@ namespace LORDELOR.common
         }
 
         /// <summary> Creates a Vector2 for a given Point object. </summary>
-        public static Vector2 pointToVector2(Point point)
+        public static Vector2 pointToVector2(this Point point)
         {
             return new Vector2(point.X, point.Y);
         }
 
-        public static Point vector2ToPoint(Vector2 vector)
+        public static Point vector2ToPoint(this Vector2 vector)
         {
             return new Point((int)Math.Round(vector.X), (int)Math.Round(vector.Y));
         }
@@ -207,17 +203,17 @@ namespace LORDELOR.common
             return double.TryParse(str, System.Globalization.NumberStyles.Any, Game2D.CultureInf, out result);
         }
 
-        public static string toString(int value)
+        public static string toString(this int value)
         {
             return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public static string toString(float value)
+        public static string toString(this float value)
         {
             return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        public static string toString(double value)
+        public static string toString(this double value)
         {
             return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }

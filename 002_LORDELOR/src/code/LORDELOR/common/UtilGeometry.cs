@@ -4,12 +4,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace LORDELOR.common
 {
-    public class UtilGeometry
+    public static class UtilGeometry
     {
-        protected UtilGeometry()
-        {
-        }
-
         /// <summary> Returns the corrected stick vector to use in game coordinate systems on a 2d plane. </summary>
         public static Vector2 getCorrectedStickVector(Vector2 stickVector)
         {
@@ -109,17 +105,17 @@ namespace LORDELOR.common
             return (float)Math.Atan2(vector.X, -vector.Y);
         }
 
-        public static Rectangle translateRectangle(Rectangle rect, Vector2 translation)
+        public static Rectangle translateRectangle(this Rectangle rect, Vector2 translation)
         {
             return new Rectangle((int)(rect.X + translation.X), (int)(rect.Y + translation.Y), rect.Width, rect.Height);
         }
 
-        public static Rectangle translateRectangle(Rectangle rect, Point translation)
+        public static Rectangle translateRectangle(this Rectangle rect, Point translation)
         {
             return new Rectangle(rect.X + translation.X, rect.Y + translation.Y, rect.Width, rect.Height);
         }
 
-        public static Line translateLine(Line line, Vector2 translation)
+        public static Line translateLine(this Line line, Vector2 translation)
         {
             return new Line(new Vector2(line.P1.X + translation.X, line.P1.Y + translation.Y), new Vector2(line.P2.X + translation.X, line.P2.Y + translation.Y));
         }

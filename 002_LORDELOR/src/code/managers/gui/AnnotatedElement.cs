@@ -25,7 +25,7 @@ namespace LORDELOR.managers.gui
         public AnnotatedElement(Vector2 position, Point size, TextParser parserReference, object tooltipFontId, int tooltipLayer, TextBackground3x3 tooltipBackground, int tooltipWidth, float tooltipFadeFactor) :
             base(position, size)
         {
-            InputHover = new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.No, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
+            InputHover = new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
 
             InputOriginRelated = true;
 

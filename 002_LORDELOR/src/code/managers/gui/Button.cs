@@ -332,34 +332,34 @@ namespace LORDELOR.managers.gui
 		{
 			base.registerInputs ();
 			InputClick = new PlayerInput (buttonOwner: 0,
-			                              inputMouse: new InputMouse (PlayerInput.UsePressLock.Yes, InputMouse.MouseEvent.LeftClick),
+			                              inputMouse: new InputMouse (PlayerInput.UsePressLock.IsPressLocked, InputMouse.MouseEvent.LeftClick),
 			                              doesRepeat: true
 			                              );
 			InputClickRight = new PlayerInput (buttonOwner: 0,
-			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.Yes, InputMouse.MouseEvent.RightClick),
+			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.IsPressLocked, InputMouse.MouseEvent.RightClick),
 			                                   doesRepeat: true
 			                                   );
 			InputHold = new PlayerInput (buttonOwner: 0,
-			                             inputMouse: new InputMouse (PlayerInput.UsePressLock.No, InputMouse.MouseEvent.LeftClick),
+			                             inputMouse: new InputMouse (PlayerInput.UsePressLock.DoesNotUsePressLock, InputMouse.MouseEvent.LeftClick),
 			                             modificator: new InputModificatorDelayedRepetition (500, 150),
 			                             doesRepeat: true
 			                             );
 			InputHover = new PlayerInput (buttonOwner: 0,
-			                              inputMouse: new InputMouse (PlayerInput.UsePressLock.No,
+			                              inputMouse: new InputMouse (PlayerInput.UsePressLock.DoesNotUsePressLock,
 			                                                          new RegionBox (0, 0, 0, 0),
 			                                                          true,
 			                                                          InputMouse.MouseEvent.Hover),
 			                              doesRepeat: true
 			                              );
 			InputHoverEnter = new PlayerInput (buttonOwner: 0,
-			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.No,
+			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.DoesNotUsePressLock,
 			                                                               new RegionBox (0, 0, 0, 0),
 			                                                               true,
 			                                                               InputMouse.MouseEvent.HoverEnter),
 			                                   doesRepeat: true
 			                                   );
 			InputHoverLeave = new PlayerInput (buttonOwner: 0,
-			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.No,
+			                                   inputMouse: new InputMouse (PlayerInput.UsePressLock.DoesNotUsePressLock,
 			                                                               new RegionBox (0, 0, 0, 0),
 			                                                               true,
 			                                                               InputMouse.MouseEvent.HoverLeave),
@@ -540,9 +540,9 @@ namespace LORDELOR.managers.gui
 
 					Vector2 finalScale = getFinalScale ();
 
-					if (DrawType == UtilFlags.DrawType._9slice || DrawType == UtilFlags.DrawType.None)
+					if (DrawType == UtilFlags.DrawType.Normal || DrawType == UtilFlags.DrawType.None)
 					{
-						if (DrawType == UtilFlags.DrawType._9slice && !IgnoreSourceDrawing)
+						if (DrawType == UtilFlags.DrawType.Normal && !IgnoreSourceDrawing)
 						{
 							// Draw default
 							Manager2D.DrawManager.draw ( // Draw the background of the button
@@ -553,7 +553,7 @@ namespace LORDELOR.managers.gui
 						                            rotation: Rotation,
 						                            origin: Origin,
 						                            scale: finalScale,
-						                            sprite_effects: SpriteEffects,
+						                            spriteEffects: SpriteEffects,
 						                            layer: Layer);
 						}
 
@@ -569,7 +569,7 @@ namespace LORDELOR.managers.gui
 						                            rotation: Rotation,
 						                            origin: Origin,
 						                            scale: finalIconScale,
-						                            sprite_effects: SpriteEffects,
+						                            spriteEffects: SpriteEffects,
 						                            layer: Layer);
 						}
 
@@ -584,7 +584,7 @@ namespace LORDELOR.managers.gui
 						                        rotation: Rotation,
 						                        origin: Origin,
 						                        scale: finalScale,
-						                        sprite_effects: SpriteEffects,
+						                        spriteEffects: SpriteEffects,
 						                        layer: Layer);
 						}
 					}

@@ -17,6 +17,8 @@ namespace LORDELOR.managers.input
             LeftClick,
             RightClick,
             MiddleClick,
+            BackClick,
+            ForwardClick,
 
             LeftDoubleClick,
             RightDoubleClick,
@@ -159,7 +161,7 @@ namespace LORDELOR.managers.input
         /// </summary>
         private void init(PlayerInput.UsePressLock usePressLock, bool useClickLock, Region area, bool areaRelatesToScreen, MouseEvent[] mouseEvents)
         {
-            UsePressLock = usePressLock == PlayerInput.UsePressLock.Yes;
+            UsePressLock = usePressLock == PlayerInput.UsePressLock.IsPressLocked;
             UseClickLock = useClickLock;
             Area = area;
             AreaRelatesToScreen = areaRelatesToScreen;
@@ -207,9 +209,9 @@ namespace LORDELOR.managers.input
             }
 
             #region Find activity basis
-            bool isMousePressed = (has(MouseEvent.LeftClick) && MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightClick) && MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleClick) && MouseHandler.MouseButtonMiddlePressed);
+            bool isMousePressed = (has(MouseEvent.LeftClick) && MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightClick) && MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleClick) && MouseHandler.MouseButtonMiddlePressed) || (has(MouseEvent.BackClick) && MouseHandler.MouseButtonBackPressed) || (has(MouseEvent.ForwardClick) && MouseHandler.MouseButtonForwardPressed);
             bool isMousePressedDouble = (has(MouseEvent.LeftDoubleClick) && MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDoubleClick) && MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDoubleClick) && MouseHandler.MouseButtonMiddlePressed);
-            bool isMouseReleased = (has(MouseEvent.LeftClick) && !MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightClick) && !MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleClick) && !MouseHandler.MouseButtonMiddlePressed) || (has(MouseEvent.LeftDoubleClick) && !MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDoubleClick) && !MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDoubleClick) && !MouseHandler.MouseButtonMiddlePressed);
+            bool isMouseReleased = (has(MouseEvent.LeftClick) && !MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightClick) && !MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleClick) && !MouseHandler.MouseButtonMiddlePressed) || (has(MouseEvent.LeftDoubleClick) && !MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDoubleClick) && !MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDoubleClick) && !MouseHandler.MouseButtonMiddlePressed) || ((has(MouseEvent.BackClick) || has(MouseEvent.ForwardClick)) && !MouseHandler.MouseButtonBackPressed && !MouseHandler.MouseButtonForwardPressed);
             bool isMouseDragStart = (has(MouseEvent.LeftDragStart) && MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDragStart) && MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDragStart) && MouseHandler.MouseButtonMiddlePressed);
             bool isMouseDragStartRelease = (has(MouseEvent.LeftDragStart) && !MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDragStart) && !MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDragStart) && !MouseHandler.MouseButtonMiddlePressed);
             bool isMouseDragEnd = (has(MouseEvent.LeftDragEnd) && MouseHandler.MouseButtonLeftPressed) || (has(MouseEvent.RightDragEnd) && MouseHandler.MouseButtonRightPressed) || (has(MouseEvent.MiddleDragEnd) && MouseHandler.MouseButtonMiddlePressed);

@@ -26,7 +26,7 @@ namespace LORDELOR.managers.input
 
         private void init(PlayerInput.UsePressLock usePressLock, bool touch)
         {
-            UsePressLock = usePressLock == PlayerInput.UsePressLock.Yes;
+            UsePressLock = usePressLock == PlayerInput.UsePressLock.IsPressLocked;
             Touch = touch;
         }
 

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Audio;
 
 using LORDELOR;
 using LORDELOR.common;
+using Range = LORDELOR.common.Range;
 
 namespace LORDELOR.managers.sound {
   public class SoundContainer {

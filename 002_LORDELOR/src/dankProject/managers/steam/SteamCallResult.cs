@@ -9,10 +9,6 @@ using LORDELOR.common;
 using Steamworks;
 
 namespace LORDELOR.managers.steam {
-  public interface ISteamCallResult {
-    bool IsValid { get; set; }
-  }
-
   public class SteamCallResult<T> : ISteamCallResult {
 
     //PUBLIC VARIABLES

@@ -86,20 +86,20 @@ namespace LORDELOR.managers.gui
 			// Button
 			SliderButton = new Button((int)sliderTextureName,Vector2.Zero,Layer);
 			SliderButton.Source = sliderButtonSource;
-			SliderButton.Rotation = (Orientation == UtilFlags.Axis.X ? 0.0f : UtilMath.Rotation90);
+			SliderButton.Rotation = (Orientation == UtilFlags.Axis.Horizontal ? 0.0f : UtilMath.Rotation90);
 			SliderButton.Size = new Point(sliderButtonSource.Width,sliderButtonSource.Height);
 			
 			// Arrows
 			LeftArrow = new Button((int)sliderTextureName,Vector2.Zero,Layer);
 			LeftArrow.Source = arrowSource;
 			LeftArrow.SpriteEffects = SpriteEffects.FlipHorizontally;
-			LeftArrow.Rotation = (Orientation == UtilFlags.Axis.X ? 0.0f : UtilMath.Rotation90);
+			LeftArrow.Rotation = (Orientation == UtilFlags.Axis.Horizontal ? 0.0f : UtilMath.Rotation90);
 			LeftArrow.Size = new Point(arrowSource.Width,arrowSource.Height);
 			
 			RightArrow = new Button((int)sliderTextureName,Vector2.Zero,Layer);
 			RightArrow.Source = arrowSource;
 			RightArrow.SpriteEffects = SpriteEffects.None;
-			RightArrow.Rotation = (Orientation == UtilFlags.Axis.X ? 0.0f : UtilMath.Rotation90);
+			RightArrow.Rotation = (Orientation == UtilFlags.Axis.Horizontal ? 0.0f : UtilMath.Rotation90);
 			RightArrow.Size = new Point(arrowSource.Width,arrowSource.Height);
 			
 			// Values
@@ -264,7 +264,7 @@ namespace LORDELOR.managers.gui
 					modifyValue(-UtilMath.sign(MouseHandler.MouseWheelDelta) * MinimalStep);
 				}
 				
-				if(Orientation == UtilFlags.Axis.X)
+				if(Orientation == UtilFlags.Axis.Horizontal)
 				{
 					LeftArrow.Position = Position + new Vector2(-0.5f * Length,0f);
 				}
@@ -274,7 +274,7 @@ namespace LORDELOR.managers.gui
 				}
 				LeftArrow.update(gameTime);
 				
-				if(Orientation == UtilFlags.Axis.X)
+				if(Orientation == UtilFlags.Axis.Horizontal)
 				{
 					RightArrow.Position = Position + new Vector2(+0.5f * Length,0f);
 				}
@@ -286,7 +286,7 @@ namespace LORDELOR.managers.gui
 				
 				int sliderButtonLength = Length - (LeftArrow.Source.Value.Width * 2 + SliderButton.Source.Value.Width / 2); 
 				
-				if(Orientation == UtilFlags.Axis.X)
+				if(Orientation == UtilFlags.Axis.Horizontal)
 				{
 					SliderButton.Position = Position + new Vector2((Progress - 0.5f) * sliderButtonLength,-1);
 				}
@@ -342,7 +342,7 @@ namespace LORDELOR.managers.gui
 			Vector2 sliderButtonPosition = SliderButton.Position;
 			
 			float length = 0;
-			if(Orientation == UtilFlags.Axis.X)
+			if(Orientation == UtilFlags.Axis.Horizontal)
 			{
 				length = cursorPosition.X - sliderButtonPosition.X;
 			}
@@ -457,7 +457,7 @@ namespace LORDELOR.managers.gui
 		{
 			Vector2 lineOrigin = new Vector2(Length / 2f, LineThickness / 2f);
 			Vector2 lineScale = new Vector2(Length, LineThickness);
-			if(Orientation == UtilFlags.Axis.Y)
+			if(Orientation == UtilFlags.Axis.Vertical)
 			{
 				lineOrigin = new Vector2(LineThickness / 2f, Length / 2f);
 				lineScale = new Vector2(LineThickness, Length);

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR.common;
-using Manager2D;
 using System;
 using LORDELOR;
 
@@ -122,7 +121,7 @@ namespace LORDELOR.managers.gui.text {
             offsetX += (int)SourceOffset.X;
             offsetY += (int)SourceOffset.Y;
 
-            DrawManager.draw(DrawManager.Textures.get(TextureId), position, new Rectangle(offsetX, offsetY, lengthX, lengthY), Colour.setAlpha(BlockReference.BackgroundAlpha), 0, Vector2.Zero, Vector2.One, SpriteEffects.None, BlockReference.Layer);
+            Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.get(TextureId), position, new Rectangle(offsetX, offsetY, lengthX, lengthY), Colour.setAlpha(BlockReference.BackgroundAlpha), 0, Vector2.Zero, Vector2.One, SpriteEffects.None, BlockReference.Layer);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR.common;
-using Manager2D;
 using LORDELOR;
 
 namespace LORDELOR.managers.gui.text {
@@ -42,9 +41,9 @@ namespace LORDELOR.managers.gui.text {
             base.draw(gameTime);
 
             if (IsFixed) {
-                DrawManager.draw(DrawManager.Textures.WhitePixel, FixedPosition, null, Colour, 0, Vector2.Zero, new Vector2(FixedSize.X, FixedSize.Y), SpriteEffects.None, BlockReference.Layer);
+                Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.WhitePixel, FixedPosition, null, Colour, 0, Vector2.Zero, new Vector2(FixedSize.X, FixedSize.Y), SpriteEffects.None, BlockReference.Layer);
             } else {
-                DrawManager.draw(DrawManager.Textures.WhitePixel, BlockReference.Position + new Vector2(-Padding.D, -Padding.A), null, Colour, 0, Vector2.Zero, new Vector2(BlockReference.UsedSize.X + Padding.B + Padding.D, BlockReference.UsedSize.Y + Padding.A + Padding.C), SpriteEffects.None, BlockReference.Layer);
+                Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.WhitePixel, BlockReference.Position + new Vector2(-Padding.D, -Padding.A), null, Colour, 0, Vector2.Zero, new Vector2(BlockReference.UsedSize.X + Padding.B + Padding.D, BlockReference.UsedSize.Y + Padding.A + Padding.C), SpriteEffects.None, BlockReference.Layer);
             }
         }
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR.common;
-using Manager2D;
 using LORDELOR;
 using LORDELOR.managers.gui.text.parsecommands;
 
@@ -31,7 +30,7 @@ namespace LORDELOR.managers.gui.text {
         public override void draw(GameTime gameTime) {
             base.draw(gameTime);
 
-            DrawManager.draw(DrawManager.Textures.get(TextureId), BlockReference.Position + new Vector2(-Padding.D, -Padding.A), Source, Colour, 0, Vector2.Zero, Vector2.One, SpriteEffects.None, BlockReference.Layer);
+            Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.get(TextureId), BlockReference.Position + new Vector2(-Padding.D, -Padding.A), Source, Colour, 0, Vector2.Zero, Vector2.One, SpriteEffects.None, BlockReference.Layer);
         }
 
         /// <summary>

@@ -1,12 +1,12 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR.common;
-using Manager2D;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using LORDELOR;
 using LORDELOR.managers.gui.text.parsecommands;
+using LORDELOR.managers.gui.text.textelements;
 
 namespace LORDELOR.managers.gui.text {
     public class TextBlock {

@@ -71,17 +71,17 @@ namespace BrushwoodBuddies.lib.agent.bubbles
         "bubble_hover",
         0,
         null, null, 
-        new InputMouse(PlayerInput.UsePressLock.Off,
+        new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock,
         new RegionBox((int)P.BodilyPart.Position.X, (int)P.BodilyPart.Position.Y, P.BodilyPart.Size.X, P.BodilyPart.Size.Y), true,
-        InputMouse.MouseEvent.Hovered));
+        InputMouse.MouseEvent.Hover));
 
       InputClick = new PlayerInput(
         "bubble_click",
         0,
         null, null, 
-        new InputMouse(PlayerInput.UsePressLock.On, 
+        new InputMouse(PlayerInput.UsePressLock.IsPressLocked, 
         new RegionBox((int)P.BodilyPart.Position.X, (int)P.BodilyPart.Position.Y, P.BodilyPart.Size.X, P.BodilyPart.Size.Y), true,
-        InputMouse.MouseEvent.LeftClicked));
+        InputMouse.MouseEvent.LeftClick));
     }
 
     public override void update(GameTime gameTime)

@@ -15,11 +15,11 @@ namespace BrushwoodBuddies.lib.agent.creatures
     public Dynamic ToolRotation;
 
     public VisualCreatureWitch() : base(new Row[] {
-      new Row(Row.AnimationType.Rewind, new Point(0 * 60, 957 + 0 * 55), new Point(60, 55), UtilFlags.Direction.North, 16, false, new int[] { aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 60, 957 + 1 * 55), new Point(60, 55), UtilFlags.Direction.North, 1, false, new int[] { 100 }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 60, 957 + 2 * 55), new Point(60, 55), UtilFlags.Direction.North, 6, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 60, 957 + 3 * 55), new Point(60, 55), UtilFlags.Direction.North, 6, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-      new Row(Row.AnimationType.Forward, new Point(0 * 60, 957 + 4 * 55), new Point(60, 55), UtilFlags.Direction.North, 8, false, new int[] { aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
+      new Row(Row.AnimationType.Single, new Point(0 * 60, 957 + 0 * 55), new Point(60, 55), UtilFlags.Direction.Right, 16, false, new int[] { aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+      new Row(Row.AnimationType.Single, new Point(0 * 60, 957 + 1 * 55), new Point(60, 55), UtilFlags.Direction.Right, 1, false, new int[] { 100 }),
+      new Row(Row.AnimationType.Single, new Point(0 * 60, 957 + 2 * 55), new Point(60, 55), UtilFlags.Direction.Right, 6, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+      new Row(Row.AnimationType.Single, new Point(0 * 60, 957 + 3 * 55), new Point(60, 55), UtilFlags.Direction.Right, 6, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+      new Row(Row.AnimationType.Times, new Point(0 * 60, 957 + 4 * 55), new Point(60, 55), UtilFlags.Direction.Right, 8, false, new int[] { aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
     })
     {
       Source = new Rectangle(0, 957, 60, 55);
@@ -68,7 +68,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
 
     private void drawTool()
     {
-      var facingLeft = isFacingLeft();
+      var facingLeft = isFacingLeft(false);
 
       var m = facingLeft ? -1f : 1f;
 

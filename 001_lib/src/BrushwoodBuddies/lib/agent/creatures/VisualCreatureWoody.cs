@@ -14,15 +14,15 @@ namespace BrushwoodBuddies.lib.agent.creatures
     public Dynamic ToolRotation;
 
     public VisualCreatureWoody() : base(new Row[] {
-      new Row(Row.AnimationType.Rewind, new Point(0 * 98, 82 + 0 * 59), new Point(98, 59), UtilFlags.Direction.North, 18, false, new int[] {
+      new Row(Row.AnimationType.Single, new Point(0 * 98, 82 + 0 * 59), new Point(98, 59), UtilFlags.Direction.Right, 18, false, new int[] {
         aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed,
         aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 98, 82 + 1 * 59), new Point(98, 59), UtilFlags.Direction.North, 18, false, new int[] {
+      new Row(Row.AnimationType.Single, new Point(0 * 98, 82 + 1 * 59), new Point(98, 59), UtilFlags.Direction.Right, 18, false, new int[] {
         aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed,
         aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 98, 82 + 2 * 59), new Point(98, 59), UtilFlags.Direction.North, 12, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-      new Row(Row.AnimationType.Rewind, new Point(0 * 98, 82 + 3 * 59), new Point(98, 59), UtilFlags.Direction.North, 12, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-      new Row(Row.AnimationType.Forward, new Point(0 * 98, 82 + 4 * 59), new Point(98, 59), UtilFlags.Direction.North, 9, false, new int[] { aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
+      new Row(Row.AnimationType.Single, new Point(0 * 98, 82 + 2 * 59), new Point(98, 59), UtilFlags.Direction.Right, 12, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+      new Row(Row.AnimationType.Single, new Point(0 * 98, 82 + 3 * 59), new Point(98, 59), UtilFlags.Direction.Right, 12, false, new int[] { aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+      new Row(Row.AnimationType.Times, new Point(0 * 98, 82 + 4 * 59), new Point(98, 59), UtilFlags.Direction.Right, 9, false, new int[] { aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
     })
     {
       Source = new Rectangle(0, 82, 98, 59);
@@ -76,7 +76,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
 
     private void drawTool()
     {
-      var facingLeft = isFacingLeft();
+      var facingLeft = isFacingLeft(false);
 
       var m = facingLeft ? -1f : 1f;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using LORDELOR.common;
 using System.Xml.Serialization;
-using LORDELOR.common.entity;
 
 namespace BrushwoodBuddies.lib.managers.game
 {

@@ -592,7 +592,7 @@ namespace BrushwoodBuddies.lib.managers.game
             // achievement
             if (M.Steam.IsActive && !M.Game.State.Scenario.IsModded)
             {
-                if (SelectedItems.Count == 2 && SelectedItems.Contains((int)ItemHandler.ItemType.Flower) && SelectedItems.Contains((int)ItemHandler.ItemType.CharcoalJunk))
+                if (SelectedItems.Count == 2 && SelectedItems.Contains((int)ItemHandler.ItemType.Flower) && SelectedItems.Contains((int)ItemHandler.ItemType.Ash))
                 {
                     M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_WISHINGWELL.ToString());
                 }
@@ -667,7 +667,7 @@ namespace BrushwoodBuddies.lib.managers.game
                                 if (tile.IsSelected && income == tile.ItemTypeIndex)
                                 {
                                     if (M.Steam.IsActive && !M.Game.State.Scenario.IsModded && income == (int)ItemHandler.ItemType.MirrorAlteredDestroyed
-                                        && M.Game.State.Creatures.isCreatureOnBoard((int)CreaturePool.CreatureFlagType.Woodie))
+                                        && M.Game.State.Creatures.isCreatureOnBoard((int)CreatureHandler.CreatureType.Woody))
                                     {
                                         M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_WOODIE.ToString());
                                     }
@@ -676,7 +676,7 @@ namespace BrushwoodBuddies.lib.managers.game
                                     {
                                         foreach (Creature controlled in tile.getControlledCreatures())
                                         {
-                                            M.Map.Creatures.getCreature(controlled.UID).Vis.animate((int)AgentCreature.AnimationType.Crafting);
+                                            M.Map.Creatures.getCreature(controlled.UID).Vis.animate((int)VisualCreature.AnimationType.Cheering);
                                         }
                                     }
                                     bool isPreserved = perfectFit.Protections.Contains(income);
@@ -684,12 +684,12 @@ namespace BrushwoodBuddies.lib.managers.game
                                     if (!isPreserved)
                                      tile.ItemTypeIndex = (int)ItemHandler.ItemType.None;
                                     notifyUseOnCrafting(incomeBackup, tile.ID, tile.TileTypeIndex, !isPreserved);
-                                    if (incomeBackup == (int)ItemHandler.ItemType.LayerUp)
+                                    if (incomeBackup == (int)ItemHandler.ItemType.Upstairs)
                                     {
                                         isChangeLayer = true;
                                         isGoUp = true;
                                     }
-                                    else if (incomeBackup == (int)ItemHandler.ItemType.LayerDown)
+                                    else if (incomeBackup == (int)ItemHandler.ItemType.Downstairs)
                                     {
                                         isChangeLayer = true;
                                         isGoUp = false;
@@ -1059,22 +1059,22 @@ namespace BrushwoodBuddies.lib.managers.game
                     if (M.Steam.IsActive && !M.Game.State.Scenario.IsModded)
                     {
                         // collect wood
-                        if (M.Game.State.Creatures.isCreatureOnBoard((int)CreaturePool.CreatureFlagType.Beaver) && 
+                        if (M.Game.State.Creatures.isCreatureOnBoard((int)CreatureHandler.CreatureType.Turnip) && 
                                 (tile.ItemTypeIndex == (int)ItemHandler.ItemType.BranchJunk || tile.ItemTypeIndex == (int)ItemHandler.ItemType.Log))
                         {
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_TURNIP.ToString());
                         }
                         // collect bone
-                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreaturePool.CreatureFlagType.Deaddog) && 
+                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreatureHandler.CreatureType.Ghost) && 
                             (tile.ItemTypeIndex == (int)ItemHandler.ItemType.Bones || tile.ItemTypeIndex == (int)ItemHandler.ItemType.Skull))
                         {
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_GRAVEDIGGER.ToString());
                         }
                         // collect ash
-                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreaturePool.CreatureFlagType.NightOwl) && tile.ItemTypeIndex == (int)ItemHandler.ItemType.CharcoalJunk)
+                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreatureHandler.CreatureType.Witch) && tile.ItemTypeIndex == (int)ItemHandler.ItemType.Ash)
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_WITCH.ToString());
                         // collect egg
-                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreaturePool.CreatureFlagType.Turdus) && (tile.ItemTypeIndex == (int)ItemHandler.ItemType.Whisk || tile.ItemTypeIndex == (int)ItemHandler.ItemType.EggTrash))
+                        else if (M.Game.State.Creatures.isCreatureOnBoard((int)CreatureHandler.CreatureType.Machicken) && (tile.ItemTypeIndex == (int)ItemHandler.ItemType.Whisk || tile.ItemTypeIndex == (int)ItemHandler.ItemType.EggTrash))
                         {
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_MACHICKEN.ToString());
                         }
@@ -1136,7 +1136,7 @@ namespace BrushwoodBuddies.lib.managers.game
                 && itemTypeIndex != (int)ItemHandler.ItemType.TradeInsects && itemTypeIndex != (int)ItemHandler.ItemType.TradeFlint && itemTypeIndex != (int)ItemHandler.ItemType.TradeGrindstone
                 && itemTypeIndex != (int)ItemHandler.ItemType.TradeNest && itemTypeIndex != (int)ItemHandler.ItemType.TradeDice && itemTypeIndex != (int)ItemHandler.ItemType.TradeCoin
                 && itemTypeIndex != (int)ItemHandler.ItemType.ElevatorUp && itemTypeIndex != (int)ItemHandler.ItemType.ElevatorDown
-                && itemTypeIndex != (int)ItemHandler.ItemType.LayerUp && itemTypeIndex != (int)ItemHandler.ItemType.LayerDown;
+                && itemTypeIndex != (int)ItemHandler.ItemType.Upstairs && itemTypeIndex != (int)ItemHandler.ItemType.Downstairs;
         }
 
         /// <summary>
@@ -1152,7 +1152,7 @@ namespace BrushwoodBuddies.lib.managers.game
                 && itemTypeIndex != (int)ItemHandler.ItemType.TradeKatana && itemTypeIndex != (int)ItemHandler.ItemType.TradeInsects && itemTypeIndex != (int)ItemHandler.ItemType.TradeFlint
                 && itemTypeIndex != (int)ItemHandler.ItemType.TradeGrindstone && itemTypeIndex != (int)ItemHandler.ItemType.TradeNest && itemTypeIndex != (int)ItemHandler.ItemType.TradeDice
                 && itemTypeIndex != (int)ItemHandler.ItemType.TradeCoin && itemTypeIndex != (int)ItemHandler.ItemType.ElevatorUp && itemTypeIndex != (int)ItemHandler.ItemType.ElevatorDown
-                && itemTypeIndex != (int)ItemHandler.ItemType.LayerUp && itemTypeIndex != (int)ItemHandler.ItemType.LayerDown;
+                && itemTypeIndex != (int)ItemHandler.ItemType.Upstairs && itemTypeIndex != (int)ItemHandler.ItemType.Downstairs;
         }
 
         /// <summary>
@@ -1229,7 +1229,7 @@ namespace BrushwoodBuddies.lib.managers.game
                 TileLayers[oldLayerIndex].Tiles[i] = Tiles[i];
                 Tiles[i] = TileLayers[index].Tiles[i];
 
-                if (up && tileTypeIndex == (int)TileHandler.TileType.LayerIndicatorUp || (!up && tileTypeIndex == (int)TileHandler.TileType.LayerIndicatorDown))
+                if (up && tileTypeIndex == (int)TileHandler.TileType.MageTowerStairsUp || (!up && tileTypeIndex == (int)TileHandler.TileType.MageTowerStairsDown))
                 {
                     itemTypeIndex = TileLayers[oldLayerIndex].Tiles[i].ItemTypeIndex;
                 }
@@ -1244,7 +1244,7 @@ namespace BrushwoodBuddies.lib.managers.game
             // carry the item over to the matching indicator tile.
             for (int i = 0; i < count; i++)
             {
-                if (!up && Tiles[i].TileTypeIndex == (int)TileHandler.TileType.LayerIndicatorUp || (up && Tiles[i].TileTypeIndex == (int)TileHandler.TileType.LayerIndicatorDown))
+                if (!up && Tiles[i].TileTypeIndex == (int)TileHandler.TileType.MageTowerStairsUp || (up && Tiles[i].TileTypeIndex == (int)TileHandler.TileType.MageTowerStairsDown))
                 {
                     Tiles[i].ItemTypeIndex = itemTypeIndex;
                 }

@@ -66,7 +66,7 @@ namespace BrushwoodBuddies.lib.managers
 
 			SlideTexts = new SlideTextHandler(3, 7);
 
-			BlackFade = new Overlay(new Color(38, 34, 43), 0.05f, TextureName.WhitePixel, RenderingLayer.Blackness);
+			BlackFade = new Overlay(new Color(38, 34, 43), 0.05f, TextureName.WhitePixel, (int)LayerType.Interface_3);
 
 			this.GuiElementLists = new GuiElementList[1];
 			this.GuiElementLists[(int)GuiElementListName.Something] = new GuiElementList(
@@ -188,8 +188,8 @@ namespace BrushwoodBuddies.lib.managers
 			IsIngameInteractionAllowed = !Messages.IsActive && !RecipeScreen.IsActive && !MainMenu.IsActive && !MainMenu.IsSubMenuShown && !EndingScreen.IsActive && !MainMenu.Options.IsActive;
 
 
-			M.Input.GlobalBlocks[(int)InputGlobalBlockType.Interface] = !M.Gui.IsIngameInteractionAllowed || M.Gui.RecipeScreen.IsActive;
-			M.Input.GlobalBlocks[(int)InputGlobalBlockType.Messages] = M.Gui.Messages.IsVisible;
+			M.Input.GlobalBlocks[(int)InputManagerImpl.BlockIndexType.Ingame] = !M.Gui.IsIngameInteractionAllowed || M.Gui.RecipeScreen.IsActive;
+			M.Input.GlobalBlocks[(int)InputManagerImpl.BlockIndexType.MainMenu] = M.Gui.Messages.IsVisible;
 		}
 
 		public override void draw(GameTime gameTime)
@@ -239,7 +239,7 @@ namespace BrushwoodBuddies.lib.managers
 				else
 				{
 					if (!M.Input.IsGamepadPrimaryUse)
-						M.Draw.draw(TextureName.Cursor, MouseHandler.MousePosition + new Vector2(-3, 0), null, Color.White, 0, Vector2.Zero, Vector2.One, RenderingLayer.Cursor);
+						M.Draw.draw(TextureName.Cursor, MouseHandler.MousePosition + new Vector2(-3, 0), null, Color.White, 0, Vector2.Zero, Vector2.One, (int)LayerType.Interface_3);
 				}
 			}
 

@@ -1,8 +1,6 @@
 using LORDELOR.managers.modding;
 using LORDELOR.common;
 
-using BrushwoodBuddies.lib.objects.resources;
-
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;

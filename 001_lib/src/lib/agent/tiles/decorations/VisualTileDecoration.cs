@@ -31,9 +31,9 @@ namespace BrushwoodBuddies.lib.agent.tiles.decorations
         public VisualTileDecoration(bool isObject, bool backgroundDecoration, 
             int sourceX, int sourceY, int sourceWidth, int sourceHeight)
             : base(new Visual.BasicProperties(
-            isObject ? (backgroundDecoration ? TextureName.BackgroundDecorations : TextureName.TileDecorations) : TextureName.FloorDecorations,
+            isObject ? (backgroundDecoration ? TextureName.TileDecorations2 : TextureName.TileDecorations) : TextureName.FloorDecorations,
             new Rectangle(sourceX, sourceY, sourceWidth, sourceHeight),
-            isObject ? DrawLayer.Decoration : DrawLayer.Floor))
+            isObject ? LayerType.Main : LayerType.Background))
         {
             this.IsObject = isObject;
 

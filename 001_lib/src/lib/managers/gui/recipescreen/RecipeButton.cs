@@ -56,7 +56,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
 
             HasEffectHighlight = false;
 
-            DynHoverScale = new LORDELOR.common.Dynamic(Dynamic.Style.EaseInOut,
+            DynHoverScale = new LORDELOR.common.Dynamic(Dynamic.Style.EasedInOut,
                                                  new float[] { 1.5f, 1.125f, 1.075f, 1.05f, 0.975f, 1 },
                                                  new float[] { 0.05f, 0.046f, 0.044f, 0.042f, 0.040f });
             DynHoverScale.setToEnd();
@@ -193,7 +193,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
             }
             else
             {                                          
-                M.Draw.drawSilhouette(spriteId, Position, Source, new Color(15, 20, 27, Color.A), Rotation, Origin, bounceAndPop, Layer);
+                M.Draw.drawSilhouette(spriteId, Position, Source, new Color(15, 20, 27, (int)Color.A), Rotation, Origin, bounceAndPop, Layer);
                 M.Draw.drawCentered(TextureName.Interface, Position, new Rectangle(258, 523, 50, 50), new Color(255, 255, 255, (int)Color.A), Rotation, bounceAndPop, Layer);
             }
 
@@ -201,7 +201,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
             {
                 if (IsSelected || IsHovered)
                 {
-                    M.Draw.drawTextCentered(FontName.Normal, M.Game.Items.ItemsByType[ItemIndex].Name, Position + new Vector2(0, -30), new Color(255, 255, 255, (int)Color.A), UtilMath.Rotation360 * -0.015f, Vector2.One, SpriteEffects.None, (IsSelected) ? 7 : 8, 2, new Color(15, 20, 27, Color.A));
+                    M.Draw.drawTextCentered(FontName.Normal, M.Game.Items.ItemsByType[ItemIndex].Name, Position + new Vector2(0, -30), new Color(255, 255, 255, (int)Color.A), UtilMath.Rotation360 * -0.015f, Vector2.One, SpriteEffects.None, (IsSelected) ? 7 : 8, 2, new Color(15, 20, 27, (int)Color.A));
                 }
             }
         }

@@ -82,7 +82,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
             IsActive = false;
             IsVisible = false;
 
-            Fade = new Dynamic(Dynamic.Style.EaseInOut,
+            Fade = new Dynamic(Dynamic.Style.EasedInOut,
                                new float[] { 0, 0.8f, 0.9f, 0.95f, 1 },
                                new float[] { 0.05f, 0.04f, 0.03f, 0.02f });
 

@@ -1,6 +1,5 @@
 namespace BrushwoodBuddies.lib.agent.creatures
 {
-    using BrushwoodBuddies.lib.config.internals;
     using BrushwoodBuddies.lib.managers;
     using BrushwoodBuddies.lib.managers.game;
     using LORDELOR;
@@ -68,7 +67,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
             Target = M.Map.Board.Tiles.Tiles[P.Reference.MoveDataIndex].BodilyPart.Center + M.Params.CreatureTilePointOffset + M.Params.OnTileCreatureOffsets[index];
 
             // creature boss offset
-            if ((AgentCreature.CreatureType)P.Reference.CreatureTypeIndex == AgentCreature.CreatureType.BossSkull)
+            if ((CreatureHandler.CreatureType)P.Reference.CreatureTypeIndex == CreatureHandler.CreatureType.BossSkull)
                 Target += getCreatureBossOffset();
 
             // face into the right direction
@@ -76,7 +75,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
                 P.Vis.faceLeft(false, false);
             else if (index == 2 || index == 4)
                 P.Vis.faceLeft(false, true);
-            if ((AgentCreature.CreatureType)P.Reference.CreatureTypeIndex == AgentCreature.CreatureType.BossSkull)
+            if ((CreatureHandler.CreatureType)P.Reference.CreatureTypeIndex == CreatureHandler.CreatureType.BossSkull)
                 P.Vis.faceLeft(false, true);
         }
 
@@ -163,7 +162,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
             }
 
             // in case this is the boss
-            if ((AgentCreature.CreatureType)P.Reference.CreatureTypeIndex == AgentCreature.CreatureType.BossSkull)
+            if ((CreatureHandler.CreatureType)P.Reference.CreatureTypeIndex == CreatureHandler.CreatureType.BossSkull)
             {
                 P.BodilyPart.Center = M.Map.Board.Tiles.TravelTile.BodilyPart.Center + getCreatureBossOffset() + new Vector2(10f, 0f);
             }

@@ -1,6 +1,5 @@
 namespace BrushwoodBuddies.lib.agent.creatures
 {
-    using BrushwoodBuddies.lib.config.debug;
     using BrushwoodBuddies.lib.managers;
     using LORDELOR;
     using LORDELOR.agent;

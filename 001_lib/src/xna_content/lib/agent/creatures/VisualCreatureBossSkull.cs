@@ -12,8 +12,8 @@ namespace BrushwoodBuddies.lib.agent.creatures
         private bool invisible;
 
         public VisualCreatureBossSkull() : base(new Row[]{
-            new Row(Row.AnimationType.INTERVAL_1, new Point(0, 1502), new Point(88, 109), UtilFlags.HORIZONTAL, 5, true, new int[]{ aStandingSpeed, aStandingSpeed, aStandingSpeed, aStandingSpeed, aStandingSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 1611), new Point(88, 109), UtilFlags.HORIZONTAL, 10, false, new int[]{ aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed })
+            new Row(Row.AnimationType.Looped, new Point(0, 1502), new Point(88, 109), UtilFlags.Direction.Right, 5, true, new int[]{ aStandingSpeed, aStandingSpeed, aStandingSpeed, aStandingSpeed, aStandingSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 1611), new Point(88, 109), UtilFlags.Direction.Right, 10, false, new int[]{ aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed, aDyingSpeed })
         })
         {
             Source = new Rectangle(0, 1502, 88, 109);

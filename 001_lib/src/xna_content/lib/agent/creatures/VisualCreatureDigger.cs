@@ -14,11 +14,11 @@ namespace BrushwoodBuddies.lib.agent.creatures
         public Dynamic ToolOffset;
 
         public VisualCreatureDigger() : base(new Row[]{
-            new Row(Row.AnimationType.LINEAR, new Point(0, 632), new Point(90, 65), UtilFlags.HORIZONTAL, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 697), new Point(90, 65), UtilFlags.HORIZONTAL, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 762), new Point(90, 65), UtilFlags.HORIZONTAL, 6, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 827), new Point(90, 65), UtilFlags.HORIZONTAL, 6, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.INTERVAL_2, new Point(0, 892), new Point(90, 65), UtilFlags.HORIZONTAL, 6, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
+            new Row(Row.AnimationType.Single, new Point(0, 632), new Point(90, 65), UtilFlags.Direction.Right, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 697), new Point(90, 65), UtilFlags.Direction.Right, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 762), new Point(90, 65), UtilFlags.Direction.Right, 6, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 827), new Point(90, 65), UtilFlags.Direction.Right, 6, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Times, new Point(0, 892), new Point(90, 65), UtilFlags.Direction.Right, 6, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
         })
         {
             Source = new Rectangle(0, 632, 90, 65);

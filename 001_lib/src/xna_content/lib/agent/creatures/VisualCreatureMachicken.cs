@@ -15,11 +15,11 @@ namespace BrushwoodBuddies.lib.agent.creatures
         public Agent Flame;
 
         public VisualCreatureMachicken() : base(new Row[]{
-            new Row(Row.AnimationType.LINEAR, new Point(0, 1232), new Point(57, 54), UtilFlags.HORIZONTAL, 20, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 1286), new Point(57, 54), UtilFlags.HORIZONTAL, 20, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 1340), new Point(57, 54), UtilFlags.HORIZONTAL, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 1394), new Point(57, 54), UtilFlags.HORIZONTAL, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.INTERVAL_2, new Point(0, 1448), new Point(57, 54), UtilFlags.HORIZONTAL, 8, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
+            new Row(Row.AnimationType.Single, new Point(0, 1232), new Point(57, 54), UtilFlags.Direction.Right, 20, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 1286), new Point(57, 54), UtilFlags.Direction.Right, 20, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 1340), new Point(57, 54), UtilFlags.Direction.Right, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 1394), new Point(57, 54), UtilFlags.Direction.Right, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Times, new Point(0, 1448), new Point(57, 54), UtilFlags.Direction.Right, 8, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
         })
         {
             Source = new Rectangle(0, 1232, 57, 54);
@@ -42,7 +42,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
 
             // init the flame
             Flame = new Agent("machicken_flame", null, new Bodily(0f, 0f, 14, 18), null, null, new VisualAnimated(new Row[]{
-                new Row(Row.AnimationType.INTERVAL_1, new Point(69, 23), new Point(14, 18), UtilFlags.HORIZONTAL, 9, false, new int[]{ aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame })
+                new Row(Row.AnimationType.Looped, new Point(69, 23), new Point(14, 18), UtilFlags.Direction.Right, 9, false, new int[]{ aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame, aFlame })
             }, new Visual.BasicProperties(TextureName.Creatures, Layer)), null);
             ((VisualAnimated)Flame.VisualPart).animate(0);
         }
@@ -67,7 +67,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
             {
                 if (Rows[CurrentRowIndex].CurrentFrame == 0 || Rows[CurrentRowIndex].CurrentFrame == 4)
                 {
-                    M.Sound.play("100_boink", 0.2f, 0.5f);
+                    M.Sound.play((int)SoundName.Step, 0.2f, 0.5f);
                 }
             }
         }

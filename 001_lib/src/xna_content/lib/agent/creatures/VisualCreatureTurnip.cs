@@ -13,11 +13,11 @@ namespace BrushwoodBuddies.lib.agent.creatures
         public Dynamic ToolRotation;
 
         public VisualCreatureTurnip() : base(new Row[]{
-            new Row(Row.AnimationType.LINEAR, new Point(0, 377), new Point(52, 51), UtilFlags.HORIZONTAL, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 428), new Point(52, 51), UtilFlags.HORIZONTAL, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 479), new Point(52, 51), UtilFlags.HORIZONTAL, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.LINEAR, new Point(0, 530), new Point(52, 51), UtilFlags.HORIZONTAL, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
-            new Row(Row.AnimationType.INTERVAL_2, new Point(0, 581), new Point(52, 51), UtilFlags.HORIZONTAL, 10, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
+            new Row(Row.AnimationType.Single, new Point(0, 377), new Point(52, 51), UtilFlags.Direction.Right, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 428), new Point(52, 51), UtilFlags.Direction.Right, 18, false, new int[]{ aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed, aStandSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 479), new Point(52, 51), UtilFlags.Direction.Right, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Single, new Point(0, 530), new Point(52, 51), UtilFlags.Direction.Right, 9, false, new int[]{ aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed, aWalkSpeed }),
+            new Row(Row.AnimationType.Times, new Point(0, 581), new Point(52, 51), UtilFlags.Direction.Right, 10, false, new int[]{ aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed, aCheerSpeed }, 3)
         })
         {
             Source = new Rectangle(0, 377, 52, 51);
@@ -56,7 +56,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
             {
                 if (Rows[CurrentRowIndex].CurrentFrame == 0 || Rows[CurrentRowIndex].CurrentFrame == 3)
                 {
-                    M.Sound.play("100_boink", 0.2f, 0.5f);
+                    M.Sound.play((int)SoundName.Step, 0.2f, 0.5f);
                 }
             }
         }

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using LORDELOR.common.graph;
 using LORDELOR.common;
-using LORDELOR.common.Delegates;
+using static LORDELOR.common.Delegates;
 
 namespace LORDELOR.agent.logical
 {

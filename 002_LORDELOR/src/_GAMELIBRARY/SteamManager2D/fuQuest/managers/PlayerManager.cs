@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using LORDELOR.managers.input;
 using LORDELOR.agent;
 using LORDELOR.managers.player;
-using LORDELOR.agent.obj;
 
 using Steamworks;
 

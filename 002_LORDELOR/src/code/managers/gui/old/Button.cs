@@ -5,7 +5,6 @@ using LORDELOR.agent;
 using LORDELOR.common;
 using LORDELOR.managers;
 using Microsoft.Xna.Framework.Graphics;
-using Manager2D;
 using LORDELOR.agent.visual;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;

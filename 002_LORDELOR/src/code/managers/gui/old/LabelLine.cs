@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using LORDELOR.agent;
 using LORDELOR.common;
 using LORDELOR.managers;
-using Manager2D;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR.agent.visual;
 using Microsoft.Xna.Framework.Input;

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using LORDELOR.managers;
 using LORDELOR.common;
 using Microsoft.Xna.Framework.Input;
-using Manager2D;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace LORDELOR.managers.gui.old

@@ -1,5 +1,4 @@
 using System;
-using Manager2D;
 using LORDELOR.agent;
 using LORDELOR.agent.visual;
 using Microsoft.Xna.Framework;

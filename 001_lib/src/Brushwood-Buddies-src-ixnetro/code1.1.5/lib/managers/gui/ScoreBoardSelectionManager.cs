@@ -3,21 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using LORDELOR;
 using LORDELOR.common;
-using LORDELOR.game;
-using LORDELOR.managers.cst;
 using LORDELOR.managers.gui;
 using LORDELOR.managers.gui.text;
-using BrushwoodBuddies.lib.game;
-using BrushwoodBuddies.lib.game.state;
 using BrushwoodBuddies.lib.managers.game;
-using BrushwoodBuddies.lib.managers.game.audio;
-using BrushwoodBuddies.lib.managers.game.draw;
 using BrushwoodBuddies.lib.managers.game.scenario;
-using BrushwoodBuddies.src.managers.game;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using BrushwoodBuddies.lib.game.events.eventhandlers;
 
 namespace BrushwoodBuddies.lib.managers.gui
 {
@@ -51,7 +43,7 @@ namespace BrushwoodBuddies.lib.managers.gui
                 AltSource = new Rectangle(301, 0, MConstants.ButtonSize - 1, MConstants.ButtonSize - 1),
                 Tag = id,
                 OnLeftClick = clickBoardButton,
-                FontId = FontId.Normal,
+                FontId = (int)FontName.Normal,
                 Text = label,
 
                 IsTextShown = false,
@@ -59,7 +51,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
                 IconOffset = new Vector2(58f, 57f),
                 IsIconShown = true,
-                IconTextureId = SpriteId.SpriteSheet,
+                IconTextureId = (int)TextureName.Interface,
 
                 HasEffectHighlight = false,
                 IsChangingOnHover = true,

@@ -4,17 +4,9 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LORDELOR;
 using LORDELOR.common;
-using LORDELOR.game;
-using LORDELOR.managers.cst;
 using LORDELOR.managers.gui;
-using LORDELOR.sub_platform;
-using BrushwoodBuddies.lib.game;
-using BrushwoodBuddies.lib.game.state;
 using BrushwoodBuddies.lib.managers.game;
-using BrushwoodBuddies.lib.managers.game.audio;
-using BrushwoodBuddies.lib.managers.game.draw;
 using BrushwoodBuddies.lib.managers.game.scenario;
-using BrushwoodBuddies.src.managers.game;
 using System.Dynamic;
 
 namespace BrushwoodBuddies.lib.managers.gui
@@ -39,7 +31,7 @@ namespace BrushwoodBuddies.lib.managers.gui
                 AltSource = new Rectangle(1502, 151, MConstants.ButtonSize - 1, MConstants.ButtonSize - 1),
                 Tag = id,
                 OnLeftClick = clickBoardButton,
-                FontId = FontId.Normal,
+                FontId = (int)FontName.Normal,
                 Text = UtilFormat.toString(id),
 
                 IsTextShown = false,
@@ -120,14 +112,14 @@ namespace BrushwoodBuddies.lib.managers.gui
                                     button.IconSource = M.Game.Items.ItemsByType[currentItemId].getSource();
                                     button.IsIconShown = true;
                                     button.IsAltSourceInUse = false;
-                                    button.IconTextureId = SpriteId.ItemSpriteSheet;
+                                    button.IconTextureId = (int)TextureName.Items;
                                     button.AdditionalTag = 1;
                                 }
                                 else
                                 {
                                     button.IsIconShown = false;
                                     button.IsAltSourceInUse = true;
-                                    button.IconTextureId = SpriteId.SpriteSheet;
+                                    button.IconTextureId = (int)TextureName.Interface;
                                     button.AdditionalTag = 0;
                                 }
 
@@ -224,7 +216,7 @@ namespace BrushwoodBuddies.lib.managers.gui
         {
             if (M.Params.IsDemo && sender.Tag > 10)
             {
-                M.Gui.Messages.show(M.Gui.MainMenu.demoMessage, MessageHandler.EventId6);
+                M.Gui.Messages.show(M.Gui.MainMenu.demoMessage, 6);
                 return;
             }
 

@@ -59,7 +59,7 @@ namespace BrushwoodBuddies.lib.managers.game
                     M.Game.State.Board.discoverAvailableItems();
 
 
-                    if (M.Game.State.ScenarioTypeIndex == (int)Scenario.Type.Campaign)
+                    if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
                     {
                         int overscrollIndex = M.Game.State.BoardIndexPlayedMax;
                         int boardIndex = M.Game.State.BoardIndex;
@@ -144,18 +144,18 @@ namespace BrushwoodBuddies.lib.managers.game
                     if (M.Game.State.Scenario.IsModded ||
                         (!M.Game.State.Scenario.IsModded &&
                         !M.Game.State.Scenario.IsScoreMode &&
-                        M.Game.State.Scenario.TypeIndex != (int)Scenario.Type.Tutorial))
+                        M.Game.State.Scenario.TypeIndex != (int)ScenarioHandler.ScenarioType.MainMenu))
                     {
                         M.Game.Player.notifyItemAppearance((int)data,true);
                     }
                     if (M.Steam.IsActive &&
                         !M.Game.State.Scenario.IsModded)
                     {
-                        if ((int)data == (int)ItemHandler.ItemType.Cute)
+                        if ((int)data == (int)ItemHandler.ItemType.Rabbit)
                         {
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_CUTERABBIT.ToString());
                         }
-                        else if ((int)data == (int)ItemHandler.ItemType.Dead)
+                        else if ((int)data == (int)ItemHandler.ItemType.DeadRabbit)
                         {
                             M.Steam.unlockAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_DEADRABBIT.ToString());
                         }

@@ -98,7 +98,7 @@ namespace BrushwoodBuddies.lib.managers.game
             IsInBoardStartingMode = true;
             boardIndex = UtilMath.force(boardIndex, 1, Scenario.MaxBoardCount);
             BoardIndex = boardIndex;
-            if (M.Game.State.ScenarioTypeIndex == (int)Scenario.Type.Campaign)
+            if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 BoardIndexPlayedMax = UtilMath.max(BoardIndexPlayedMax, BoardIndex);
             }
@@ -114,7 +114,7 @@ namespace BrushwoodBuddies.lib.managers.game
             }
             IsInBoardStartingMode = false;
 
-            if (M.Game.State.Scenario.TypeIndex == (int)Scenario.Type.Campaign && !M.Game.State.Scenario.IsModded)
+            if (M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1 && !M.Game.State.Scenario.IsModded)
             {
                 M.Game.Player.Achievements.notifyState(AchievementManager.AchievementType.Vagabond, BoardIndex - 1, true);
                 M.Steam.setStat(SteamManagerImpl.SteamStatFlagType.CampaignBoardsSolved.ToString(), (BoardIndex - 1));
@@ -137,7 +137,7 @@ namespace BrushwoodBuddies.lib.managers.game
 
         public void restart()
         {
-            if (ScenarioTypeIndex == (int)Scenario.Type.Campaign)
+            if (ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 M.Steam.changeStat(SteamManagerImpl.SteamStatFlagType.LevelRestartedCampaign.ToString(), 1);
             }
@@ -151,7 +151,7 @@ namespace BrushwoodBuddies.lib.managers.game
             {
                 changeBoard(BoardIndex, false);
             }
-            else if (ScenarioTypeIndex == (int)Scenario.Type.Campaign)
+            else if (ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 changeBoard(BoardIndex, false);
             }
@@ -174,7 +174,7 @@ namespace BrushwoodBuddies.lib.managers.game
 
         public void update(GameTime gameTime)
         {
-            if (M.Game.Player != null && ScenarioTypeIndex != (int)Scenario.Type.Tutorial)
+            if (M.Game.Player != null && ScenarioTypeIndex != (int)ScenarioHandler.ScenarioType.MainMenu)
             {
                 M.Game.Player.TimeIngame += (int)gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f;
             }

@@ -164,7 +164,7 @@ namespace BrushwoodBuddies.lib.managers.game
             }
             else
             {
-                TileTypeIndex = (int)TileHandler.TileType.Default; //robustness
+                TileTypeIndex = (int)TileHandler.TileType.ForestTrees; //robustness
             }
 
             int val1 = 1;
@@ -174,7 +174,7 @@ namespace BrushwoodBuddies.lib.managers.game
             }
             else
             {
-                ItemTypeIndex = (int)ItemHandler.ItemType.Default;  //robustness
+                ItemTypeIndex = (int)ItemHandler.ItemType.None;  //robustness
             }
         }
 
@@ -242,11 +242,11 @@ namespace BrushwoodBuddies.lib.managers.game
 
         public void sampleItem(int tileTypeIndex)
         {
-            if (M.Game.State.Scenario.TypeIndex == (int)Scenario.Type.Campaign)
+            if (M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 sampleCampaignHack(tileTypeIndex);
             }
-            else if (M.Game.State.Scenario.TypeIndex == (int)Scenario.Type.Modded ||
+            else if (M.Game.State.Scenario.IsModded ||
                      M.Game.State.Scenario.TypeIndex == 3)
             {
                 sampleScoreModeHack(tileTypeIndex);
@@ -267,7 +267,7 @@ namespace BrushwoodBuddies.lib.managers.game
         {
             if (M.Game.State.BoardIndex == 2)
             {                
-                ItemTypeIndex = (int)ItemHandler.ItemType.ChocolateSmudger;
+                ItemTypeIndex = (int)ItemHandler.ItemType.Tree;
                 return;
             }
             ItemTypeIndex = M.Game.Tiles.ItemSamplers[tileTypeIndex].sampleOutcome();

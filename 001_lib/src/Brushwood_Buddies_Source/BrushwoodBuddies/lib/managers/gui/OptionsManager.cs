@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using BrushwoodBuddies.lib.basics;
 using LORDELOR;
 using LORDELOR.common;
 using LORDELOR.managers.gui;
 using LORDELOR.managers.input;
-using LORDELOR.managers.utils;
 using Steamworks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

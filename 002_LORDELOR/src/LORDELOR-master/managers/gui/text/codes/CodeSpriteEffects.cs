@@ -1,4 +1,5 @@
 using LORDELOR.common;
+using LORDELOR.managers.gui.text.textelements;
 using Microsoft.Xna.Framework.Graphics;
 using System;
 

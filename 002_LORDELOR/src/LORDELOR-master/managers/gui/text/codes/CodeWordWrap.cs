@@ -1,4 +1,5 @@
 using LORDELOR.common;
+using LORDELOR.managers.gui.text.textelements;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

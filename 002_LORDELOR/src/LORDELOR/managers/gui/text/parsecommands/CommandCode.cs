@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using LORDELOR.common;
 using LORDELOR.managers.gui.text.codes;
+using LORDELOR.managers.gui.text.textelements;
 
 namespace LORDELOR.managers.gui.text.parsecommands
 {

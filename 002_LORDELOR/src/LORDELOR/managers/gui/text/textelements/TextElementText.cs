@@ -180,7 +180,7 @@ namespace LORDELOR.managers.gui.text.textelements
                 {
                     texts.Add(Text.Substring(0, i));
                     Text = Text.Substring(i, Text.Length - i);
-                    i = 0;
+                    i = -1;
                 }
                 else if (i == Text.Length - 1)
                 {

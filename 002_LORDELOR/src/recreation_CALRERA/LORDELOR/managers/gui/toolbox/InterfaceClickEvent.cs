@@ -42,7 +42,7 @@ namespace LORDELOR.managers.gui.toolbox
             this.Region = region.clone();
             this.clickMethod = clickMethod;
             this.screenRelated = screenRelated;
-            input = new InputMouse(PlayerInput.UsePressLock.Yes, region.clone(), screenRelated, InputMouse.MouseEvent.LeftClick);
+            input = new InputMouse(PlayerInput.UsePressLock.IsPressLocked, region.clone(), screenRelated, InputMouse.MouseEvent.LeftClick);
             EffectId = effectId;
             SoundId = soundId;
             this.hookedClickMethod = hookedClickMethod;

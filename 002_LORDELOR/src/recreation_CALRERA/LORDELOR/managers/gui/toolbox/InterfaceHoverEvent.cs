@@ -54,7 +54,7 @@ namespace LORDELOR.managers.gui.toolbox
             this.Region = region.clone();
             this.hoverMethod = hoverMethod;
             this.screenRelated = screenRelated;
-            input = new InputMouse(PlayerInput.UsePressLock.No, region.clone(), screenRelated, InputMouse.MouseEvent.Hover);
+            input = new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, region.clone(), screenRelated, InputMouse.MouseEvent.Hover);
             EffectId = effectId;
             SoundId = soundId;
             this.hookedHoverMethod = hookedHoverMethod;

@@ -70,14 +70,14 @@ namespace LORDELOR.managers.gui.toolbox
             this.axis = axis;
             this.slideMethod = slideMethod;
             this.screenRelated = screenRelated;
-            inputStart = new InputMouse(PlayerInput.UsePressLock.Yes, region.clone(), screenRelated, InputMouse.MouseEvent.LeftClick);
-            inputEnd = new InputMouse(PlayerInput.UsePressLock.Yes, region.clone(), screenRelated, InputMouse.MouseEvent.LeftDragStart);
+            inputStart = new InputMouse(PlayerInput.UsePressLock.IsPressLocked, region.clone(), screenRelated, InputMouse.MouseEvent.LeftClick);
+            inputEnd = new InputMouse(PlayerInput.UsePressLock.IsPressLocked, region.clone(), screenRelated, InputMouse.MouseEvent.LeftDragStart);
             EffectId = effectId;
             SoundId = soundId;
             this.hookedSlideMethod = hookedSlideMethod;
             dragStart = Vector2.Zero;
             RegionBox regionBox = (RegionBox)Region;
-            slideLength = (this.axis == UtilFlags.Axis.X ? regionBox.Width : regionBox.Height);
+            slideLength = (this.axis == UtilFlags.Axis.Horizontal ? regionBox.Width : regionBox.Height);
             _state = 0;
             inputLocked = true;
         }
@@ -98,7 +98,7 @@ namespace LORDELOR.managers.gui.toolbox
                 if (inputEnd.Active && !inputLocked) {
                     Vector2 dragOffset = Manager2D.GuiManager.CursorPosition - dragStart;
                     dragStart = Manager2D.GuiManager.CursorPosition; // next drag will start where left the last one
-                    float stateIncrease = UtilMath.force((axis == UtilFlags.Axis.X ?
+                    float stateIncrease = UtilMath.force((axis == UtilFlags.Axis.Horizontal ?
                                                                   dragOffset.X :
                                                                   dragOffset.Y) / slideLength,
                                                          -1, 1);

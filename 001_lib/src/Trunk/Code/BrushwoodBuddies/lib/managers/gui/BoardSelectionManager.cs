@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using LORDELOR.managers.scene;
 using LORDELOR.managers.gui;
-using LORDELOR.backend.format;
 using LORDELOR.common;
 
-using BrushwoodBuddies.lib.scripts;
-using BrushwoodBuddies.lib.scripts.recorder;
 
 
 

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using LORDELOR.backend.format;
 using LORDELOR.managers.gui;
 using LORDELOR.common;
-using LORDELOR.managers.scene;
 
 using BrushwoodBuddies.lib.managers.game;
 using BrushwoodBuddies.lib.managers.gui;

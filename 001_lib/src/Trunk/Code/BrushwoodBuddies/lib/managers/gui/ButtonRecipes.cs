@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 
 using LORDELOR.common;
 using LORDELOR.managers.gui;
-using LORDELOR.managers.scene;
 
 
 namespace BrushwoodBuddies.lib.managers.gui

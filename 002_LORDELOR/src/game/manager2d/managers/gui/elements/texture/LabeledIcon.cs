@@ -274,15 +274,15 @@ namespace LORDELOR.managers.gui
 
             InputHover = new PlayerInput(
                 "", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.Hover), null, null, true
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.Hover), null, null, true
             );
             InputHoverEnter = new PlayerInput(
                 "", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverEnter), null, null, true
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverEnter), null, null, true
             );
             InputHoverLeave = new PlayerInput(
                 "", 0, null, null,
-                new InputMouse(PlayerInput.UsePressLock.No, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverLeave), null, null, true
+                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.HoverLeave), null, null, true
             );
 
             Inputs = new List<PlayerInput>() { InputHover, InputHoverEnter, InputHoverLeave };

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using LORDELOR.managers;
+using LORDELOR.managers.draw;
+using LORDELOR.managers.gui.text;
+using LORDELOR.managers.gui.text.textelements;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace BrushwoodBuddies.Tests.engine
+{
+    public class TextTests
+    {
+        // font 0: every printable character 10 px wide, lines 20 px high; built without a GraphicsDevice
+        class TestFonts : FontManager
+        {
+            public TestFonts() : base("", new IdFont[0], Color.White, 0)
+            {
+                List<char> chars = Enumerable.Range(32, 95).Select(c => (char)c).ToList();
+                List<Rectangle> glyphs = chars.Select(c => new Rectangle(0, 0, 10, 20)).ToList();
+                fonts = new[] { new SpriteFont(null, glyphs, glyphs, chars, 20, 0, chars.Select(c => new Vector3(0, 10, 0)).ToList(), '?') };
+            }
+        }
+        class TestDraw : DrawManager { }
+
+        readonly TextParser parser = new TextParser();
+
+        public TextTests()
+        {
+            Manager2D.DrawManager = new TestDraw { Fonts = new TestFonts() };
+        }
+
+        [Fact]
+        public void codesGiveTheirLinesAndElements()
+        {
+            List<TextLine> lines = parser.parse("Hi [color=255,0,0]red[/]|[scale=2,2,true,true]big[/] [icon=0,0,0,16,16]!", 0, false, 0);
+
+            Assert.Equal(2, lines.Count);
+            Assert.Equal(new[] { "Hi ", "red" }, lines[0].Elements.Select(e => ((TextElementText)e).Text));
+            Assert.False(lines[0].Elements[0].UseCustomColor);
+            Assert.Equal(Color.Red, lines[0].Elements[1].Colour);
+
+            List<TextElement> second = lines[1].Elements;
+            Assert.Equal(4, second.Count);
+            Assert.Equal(new Vector2(60, 40), second[0].ScaledSize);
+            Assert.Equal(40, lines[1].Size.Y);
+            TextElementIcon icon = Assert.IsType<TextElementIcon>(second[2]);
+            Assert.Equal(new Rectangle(0, 0, 16, 16), icon.Source);
+            Assert.Equal(new Vector2(16, 16), icon.ScaledSize);
+            Assert.Equal("!", ((TextElementText)second[3]).Text);
+        }
+
+        [Fact]
+        public void wordWrapSplitsAtTheForcedWidth()
+        {
+            List<TextLine> lines = parser.parse("aaa bbb ccc", 0, true, 75);
+
+            Assert.Equal(new[] { "aaa", "bbb ccc" }, lines.Select(l => l.ToString()));
+            Assert.All(lines, l => Assert.True(l.Size.X <= 75));
+        }
+
+        [Fact]
+        public void plainTextGivesOnePlainElement()
+        {
+            List<TextLine> lines = parser.parse("Hello world", 0, false, 0);
+
+            TextElementText element = Assert.IsType<TextElementText>(Assert.Single(Assert.Single(lines).Elements));
+            Assert.Equal("Hello world", element.Text);
+            Assert.False(element.UseCustomColor);
+            Assert.Equal(Vector2.One, element.Scale);
+            Assert.Equal(new Vector2(110, 20), element.ScaledSize);
+        }
+    }
+}
