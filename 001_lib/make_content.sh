@@ -45,7 +45,8 @@ for name, size in {'Normal': 16, 'Numbers': 20, 'SmallNumbers': 14, 'BigNumbers'
 open(work + '/content.rsp', 'w').write('\n'.join(mgcb) + '\n')
 PY
 (cd $work && mgcb -@:content.rsp)
-# effects/dummy: an .xnb whose one object is read by EffectReader (int length, then the compiled effect);
+# effects/dummy: an .xnb whose one object is read by EffectReader (int length, then the compiled effect: MonoGame's
+# sprite pixel shader);
 # the sounds: .xnb read by SoundEffectReader (format, 0.1 s of 16-bit mono silence, loop, duration), as the
 # pipeline's own audio import needs ffmpeg
 mkdir -p $work/fx && cat > $work/fx/fx.csproj <<'XML'
@@ -53,7 +54,7 @@ mkdir -p $work/fx && cat > $work/fx/fx.csproj <<'XML'
 <ItemGroup><PackageReference Include="MonoGame.Framework.DesktopGL" Version="3.8.1.303" /></ItemGroup></Project>
 XML
 cat > $work/fx/Program.cs <<'CS'
-using System.IO; using System.Text;
+using System; using System.IO; using System.Text;
 void xnb(string path, string reader, byte[] obj) {
   var body = new MemoryStream(); var w = new BinaryWriter(body);
   w.Write((byte)1); w.Write(reader); w.Write(0); w.Write((byte)0); w.Write((byte)1); w.Write(obj); w.Flush();
@@ -62,6 +63,10 @@ void xnb(string path, string reader, byte[] obj) {
 }
 var s = typeof(Microsoft.Xna.Framework.Game).Assembly.GetManifestResourceStream("Microsoft.Xna.Framework.Platform.Graphics.Effect.Resources.SpriteEffect.ogl.mgfxo");
 var fx = new MemoryStream(); s.CopyTo(fx);
+// pixel shader only: the pass's vertex shader index becomes -1, so SpriteBatch keeps its own vertex shader
+// (with its transform); a new effect key keeps it apart from SpriteBatch's cached SpriteEffect
+var code = fx.GetBuffer(); var at = fx.ToArray().AsSpan().IndexOf("\vSpriteBatch"u8) + 12 + 4 + 4 + 1 + 4;
+BitConverter.GetBytes(-1).CopyTo(code, at); code[6] ^= 0x5a;
 var e = new MemoryStream(); var ew = new BinaryWriter(e); ew.Write((int)fx.Length); ew.Write(fx.ToArray());
 xnb(args[0] + "/effects/dummy.xnb", "Microsoft.Xna.Framework.Content.EffectReader", e.ToArray());
 var snd = new MemoryStream(); var sw = new BinaryWriter(snd);
