@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+// the engine and the game keep their managers in static fields: tests run one after the other
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BrushwoodBuddies.Tests
+{
+    /// <summary>
+    /// Starts the one Game1 of the test run as Program.Main does (in a window: DISPLAY must name an X server,
+    /// .ci/run starts Xvfb), with its user data in a folder of its own, and runs frames of it.
+    /// </summary>
+    public static class GameRun
+    {
+        public static readonly string UserData = Directory.CreateTempSubdirectory("bb_userdata").FullName;
+        private static Game1 game;
+
+        public static Game1 Game
+        {
+            get
+            {
+                if (game == null)
+                {
+                    Environment.SetEnvironmentVariable("XDG_DATA_HOME", UserData);
+                    Environment.SetEnvironmentVariable("ALSOFT_DRIVERS", "null");
+                    Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+                    game = new Game1();
+                    frames(2);
+                }
+                return game;
+            }
+        }
+
+        /// <summary>Runs the given number of frames (update and draw), as the game loop does.</summary>
+        public static void frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                (game ?? Game).RunOneFrame();
+        }
+
+        /// <summary>The crash logs the game wrote (Game1 catches every exception of a frame into one).</summary>
+        public static string[] CrashLogs
+        {
+            get
+            {
+                string folder = Path.Combine(UserData, "BrushwoodBuddies", "crashlogs");
+                return Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            }
+        }
+    }
+}
