@@ -16,6 +16,7 @@ namespace BrushwoodBuddies.Tests
     {
         public static readonly string UserData = Directory.CreateTempSubdirectory("bb_userdata").FullName;
         private static Game1 game;
+        private static LORDELOR.managers.Options options;
 
         public static Game1 Game
         {
@@ -27,17 +28,33 @@ namespace BrushwoodBuddies.Tests
                     Environment.SetEnvironmentVariable("ALSOFT_DRIVERS", "null");
                     Directory.SetCurrentDirectory(AppContext.BaseDirectory);
                     game = new Game1();
-                    frames(2);
+                    game.RunOneFrame();
+                    options = LORDELOR.managers.Manager2D.Opts;
+                    frames(1);
                 }
+                join();
                 return game;
             }
+        }
+
+        /// <summary>
+        /// Joins the game's own managers and options again (as Game1.LoadContent does), in case an engine test
+        /// left stand-ins of its own in Manager2D.
+        /// </summary>
+        public static void join()
+        {
+            LORDELOR.managers.Manager2D.intialize(lib.managers.M.Input, lib.managers.M.Map, lib.managers.M.Player,
+                lib.managers.M.Screen, lib.managers.M.Sound, lib.managers.M.Game, lib.managers.M.Debug,
+                lib.managers.M.Gui, lib.managers.M.Draw, lib.managers.M.Modding, lib.managers.M.Steam);
+            LORDELOR.managers.Manager2D.Opts = options;
         }
 
         /// <summary>Runs the given number of frames (update and draw), as the game loop does.</summary>
         public static void frames(int count)
         {
+            _ = Game;
             for (int i = 0; i < count; i++)
-                (game ?? Game).RunOneFrame();
+                game.RunOneFrame();
         }
 
         /// <summary>The crash logs the game wrote (Game1 catches every exception of a frame into one).</summary>

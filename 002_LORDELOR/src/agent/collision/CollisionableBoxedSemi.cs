@@ -31,7 +31,7 @@ namespace LORDELOR.agent.collision {
 
 		protected override void preCollisionCheck() {
 			if (!ignorePreCollisionCheck) {
-				float parB = Parent.BodilyPart.Position.Y + Parent.MovablePart.NextTranslation.Y + Parent.BodilyPart.Size.Y;
+				float parB = Parent.BodilyPart.Position.Y + Parent.BodilyPart.Size.Y;
 
 				List<Agent> addTargets = new List<Agent>();
 				foreach (Tile tile in storedGroundTiles) {

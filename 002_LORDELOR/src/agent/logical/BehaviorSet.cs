@@ -56,7 +56,6 @@ namespace LORDELOR.agent.logical {
 			foreach (Behavior behavior in behaviors) {
 				if (behavior.Name == id) {
 					currentBehavior = behavior;
-					break;
 				} else { // Resets all behaviors that are not the new one.
 					behavior.reset();
 				}

@@ -377,7 +377,7 @@ namespace LORDELOR.managers.gui
 			int height = FullSource.Height;
 			if( FillingDirection == UtilFlags.Direction.Right )
 			{
-				int fillability = UtilMath.roundAndForce( (1f - progress) * width, 0, width );
+				int fillability = UtilMath.roundAndForce( progress * width, 0, width );
 				CurrentEmptySource = new Rectangle( fillability, 0, width - fillability, height );
 				CurrentFullSource = new Rectangle( 0, 0, fillability, height );
 			}
@@ -389,7 +389,7 @@ namespace LORDELOR.managers.gui
 			}
 			else if( FillingDirection == UtilFlags.Direction.Down )
 			{
-				int fillability = UtilMath.roundAndForce( (1f - progress) * height, 0, height );
+				int fillability = UtilMath.roundAndForce( progress * height, 0, height );
 				CurrentEmptySource = new Rectangle( 0, fillability, width, height - fillability );
 				CurrentFullSource = new Rectangle( 0, 0, width, fillability );
 			}

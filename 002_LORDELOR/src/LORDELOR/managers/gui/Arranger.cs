@@ -300,14 +300,14 @@ namespace LORDELOR.managers.gui
                 if (this.Arrangement == ArrangementType.Vertical)
                 {
                     this.elements[i].Position = this.Position + (i > 0 ?
-                        new Vector2(0, i * (this.elements[i - 1].Size.Y + this.Gap))
+                        new Vector2(0, accumH - this.elements[i].Size.Y + i * this.Gap)
                         : Vector2.Zero);
                 }
                 //the horizontal arrangement places each element next to the other
                 else if (this.Arrangement == ArrangementType.Horizontal)
                 {
                     this.elements[i].Position = this.Position + (i > 0 ?
-                        new Vector2(i * (this.elements[i - 1].Size.X + this.Gap), 0)
+                        new Vector2(accumW - this.elements[i].Size.X + i * this.Gap, 0)
                         : Vector2.Zero);
                 }
 

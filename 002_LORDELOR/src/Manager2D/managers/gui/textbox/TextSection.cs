@@ -197,7 +197,7 @@ namespace LORDELOR.managers.gui.textbox
 
         public void applyConfiguration(TextConfiguration config)
         {
-            init(CurrentProgressText, config.ForegroundColor, config.Font, config.SectionWidth, config.SectionPaddingTop, config.SectionPaddingLeft, config.LineSpacing, config.FullyProgressed, config.WrapWords, config.Centered, null, 0, -1);
+            init(TrueText, config.ForegroundColor, config.Font, config.SectionWidth, config.SectionPaddingTop, config.SectionPaddingLeft, config.LineSpacing, config.FullyProgressed, config.WrapWords, config.Centered, null, 0, -1);
         }
 
         #endregion

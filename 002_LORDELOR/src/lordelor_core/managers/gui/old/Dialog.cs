@@ -158,7 +158,7 @@ namespace LORDELOR.managers.gui.old {
                 button.handleInputs(gameTime);
             }
 
-            if (buttons.Length > 0 && KeyboardHandler.isStarted(Keys.Enter)) { buttons[0].click(buttons[0].Name); }
+            if (buttons.Length > 0 && KeyboardHandler.isStarted(Keys.Enter)) { buttons[0].ClickEvent.click(); }
 
             foreach (InterfaceElement elem in content) {
                 elem.handleInputs(gameTime);

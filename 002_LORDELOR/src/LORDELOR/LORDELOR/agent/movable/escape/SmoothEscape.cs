@@ -41,7 +41,7 @@ namespace LORDELOR.agent.movable.escape
             if (parent.CollisionablePart != null 
                 && parent.CollisionablePart.collideGetTargets(parent.CollisionablePart.CollisionTargets, nextTranslation).Count > 0)
             {
-                List<CollisionResult> col = new List<CollisionResult>();
+                List<CollisionResult> col = parent.CollisionablePart.collideGetTargets(parent.CollisionablePart.CollisionTargets, nextTranslation);
 
                 targets = parent.CollisionablePart.CollisionTargets;
 

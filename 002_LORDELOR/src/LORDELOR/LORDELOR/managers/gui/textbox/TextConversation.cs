@@ -72,6 +72,7 @@ namespace LORDELOR.managers.gui.textbox {
 		
 		public override void show() {
 			Visible = true;
+			currentTextBox.reset(true);
 		}
 
 		public override void hide() {

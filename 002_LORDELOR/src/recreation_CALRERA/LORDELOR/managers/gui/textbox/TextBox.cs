@@ -162,8 +162,6 @@ namespace LORDELOR.managers.gui.textbox
             AppearingCall = appearingCall;
             ClosingCall = closingCall;
 
-            progressable = true;
-
             this.textLayer = textLayer;
             this.Padding = padding;
             if (defaultSelectionSet != null) {
@@ -180,6 +178,7 @@ namespace LORDELOR.managers.gui.textbox
             this.optionEvaluator = optionEvaluator;
 
             updateText(sections);
+            progressable = true;
         }
 
 
@@ -237,7 +236,7 @@ namespace LORDELOR.managers.gui.textbox
 
         private void updateProgress()
         {
-            if (progressable && !IsFullyProgressed) {
+            if (progressable) {
                 int totalLength = 0;
                 foreach (TextSection section in textSections) {
                     totalLength += section.TrueTextLength;
