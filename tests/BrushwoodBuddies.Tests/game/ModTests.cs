@@ -27,10 +27,14 @@ namespace BrushwoodBuddies.Tests.game
             writeMod(Path.Combine(userData, "mods", "_hidden"), "modtest_hidden");
             writeMod(Path.Combine(userData, "mods", "nomodxml"), null);
 
+            Options gameOptions = Manager2D.Opts;
+            ModdingManager gameModding = Manager2D.ModdingManager;
             Manager2D.Opts = new Options("BrushwoodBuddiesTests", 800, 600) { UserDataFolderPath = userData };
             ModdingManager modding = new ModdingManager();
             Manager2D.ModdingManager = modding;
             modding.loadMods();
+            Manager2D.Opts = gameOptions;
+            Manager2D.ModdingManager = gameModding;
 
             string[] found = modding.Mods.Select(m => m.Identifier).Where(i => i.StartsWith("modtest_")).ToArray();
             Assert.Equal(new[] { "modtest_a", "modtest_b" }, found);

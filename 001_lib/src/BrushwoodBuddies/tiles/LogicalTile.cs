@@ -47,7 +47,7 @@ namespace BrushwoodBuddies.lib.agent.tiles
 
             this.InputClick = new PlayerInput("click_tile", 0,
                 null, null,
-                new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.LeftClick),
+                new InputMouse(PlayerInput.UsePressLock.IsPressLocked, new RegionBox(0, 0, 0, 0), true, InputMouse.MouseEvent.LeftClick),
                 null, null, true);
             this.InputHover = new PlayerInput("hover_tile", 0,
                 null, null,

@@ -119,7 +119,7 @@ namespace BrushwoodBuddies.lib.managers
                     }
                 }
             }
-            if (M.Gui.RecipeScreen.IsActive && !isActive(ActionName.RecipesScreen) && isActive(ActionName.HideRecipesScreen))
+            if (M.Gui.RecipeScreen.IsActive && !isActive(ActionName.RecipesScreen) && isActive(ActionName.HideRecipesScreen) && !M.Gui.HasInteraction)
             {
                 M.Gui.RecipeScreen.hide();
                 M.Sound.play(SoundName.Click);
@@ -134,7 +134,7 @@ namespace BrushwoodBuddies.lib.managers
                 {
                     M.Game.State.Board.performCrafting();
                 }
-                else if (isActive(ActionName.UnselectAll))
+                else if (isActive(ActionName.UnselectAll) && !M.Gui.HasInteraction && !M.Map.Board.Tiles.Tiles.Exists(tile => tile.Log.InputHover.IsActive))
                 {
                     M.Game.State.Board.unselectAllTiles();
                 }
@@ -178,7 +178,7 @@ namespace BrushwoodBuddies.lib.managers
             }
             else
             {
-                if (isActive(ActionName.UnselectAll))
+                if (isActive(ActionName.UnselectAll) && !M.Gui.HasInteraction)
                 {
                     if (M.Gui.Messages.IsActive)
                     {
