@@ -18,6 +18,10 @@ namespace BrushwoodBuddies.Tests
         private static Game1 game;
         private static LORDELOR.managers.Options options;
 
+        /// <summary>The game mode and whether the main menu was active after the game's first 30 frames.</summary>
+        public static lib.managers.GameStateManagerImpl.GameMode FirstMode;
+        public static bool FirstMainMenuActive;
+
         public static Game1 Game
         {
             get
@@ -30,7 +34,9 @@ namespace BrushwoodBuddies.Tests
                     game = new Game1();
                     game.RunOneFrame();
                     options = LORDELOR.managers.Manager2D.Opts;
-                    frames(1);
+                    frames(30);
+                    FirstMode = lib.managers.M.Game.Mode;
+                    FirstMainMenuActive = lib.managers.M.Gui.MainMenu.IsActive;
                 }
                 join();
                 return game;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using BrushwoodBuddies.lib.managers;
+using BrushwoodBuddies.lib.managers.game;
 using BrushwoodBuddies.lib.managers.gui;
 using BrushwoodBuddies.lib.managers.gui.recipescreen;
 using LORDELOR.managers;
@@ -127,9 +128,10 @@ namespace BrushwoodBuddies.Tests.game
             Assert.False(mainMenu.IsActive);
             Assert.Equal(M.Game.Items.generateItemIndexList().Count, screen.RecipeButtons.Count);
 
-            // an item whose recipe has an ingredient that is crafted itself
+            // an item whose recipe has an ingredient that is crafted itself (the recipe line leaves out the stairs)
             RecipeButton item = screen.RecipeButtons.First(b => M.Game.Recipes.getIngredients(b.ItemIndex)
-                .Any(i => i != b.ItemIndex && M.Game.Recipes.getIngredients(i).Count > 0));
+                .All(i => i != (int)ItemHandler.ItemType.Upstairs && i != (int)ItemHandler.ItemType.Downstairs)
+                && M.Game.Recipes.getIngredients(b.ItemIndex).Any(i => i != b.ItemIndex && M.Game.Recipes.getIngredients(i).Count > 0));
             item.click();
             GameRun.frames(2);
             Assert.Equal(item.ItemIndex, screen.ShownIngredientIndex);

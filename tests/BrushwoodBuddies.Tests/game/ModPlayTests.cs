@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using BrushwoodBuddies.lib.managers;
 using BrushwoodBuddies.lib.managers.game;
+using LORDELOR;
+using LORDELOR.managers;
 using LORDELOR.managers.modding;
 using Xunit;
 
@@ -79,6 +81,43 @@ namespace BrushwoodBuddies.Tests.game
                 M.Modding.HighestGlobalTextureIdAssigned -= mod.Content.AssetTextureCount;
                 M.Game.Scenarios.Scenarios.Remove(scenario);
             }
+        }
+
+        [Fact]
+        public void aMalformedDescriptorEndsInLoadModsOwnCatchInTheCrashLogAndTheGameGoesOn()
+        {
+            GameRun.frames(1);
+            string userData = M.Opts.UserDataFolderPath;
+            bool loadMods = M.Opts.LoadMods, doExit = Game2D.DoExit;
+            Mod[] mods = M.Modding.Mods.ToArray();
+            int items = M.Game.Items.ItemsByType.Count;
+            M.Opts.UserDataFolderPath = Directory.CreateTempSubdirectory("bb_badmod").FullName;
+            string folder = M.Opts.getOrCreateUserDataPath("mods") + "broken";
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "mod.xml"), "<Mod><Identifier>broken</Identifier><ProcessorIdentifier>brushmod</ProcessorIdentifier></Mod>");
+            File.WriteAllText(Path.Combine(folder, "items.xml"), "<ItemSetModDescriptor><Items><ItemModDescriptor>");
+            try
+            {
+                M.Opts.LoadMods = true;
+                // a debug manager of its own, so the game's own one still writes the first crash log of a later frame
+                Manager2D.DebugManager = new DebugManagerImpl();
+                M.Modding.loadMods();
+
+                string log = File.ReadAllText(Directory.GetFiles(M.Opts.getOrCreateUserDataPath("crashlogs")).Single());
+                Assert.Contains("BrushmodProcessor.process", log);
+                Assert.Equal(items, M.Game.Items.ItemsByType.Count);
+            }
+            finally
+            {
+                GameRun.join();
+                M.Opts.UserDataFolderPath = userData;
+                M.Opts.LoadMods = loadMods;
+                Game2D.DoExit = doExit;
+                M.Modding.Mods.Clear();
+                M.Modding.Mods.AddRange(mods);
+            }
+            GameRun.frames(2);
+            Assert.Empty(GameRun.CrashLogs);
         }
 
         [Fact]

@@ -74,13 +74,24 @@ namespace BrushwoodBuddies.Tests.game
                 + "<Tiles><string>FORESTTREES</string></Tiles><ItemsAreRandomized>true</ItemsAreRandomized><Items><string>BERRY</string></Items></BoardModDescriptor></Boards></ScenarioModDescriptor>");
 
             M.Opts.LoadMods = true;
-            M.Modding.loadMods();
+            try
+            {
+                M.Modding.loadMods();
 
-            Item berry = M.Game.Items.ItemsByType[M.Game.ItemMap.get2("BERRY")];
-            Assert.Equal("Berry", berry.ModdedName);
-            Assert.Equal(1, M.Draw.Textures.get(berry.getTextureId()).Width);
-            Assert.Contains(M.Game.Recipes.AllRecipes, r => r.IsModded && r.ModIdentifier == "berries");
-            Assert.Contains(M.Game.Scenarios.Scenarios, s => s != null && s.IsModded && s.Identifier == "berryland");
+                Item berry = M.Game.Items.ItemsByType[M.Game.ItemMap.get2("BERRY")];
+                Assert.Equal("Berry", berry.ModdedName);
+                Assert.Equal(1, M.Draw.Textures.get(berry.getTextureId()).Width);
+                Assert.Contains(M.Game.Recipes.AllRecipes, r => r.IsModded && r.ModIdentifier == "berries");
+                Assert.Contains(M.Game.Scenarios.Scenarios, s => s != null && s.IsModded && s.Identifier == "berryland");
+            }
+            finally
+            {
+                // the shared game goes on without the mod (its item stays registered, unlisted outside its scenario)
+                M.Opts.LoadMods = false;
+                Directory.Delete(folder, true);
+                M.Game.Recipes.AllRecipes.RemoveAll(r => r.IsModded && r.ModIdentifier == "berries");
+                M.Game.Scenarios.Scenarios.RemoveAll(s => s != null && s.IsModded && s.Identifier == "berryland");
+            }
         }
     }
 }

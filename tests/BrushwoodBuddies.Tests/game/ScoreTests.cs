@@ -1,9 +1,15 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using LORDELOR;
 using BrushwoodBuddies.lib.managers;
 using BrushwoodBuddies.lib.managers.game;
 using BrushwoodBuddies.lib.managers.gui;
 using Microsoft.Xna.Framework;
+using Steamworks;
 using Xunit;
 
 namespace BrushwoodBuddies.Tests.game
@@ -130,6 +136,75 @@ namespace BrushwoodBuddies.Tests.game
             Assert.True(M.Game.Version.IsNewerAvailable, "python3 stubs/versionserver/versionserver.py must answer on localhost:80");
             Assert.Equal("1.1.6", M.Game.Version.Newest.ToString());
             Assert.Equal("Version 1.1.6 is available!", M.Gui.Localization.get(TextFlag.Labels, 12).Replace("#", M.Game.Version.Newest.ToString()));
+        }
+
+        [Fact]
+        public void theVersionAnswerIsParsedNewerSameOrMalformed()
+        {
+            GameRun.frames(1);
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+            try
+            {
+                foreach ((string answer, string newest, bool isNewer) in new[] {
+                    ("1;1;6", "1.1.6", true), ("1;1;5", "1.1.5", false), ("1;1", "1.1.5", false), ("1;x;7", "1.1.5", false) })
+                {
+                    Task.Run(() => { using TcpClient client = server.AcceptTcpClient();
+                        client.GetStream().Read(new byte[4096]);
+                        client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n" + answer)); });
+                    VersionManager version = new VersionManager();
+                    version.checkForUpdate();
+
+                    Assert.Equal(newest, version.Newest.ToString());
+                    Assert.Equal(isNewer, version.IsNewerAvailable);
+                }
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void behindTheSteamLaunchCheckAnUploadedScoreComesBackAndUnlocksAreStored()
+        {
+            GameRun.frames(1);
+            Scenario scenario = startScoreBoard(ScenarioHandler.ScenarioType.ScoreTimeVillage);
+            M.Opts.Steam = true;
+            try
+            {
+                M.Steam.initialize();
+                Assert.True(Game2D.DoExit);
+                Game2D.DoExit = false; // the game as Steam starts it again
+                M.Game.Events.notifyBaseEvent(GameEventHandler.GameEventType.ItemAppears, (float)ItemHandler.ItemType.Rabbit);
+                M.Game.State.Score = scenario.PointsForGold;
+                M.Game.State.ScoreModeTimeStarted = true;
+                M.Game.State.ScoreModeData = 20;
+                GameRun.frames(3);
+                for (int i = 0; i < 50 && M.Game.Player.Leaderboards.IsSyncing; i++)
+                    GameRun.frames(1);
+
+                Assert.False(M.Game.Player.Leaderboards.IsSyncing);
+                Assert.Contains(M.Game.Player.Leaderboards.getBest(scenario.TypeIndex, 10), e => e.SteamID == M.Steam.SteamID && e.Score == scenario.PointsForGold);
+                M.Game.changeMode(GameStateManagerImpl.GameMode.MainMenu);
+                GameRun.frames(2);
+                SteamUserStats.GetAchievement(SteamManagerImpl.SteamAchievementFlagType.ACHIEVEMENT_CUTERABBIT.ToString(), out bool rabbit);
+                SteamUserStats.GetStat(SteamManagerImpl.SteamStatFlagType.TotalGoldMedalsEarned.ToString(), out float golds);
+                Assert.True(rabbit);
+                Assert.True(golds >= 1);
+                Assert.Equal(M.Game.Player.Achievements.getOrRegisterEntry(AchievementManager.AchievementType.Challenger).State, golds);
+                Assert.Empty(GameRun.CrashLogs);
+            }
+            finally
+            {
+                M.Steam.onExit(new GameTime());
+                M.Opts.Steam = false;
+                M.Steam.initialize();
+                Game2D.DoExit = false;
+            }
         }
 
         [Fact]

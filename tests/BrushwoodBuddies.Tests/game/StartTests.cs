@@ -10,11 +10,10 @@ namespace BrushwoodBuddies.Tests.game
         public void gameStartsIntoTheMainMenuWithItsManagersJoined()
         {
             Game1 game = GameRun.Game;
-            GameRun.frames(30);
 
             Assert.Empty(GameRun.CrashLogs);
-            Assert.Equal(GameStateManagerImpl.GameMode.MainMenu, M.Game.Mode);
-            Assert.True(M.Gui.MainMenu.IsActive);
+            Assert.Equal(GameStateManagerImpl.GameMode.MainMenu, GameRun.FirstMode);
+            Assert.True(GameRun.FirstMainMenuActive);
             Assert.Same(M.Gui, Manager2D.GuiManager);
             Assert.Same(M.Draw, Manager2D.DrawManager);
             Assert.Same(M.Input, Manager2D.InputManager);
