@@ -75,6 +75,7 @@ namespace LORDELOR.agent.visual{
 				fade = new Dynamic(Dynamic.Style.Single, new float[]{0.0f, 1.0f}, speed);
 				holder.TextureColor = new Color(originalColor.R, originalColor.G, originalColor.B, (byte)0);
 			}
+			fade.activate();
 			if(onStartMethod != null) onStartMethod();
 		}
 		
