@@ -109,7 +109,8 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.False(conversation.Visible); // the last box ends it
         }
 
-        private class QueueDrawManager : DrawManager
+        /// <summary>A draw manager whose one layer keeps what is queued on it.</summary>
+        internal class QueueDrawManager : DrawManager
         {
             public QueueDrawManager()
             {
