@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BrushwoodBuddies.Tests.engine
 {
-    public class InputTests
+    public class InputTests : IDisposable
     {
         private static readonly GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(25));
 
@@ -30,6 +30,12 @@ namespace BrushwoodBuddies.Tests.engine
                 activity.Add(input.IsActive);
             }
             return activity;
+        }
+
+        /// <summary>Lets go of the keys: MonoGame's keyboard is the one the shared game reads.</summary>
+        public void Dispose()
+        {
+            press();
         }
 
         [Fact]
