@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq.Expressions;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -61,6 +63,33 @@ namespace BrushwoodBuddies.Tests
             _ = Game;
             for (int i = 0; i < count; i++)
                 game.RunOneFrame();
+        }
+
+        /// <summary>The buttons SDL reports as held while a click is fed (1: the left one).</summary>
+        public static int MouseButtons;
+
+        /// <summary>
+        /// Clicks the left mouse button at a position in the window as a player does: MonoGame's Mouse.GetState reads the
+        /// pointer and buttons from SDL, which is answered here for a few frames (pointer there, button held, released).
+        /// </summary>
+        public static void click(Vector2 position)
+        {
+            _ = Game;
+            FieldInfo sdlState = typeof(Game).Assembly.GetType("Sdl+Mouse").GetField("GetGlobalState");
+            object sdl = sdlState.GetValue(null);
+            Rectangle window = game.Window.ClientBounds;
+            ParameterExpression x = Expression.Parameter(typeof(int).MakeByRefType()), y = Expression.Parameter(typeof(int).MakeByRefType());
+            sdlState.SetValue(null, Expression.Lambda(sdlState.FieldType, Expression.Block(
+                Expression.Assign(x, Expression.Constant(window.X + (int)position.X)),
+                Expression.Assign(y, Expression.Constant(window.Y + (int)position.Y)),
+                Expression.Convert(Expression.Field(null, typeof(GameRun).GetField(nameof(MouseButtons))), sdlState.FieldType.GetMethod("Invoke").ReturnType)), x, y).Compile());
+            MouseButtons = 0;
+            frames(3);
+            MouseButtons = 1;
+            frames(5);
+            MouseButtons = 0;
+            frames(1);
+            sdlState.SetValue(null, sdl);
         }
 
         /// <summary>The crash logs the game wrote (Game1 catches every exception of a frame into one).</summary>

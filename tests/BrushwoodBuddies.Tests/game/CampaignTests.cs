@@ -138,6 +138,26 @@ namespace BrushwoodBuddies.Tests.game
         }
 
         [Fact]
+        public void aMouseClickOnYesGoesBackToTheMainMenuOnlyAndTheNextBoardTakesTileClicks()
+        {
+            startBoard1();
+            M.Gui.IngameMenu.MenuButton.click();
+            for (int i = 0; i < 100 && M.Gui.Messages.Fade.Current < 1; i++)
+                GameRun.frames(1);
+            GameRun.click(M.Gui.Messages.YesButton.Position); // the main menu's Options button lies beneath it
+            GameRun.frames(5);
+            Assert.True(M.Gui.MainMenu.IsActive);
+            Assert.False(M.Gui.MainMenu.Options.IsActive);
+
+            M.Gui.MainMenu.ScoreAttackButton.click();
+            M.Gui.MainMenu.ScoreBoardSelection.BoardButtons.First(b => b.Tag == (int)ScenarioHandler.ScenarioType.ScoreTimeForest).click();
+            for (int i = 0; i < 100 && !M.Gui.IsIngameInteractionAllowed; i++)
+                GameRun.frames(1);
+            GameRun.click(M.Map.Board.Tiles.Tiles[0].BodilyPart.Center);
+            Assert.True(Board.Tiles[0].IsSelected);
+        }
+
+        [Fact]
         public void restartRebuildsTheBoardWithoutSaving()
         {
             startBoard1();

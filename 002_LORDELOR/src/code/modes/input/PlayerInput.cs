@@ -41,7 +41,16 @@ namespace LORDELOR.managers.input
         /// </summary>
         public bool DoesRepeat;
 
-        public bool IsActive;
+        private bool isActive;
+
+        /// <summary>
+        /// Is the input active this frame? Never while it is blocked or interrupted, also when its owner blocks it after the update.
+        /// </summary>
+        public bool IsActive
+        {
+            get { return isActive && !Blocked && !ForceBlocked && !Interrupted; }
+            set { isActive = value; }
+        }
 
         /// <summary>
         /// Did the activity change in the last update?
@@ -109,7 +118,7 @@ namespace LORDELOR.managers.input
                 }
             }
 
-            IsActive = active && !Blocked && !ForceBlocked && !Interrupted;
+            IsActive = active;
             ChangedActivity = IsActive != wasActive;
         }
 

@@ -175,7 +175,7 @@ namespace BrushwoodBuddies.lib.managers
 			IngameMenu.update(gameTime);
 			Clue.update(gameTime);
 
-			HasInteraction = IngameMenu.HasInteraction || RecipeScreen.HasInteraction || Messages.YesButton.HasInteraction || Messages.NoButton.HasInteraction;
+			HasInteraction = IngameMenu.HasInteraction || RecipeScreen.HasInteraction || Messages.IsActive && (Messages.YesButton.HasInteraction || Messages.NoButton.HasInteraction);
 
 			RecipeScreen.update(gameTime);
 			Hints.update(gameTime);

@@ -77,7 +77,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
         public List<int> LastShownRecipeIds;
 
         /// <summary>The cursor is on one of the screen's buttons or its scrollbar (a left click elsewhere closes the screen).</summary>
-        public bool HasInteraction { get { return CloseButton.HasInteraction || BackButton.HasInteraction || Scrollbar.HasInteraction || RecipeButtons.Any(b => b.HasInteraction) || Recipe.ItemButtons.Any(b => b.HasInteraction); } }
+        public bool HasInteraction { get { return IsActive && (CloseButton.HasInteraction || BackButton.HasInteraction || Scrollbar.HasInteraction || RecipeButtons.Any(b => b.HasInteraction) || Recipe.ItemButtons.Any(b => b.HasInteraction)); } }
         
         /// <summary>Creates a new instance of the recipe screen handler's brain box.</summary>
         public RecipeScreenHandler()
