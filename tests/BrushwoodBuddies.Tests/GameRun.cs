@@ -23,6 +23,8 @@ namespace BrushwoodBuddies.Tests
         /// <summary>The game mode and whether the main menu was active after the game's first 30 frames.</summary>
         public static lib.managers.GameStateManagerImpl.GameMode FirstMode;
         public static bool FirstMainMenuActive;
+        /// <summary>Whether Manager2D held the game's own GUI, draw and input managers after the game's first frame.</summary>
+        public static bool FirstManagersJoined;
 
         public static Game1 Game
         {
@@ -35,6 +37,8 @@ namespace BrushwoodBuddies.Tests
                     Directory.SetCurrentDirectory(AppContext.BaseDirectory);
                     game = new Game1();
                     game.RunOneFrame();
+                    FirstManagersJoined = LORDELOR.managers.Manager2D.GuiManager == lib.managers.M.Gui
+                        && LORDELOR.managers.Manager2D.DrawManager == lib.managers.M.Draw && LORDELOR.managers.Manager2D.InputManager == lib.managers.M.Input;
                     options = LORDELOR.managers.Manager2D.Opts;
                     frames(30);
                     FirstMode = lib.managers.M.Game.Mode;

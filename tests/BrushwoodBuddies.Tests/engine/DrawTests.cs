@@ -16,7 +16,7 @@ namespace BrushwoodBuddies.Tests.engine
         /// <summary>
         /// A DrawManager with three interface layers and no graphics device; drawAll itself needs one.
         /// </summary>
-        private class QueueDrawManager : DrawManager
+        internal class QueueDrawManager : DrawManager
         {
             public QueueDrawManager()
             {

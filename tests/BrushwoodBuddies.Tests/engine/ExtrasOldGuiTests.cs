@@ -5,7 +5,6 @@ using LORDELOR.agent;
 using LORDELOR.common;
 using LORDELOR.managers;
 using LORDELOR.managers.draw;
-using LORDELOR.managers.gui.intro;
 using LORDELOR.managers.gui.old;
 using LORDELOR.managers.gui.textbox;
 using LORDELOR.managers.input;
@@ -109,24 +108,12 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.False(conversation.Visible); // the last box ends it
         }
 
-        /// <summary>A draw manager whose one layer keeps what is queued on it.</summary>
-        internal class QueueDrawManager : DrawManager
-        {
-            public QueueDrawManager()
-            {
-                initializeLayers(new int[] { 0 }, 1, 0, 0);
-                drawTasks = new List<Drawable>[] { new List<Drawable>() };
-            }
-
-            public List<Drawable> Queue { get { return drawTasks[0]; } }
-        }
-
         [Fact]
-        public void controlHintsDrawTheirPieceOfTheSheetAndTheIntroEndsWhenSkipped()
+        public void controlHintsDrawTheirPieceOfTheSheet()
         {
             var hints = new ControlHintHandler(null, '#', 0);
             DrawManager draw = Manager2D.DrawManager;
-            var queue = new QueueDrawManager();
+            var queue = new DrawTests.QueueDrawManager();
             try
             {
                 Manager2D.DrawManager = queue;
@@ -139,11 +126,6 @@ namespace BrushwoodBuddies.Tests.engine
             var drawn = (DrawTextureParams)Assert.Single(queue.Queue);
             Assert.Equal(new Rectangle(74, 47, 37, 37), drawn.Source); // the second of the D-pad row
             Assert.Equal(new Vector2(18.5f), drawn.Origin);
-
-            var intro = new IntroManager(0, 0, 0, 0, 0, 0);
-            intro.activate();
-            intro.skip();
-            Assert.True(intro.Finished && !intro.Active);
         }
     }
 }

@@ -103,7 +103,7 @@ namespace BrushwoodBuddies.Tests.engine
             var sheet = new TextBackgroundTexture(new Point4(1, 2, 3, 4), 0, new Rectangle(5, 5, 8, 8)) { BlockReference = block };
             var fixedOne = new TextBackgroundSimple(new Point(7, 9), new Vector2(3, 3), Color.Red) { BlockReference = block };
             DrawManager draw = Manager2D.DrawManager;
-            var queue = new ExtrasOldGuiTests.QueueDrawManager { Textures = draw.Textures };
+            var queue = new DrawTests.QueueDrawManager { Textures = draw.Textures };
             try
             {
                 Manager2D.DrawManager = queue;
@@ -129,7 +129,7 @@ namespace BrushwoodBuddies.Tests.engine
             var fill = new VisualFill(tiles, "rock", new Visual.BasicProperties(0, (Rectangle?)null, 0), new Visual.PositionProperties(), new Visual.EffectProperties());
             new Agent("wall", null, new Bodily(100, 50, 20, 20), null, null, fill, null);
             DrawManager draw = Manager2D.DrawManager;
-            var queue = new ExtrasOldGuiTests.QueueDrawManager { Textures = draw.Textures };
+            var queue = new DrawTests.QueueDrawManager { Textures = draw.Textures };
             try
             {
                 Manager2D.DrawManager = queue;

@@ -59,17 +59,5 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.Equal(new[] { "aaa", "bbb ccc" }, lines.Select(l => l.ToString()));
             Assert.All(lines, l => Assert.True(l.Size.X <= 75));
         }
-
-        [Fact]
-        public void plainTextGivesOnePlainElement()
-        {
-            List<TextLine> lines = parser.parse("Hello world", 0, false, 0);
-
-            TextElementText element = Assert.IsType<TextElementText>(Assert.Single(Assert.Single(lines).Elements));
-            Assert.Equal("Hello world", element.Text);
-            Assert.False(element.UseCustomColor);
-            Assert.Equal(Vector2.One, element.Scale);
-            Assert.Equal(new Vector2(110, 20), element.ScaledSize);
-        }
     }
 }

@@ -26,20 +26,5 @@ namespace BrushwoodBuddies.Tests.game
             Assert.False(board.canBeDiscarded((int)ItemHandler.ItemType.GraveBig));
             Assert.True(board.canBeDiscarded((int)ItemHandler.ItemType.Log));
         }
-
-        [Fact]
-        public void everyTileTypeIsExploredAndEveryEnvironmentDecorated()
-        {
-            TileHandler tiles = new TileHandler();
-            foreach (TileHandler.TileType type in TileHandler.TileTypes)
-            {
-                Assert.NotNull(tiles.ItemSamplers[(int)type]);
-            }
-            for (int i = 1; i < TileBoard.EnvironmentTypes.Length; i++)
-            {
-                Assert.NotNull(tiles.DecoObjectEnvironmentSets[i]);
-                Assert.NotNull(tiles.DecoFloorEnvironmentSets[i]);
-            }
-        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using BrushwoodBuddies.lib.managers;
 using BrushwoodBuddies.lib.managers.game;
@@ -51,6 +52,7 @@ namespace BrushwoodBuddies.Tests.game
             Assert.Equal(123, M.Opts.MaximalParticleCount);
             Assert.Equal(1000000, M.Opts.HeartShownAfterChangeMs);
             Assert.Equal("Tester", M.Game.Player.Name);
+            Assert.True(M.Game.Player.Achievements.getOrRegisterEntry(AchievementManager.AchievementType.Named).IsUnlocked);
             Assert.Empty(GameRun.CrashLogs);
 
             M.Opts.HideBirds = false;
@@ -68,9 +70,8 @@ namespace BrushwoodBuddies.Tests.game
             M.Opts.VolumeMusic = 0.25f;
             M.Opts.FullScreen = true;
 
-            // what Game1.OnExiting does besides the running game: the profile, then the managers' onExit ending with the options
-            M.Game.saveProfile();
-            M.Opts.onExit(null);
+            // the program's own exit path, as MonoGame calls it when the window closes (Game1, Game2D, Manager2D.onExit)
+            typeof(Microsoft.Xna.Framework.Game).GetMethod("OnExiting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameRun.Game, new object[] { null, EventArgs.Empty });
             string settings = Options.getDefaultHomeFolder(M.Params.GameTag) + "settings.xml";
             Assert.True(File.Exists(settings));
             Assert.Equal("Exiter", M.Game.PlayerProfileFile.load(M.Params.PlayerIdentifier).Name);

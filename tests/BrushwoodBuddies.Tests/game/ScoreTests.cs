@@ -113,21 +113,6 @@ namespace BrushwoodBuddies.Tests.game
         }
 
         [Fact]
-        public void namingThePlayerInTheOptionsReachesTheNamedAchievement()
-        {
-            GameRun.frames(1);
-            M.Game.changeMode(GameStateManagerImpl.GameMode.MainMenu);
-            GameRun.frames(2);
-            M.Gui.MainMenu.OptionsButton.click();
-            M.Gui.MainMenu.Options.EditPlayerName.Text = "Score" + M.Game.Player.Name.Length;
-            M.Gui.MainMenu.OptionsButton.click();
-            GameRun.frames(2);
-
-            Assert.True(M.Game.Player.Achievements.getOrRegisterEntry(AchievementManager.AchievementType.Named).IsUnlocked);
-            Assert.Empty(GameRun.CrashLogs);
-        }
-
-        [Fact]
         public void theStandInServerAnswersANewerVersionAndTheMainMenuShowsTheNotice()
         {
             GameRun.frames(1);

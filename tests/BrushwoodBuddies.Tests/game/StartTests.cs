@@ -1,5 +1,4 @@
 using BrushwoodBuddies.lib.managers;
-using LORDELOR.managers;
 using Xunit;
 
 namespace BrushwoodBuddies.Tests.game
@@ -14,9 +13,7 @@ namespace BrushwoodBuddies.Tests.game
             Assert.Empty(GameRun.CrashLogs);
             Assert.Equal(GameStateManagerImpl.GameMode.MainMenu, GameRun.FirstMode);
             Assert.True(GameRun.FirstMainMenuActive);
-            Assert.Same(M.Gui, Manager2D.GuiManager);
-            Assert.Same(M.Draw, Manager2D.DrawManager);
-            Assert.Same(M.Input, Manager2D.InputManager);
+            Assert.True(GameRun.FirstManagersJoined);
             Assert.Equal("Campaign", M.Gui.Localization.get(TextFlag.MainMenu, 0));
         }
     }

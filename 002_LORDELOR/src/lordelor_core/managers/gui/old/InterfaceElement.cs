@@ -33,12 +33,6 @@ namespace LORDELOR.managers.gui.old {
         public InterfaceElement(string name, Audible audible, Bodily bodily, Collisionable collisionable, Movable movable, Visual visual, Logical logical) : base(name, audible, bodily, collisionable, movable, visual, logical) {
             init();
         }
-        /// <summary>
-        /// Sets the element back to its first state: visible, no events registered, its inputs anew.
-        /// </summary>
-        public virtual void initialize() {
-            init();
-        }
         private void init() {
             Visible = true;
             registeredEventCounter = 0;
