@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using LORDELOR.agent;
 using LORDELOR.common;
 using LORDELOR.managers;
 using LORDELOR.managers.draw;
 using LORDELOR.managers.gui.old;
 using LORDELOR.managers.gui.textbox;
-using LORDELOR.managers.input;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -30,12 +28,6 @@ namespace BrushwoodBuddies.Tests.engine
             return new InterfaceElement("box", null, new BodilyInterface(0, 0, width, height), null);
         }
 
-        private static void press(params Keys[] keys)
-        {
-            typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { keys.ToList() });
-            KeyboardHandler.update(ExtrasGame.ms(16));
-        }
-
         [Fact]
         public void dialogCentersOnTheScreenAndEnterPressesItsFirstButton()
         {
@@ -44,10 +36,10 @@ namespace BrushwoodBuddies.Tests.engine
             Point screen = Manager2D.ScreenManager.RealScreenSize; // 300 x (100 + 40)
             Assert.Equal(new Vector2(screen.X / 2 - 150, screen.Y / 2 - 70), dialog.BodilyPart.Position);
 
-            press();
-            press(Keys.Enter);
+            InputTests.press();
+            InputTests.press(Keys.Enter);
             dialog.handleInputs(ExtrasGame.ms(16));
-            press();
+            InputTests.press();
             Assert.Equal(0, dialog.ClickedButton);
         }
 

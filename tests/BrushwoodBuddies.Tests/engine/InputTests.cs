@@ -14,7 +14,7 @@ namespace BrushwoodBuddies.Tests.engine
         private static readonly GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(25));
 
         /// <summary>Sets the keys MonoGame's keyboard reports as down (as its window does) and lets the handler read them.</summary>
-        private static void press(params Keys[] keys)
+        internal static void press(params Keys[] keys)
         {
             typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { keys.ToList() });
             KeyboardHandler.update(frame);
