@@ -147,7 +147,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
         protected override void updateBoardButtons(GameTime gameTime)
         {
-            for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown, BoardButtons.Count); i++)
+            for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown, BoardButtons.Count - Index); i++)
             {
                 ButtonCircle b = BoardButtons[Index + i];
 

@@ -214,7 +214,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 		protected void updateBoardSelectionButtonPositions()
 		{	
-			for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown,BoardButtons.Count); i++)
+			for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown,BoardButtons.Count-Index); i++)
 			{ int j = Index+i;
 				BoardButtons[j].Position = Position+new Vector2((i+1)*M.Params.BoardSelectionGap,0);
 				if (j < AttachedButtons.Length && AttachedButtons[j] != null) AttachedButtons[j].Position = BoardButtons[j].Position+M.Params.AttachedBoardSelectionOffset;
@@ -233,7 +233,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 				LeftButton.draw(gameTime);
 				RightButton.draw(gameTime);
 
-				for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown,BoardButtons.Count); i++)
+				for (int i = 0; i < UtilMath.min(M.Params.BoardSelectionItemsShown,BoardButtons.Count-Index); i++)
 				{ int j = Index+i;
 					if (j < AttachedButtons.Length && AttachedButtons[j] != null) AttachedButtons[j].draw(gameTime);
 					BoardButtons[j].draw(gameTime);
