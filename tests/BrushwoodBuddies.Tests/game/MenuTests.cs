@@ -86,6 +86,10 @@ namespace BrushwoodBuddies.Tests.game
             Assert.Equal(new OptionsImpl().MouseWheelWeight, read.MouseWheelWeight);
             Assert.Equal("English", read.Language);
 
+            // a broken settings file gives the defaults
+            File.WriteAllText(settings, "<OptionsImpl><VolumeSound>");
+            Assert.Equal(new OptionsImpl().VolumeSound, M.loadOptions().VolumeSound);
+
             File.Delete(settings);
             M.Game.Player.Name = name;
             M.Opts.VolumeMusic = volume;

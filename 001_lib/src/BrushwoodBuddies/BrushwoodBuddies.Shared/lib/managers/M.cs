@@ -49,10 +49,10 @@ namespace BrushwoodBuddies.lib.managers {
             OptionsImpl opts = new OptionsImpl();
             if (LORDELOR.managers.Options.LoadOptions && Manager2D.Serializer != null)
             {
-                string fileLocation = LORDELOR.managers.Options.getDefaultHomeFolder(Params.GameTag) + "settings.xml";
+                string fileLocation = "settings.xml";
                 if (!File.Exists(fileLocation))
                 {
-                    fileLocation = "settings.xml";
+                    fileLocation = LORDELOR.managers.Options.getDefaultHomeFolder(Params.GameTag) + "settings.xml";
                 }
                 if (!File.Exists(fileLocation))
                 {
@@ -69,7 +69,15 @@ namespace BrushwoodBuddies.lib.managers {
         protected static OptionsImpl performLoadOptions(string path)
         {
             StreamReader reader = new StreamReader(path);
-            OptionsImpl opts = (OptionsImpl)Manager2D.Serializer.Deserialize(reader);
+            OptionsImpl opts;
+            try
+            {
+                opts = (OptionsImpl)Manager2D.Serializer.Deserialize(reader);
+            }
+            catch (InvalidOperationException)
+            {
+                opts = new OptionsImpl();
+            }
             reader.Close();
             return opts;
         }
@@ -91,7 +99,7 @@ namespace BrushwoodBuddies.lib.managers {
                     Manager2D.Serializer.Serialize(writer, Opts);
                     writer.Close();
                 }
-                catch (AccessViolationException ave)
+                catch (Exception ave)
                 {
                     Manager2D.DebugManager.DebugText += ave.Message;
                 }
