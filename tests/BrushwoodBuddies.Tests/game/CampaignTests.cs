@@ -170,6 +170,17 @@ namespace BrushwoodBuddies.Tests.game
         }
 
         [Fact]
+        public void aBoardSavedWithoutATravelItemIsLoadedWithoutOne()
+        {
+            startBoard1();
+            Board.TravelItem = -1;
+            M.Game.save();
+            M.Game.loadSaveGame(Campaign);
+            Assert.Equal(-1, Board.TravelItem); // not 0, the empty tile's item, which travels at once
+            M.Gui.MainMenu.deleteCampaign(1);
+        }
+
+        [Fact]
         public void aSaveWithAWrongHashIsRefused()
         {
             startBoard1();

@@ -294,6 +294,8 @@ namespace BrushwoodBuddies.lib.managers.game
         {
             if (TravelItemFlag != null && TravelItemFlag.Length > 0)
                 TravelItem = M.Game.ItemMap.get2(TravelItemFlag);
+            else
+                TravelItem = -1;
             Clues = M.Game.ItemMap.get2(CluesFlags);
             foreach(Tile tile in Tiles)
             {
