@@ -51,7 +51,8 @@ namespace BrushwoodBuddies.lib.managers.game
 
         protected GameState()
         {
-
+            CraftedItems = new List<int>();
+            CraftedItemScores = new List<int>();
         }
 
         public GameState(int scenarioTypeIndex)
