@@ -210,6 +210,14 @@ namespace BrushwoodBuddies.lib.managers.modding
                             var deco = M.Game.Tiles.DecoObjectTileSets[decoIndex];
                             M.Game.Tiles.DecoObjectTileSets.Add(deco);
                         }
+                        else
+                        {
+                            M.Game.Tiles.DecoObjectTileSets.Add(null);
+                        }
+                    }
+                    else
+                    {
+                        M.Game.Tiles.DecoObjectTileSets.Add(null);
                     }
 
                     int localFloorId;
