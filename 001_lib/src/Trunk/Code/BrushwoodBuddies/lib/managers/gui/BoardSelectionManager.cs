@@ -208,7 +208,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		protected virtual void forceIndex() { }
 
 		bool isVisible(int buttonIndex)
-		{ return buttonIndex >= Index && buttonIndex <= Index+M.Params.BoardSelectionItemsShown; }
+		{ return buttonIndex >= Index && buttonIndex < Index+M.Params.BoardSelectionItemsShown; }
 
 		protected virtual void updateBoardButtons(GameTime gameTime) { }
 
