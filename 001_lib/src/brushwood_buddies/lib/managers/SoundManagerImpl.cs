@@ -165,10 +165,14 @@ namespace BrushwoodBuddies.lib.managers
             {
                 case 1:
                 case 4:
+                case 3:
                     newAmbientIndex = 0;
                     break;
                 case 2:
                     newAmbientIndex = 1;
+                    break;
+                case 5:
+                    newAmbientIndex = 2;
                     break;
             }
 
