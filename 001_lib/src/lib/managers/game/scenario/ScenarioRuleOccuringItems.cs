@@ -81,7 +81,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                                 }
                             }
                         }
-                        if (specialTileID >= 0) {
+                        if (specialTileID >= 0 && !foundValidTile) {
                             board.Tiles[specialTileID].ItemTypeIndex = itemType;
                         }
                     }
