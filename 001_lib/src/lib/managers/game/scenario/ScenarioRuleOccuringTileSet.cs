@@ -39,7 +39,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                 } else {
                     board.TileLayers[AffectedTileLayer].Tiles[i].TileTypeIndex = sampleTileType(tokens);
                     if (AffectedTileLayer == 0) {
-                        board.Tiles[i].TileTypeIndex = sampleTileType(tokens);
+                        board.Tiles[i].TileTypeIndex = board.TileLayers[AffectedTileLayer].Tiles[i].TileTypeIndex;
                     }
                 }
             }

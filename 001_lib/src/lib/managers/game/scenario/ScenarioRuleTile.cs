@@ -41,7 +41,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                             } else {
                                 board.TileLayers[AffectedTileLayer].Tiles[t.ID].TileTypeIndex = UtilRandom.sample(Generator, TileTypeIndexSet);
                                 if(AffectedTileLayer == 0) {
-                                    t.TileTypeIndex = UtilRandom.sample(Generator, TileTypeIndexSet);
+                                    t.TileTypeIndex = board.TileLayers[AffectedTileLayer].Tiles[t.ID].TileTypeIndex;
                                 }
                             }
                         }
@@ -54,7 +54,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                     } else {
                         board.TileLayers[AffectedTileLayer].Tiles[t.ID].TileTypeIndex = UtilRandom.sample(Generator, TileTypeIndexSet);
                         if (AffectedTileLayer == 0) {
-                            t.TileTypeIndex = UtilRandom.sample(Generator, TileTypeIndexSet);
+                            t.TileTypeIndex = board.TileLayers[AffectedTileLayer].Tiles[t.ID].TileTypeIndex;
                         }
                     }
                 }
