@@ -183,7 +183,7 @@ namespace BrushwoodBuddies.lib.managers.gui
             if (!IsActive)
             {
                 TextId = textId;
-                CurrentMenuPointer = 0;
+                CurrentMenuPointer = (textId == 6 || textId == 7) ? 1 : 0;
 
                 IsActive = true;
                 IsVisible = true;
