@@ -105,10 +105,10 @@ namespace BrushwoodBuddies.lib.managers.game {
             if (SyncThread == null || !SyncThread.IsAlive) {
                 ThreadModeId = modeId;
                 SyncThread = new Thread(uploadAndRefresh);
-                SyncThread.Start();
                 if (M.Steam.IsActive) {
                     SteamDownloadingCounter = 1;
                 }
+                SyncThread.Start();
             }
         }
         private void uploadAndRefresh() {
@@ -125,6 +125,7 @@ namespace BrushwoodBuddies.lib.managers.game {
                     }
                 } else {
                     ThreadModeId = -1;
+                    SteamDownloadingCounter = 0;
                 }
             }
         }
@@ -200,9 +201,9 @@ namespace BrushwoodBuddies.lib.managers.game {
                     }
                 }
 
-                SteamDownloadingCounter--;
             }
 
+            SteamDownloadingCounter--;
             getOrCreateLeaderboard(ThreadModeId).sortByScore();
         }
 
@@ -228,6 +229,7 @@ namespace BrushwoodBuddies.lib.managers.game {
             SteamResultRank = -1;
             SteamResultPrevRank = -1;
             WaitingForSteamUploadEntry = null;
+            SteamDownloadingCounter = 0;
 
             if (M.Opts.SyncLeaderboardsOnline && M.Steam.IsActive) {
                 string steamLeaderboardId = modeToSteamLeaderboardId(entry.ModeId);
@@ -246,6 +248,9 @@ namespace BrushwoodBuddies.lib.managers.game {
                 SteamLeaderboard_t leaderboardSteamId = pCallback.m_hSteamLeaderboard;
 
                 M.Steam.perform<LeaderboardScoreUploaded_t>(SteamUserStats.UploadLeaderboardScore(leaderboardSteamId, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, WaitingForSteamUploadEntry.Score, null, 0), onUploadLeaderboardScoreSteam);
+            } else {
+                WaitingForSteamUploadEntry = null;
+                SteamDownloadingCounter = 0;
             }
         }
         private void onUploadLeaderboardScoreSteam(LeaderboardScoreUploaded_t pCallback, bool bIOFailure) {
@@ -254,6 +259,9 @@ namespace BrushwoodBuddies.lib.managers.game {
                 SteamResultPrevRank = pCallback.m_nGlobalRankPrevious;
 
                 gatherSteamEntries(ThreadModeId);
+            } else {
+                WaitingForSteamUploadEntry = null;
+                SteamDownloadingCounter = 0;
             }
         }
 
