@@ -223,6 +223,7 @@ namespace BrushwoodBuddies.Tests.game
             {
                 XElement entries = doc.Root.Element("Entries");
                 entries.ReplaceNodes(entries.Elements().Reverse().ToList());
+                entries.Elements().First(e => e.Element("Name").Value == "Labels").Remove(); // the later entries keep their places
                 entries.Elements().First(e => e.Element("Name").Value == "MainMenu").Element("Data").Elements().First().Value = "Backwards";
                 return doc;
             });

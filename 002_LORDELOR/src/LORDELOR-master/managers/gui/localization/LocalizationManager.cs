@@ -128,16 +128,18 @@ namespace LORDELOR.managers.gui.localization
         {
             List<Entry> entriesInOrder = new List<Entry>();
 
-            for (int i = 0; i < Localization.Entries.Length && i < EntryNames.Length; i++)
+            for (int i = 0; i < EntryNames.Length; i++)
             {
+                Entry found = null;
                 foreach (Entry entry in Localization.Entries)
                 {
                     if (entry.Name == EntryNames[i])
                     {
-                        entriesInOrder.Add(entry);
+                        found = entry;
                         break;
                     }
                 }
+                entriesInOrder.Add(found ?? new Entry(EntryNames[i], new string[0]));
             }
 
             Localization.Entries = entriesInOrder.ToArray();
