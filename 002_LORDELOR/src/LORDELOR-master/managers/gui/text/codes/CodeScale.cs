@@ -70,7 +70,7 @@ namespace LORDELOR.managers.gui.text.codes
                 float x;
                 float y = 0;
                 Single.TryParse(values[0], NumberStyles.Any, CultureInfo.InvariantCulture, out x);
-                if (values.Length == 2)
+                if (values.Length == 2 || values.Length == 4)
                 {
                     Single.TryParse(values[1], NumberStyles.Any, CultureInfo.InvariantCulture, out y);
                 }
