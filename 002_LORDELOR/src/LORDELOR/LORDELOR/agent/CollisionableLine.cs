@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LORDELOR.agent.collision;
 using LORDELOR.common;
@@ -165,8 +166,8 @@ namespace LORDELOR.agent
                 {
                     if (onlyForSegment)
                     {
-                        Rectangle rec1 = new Rectangle(p1.X, p1.Y, p2.X - p1.X, p2.Y - p1.Y);
-                        Rectangle rec2 = new Rectangle(p3.X, p3.Y, p4.X - p3.X, p4.Y - p3.Y);
+                        Rectangle rec1 = new Rectangle(Math.Min(p1.X, p2.X), Math.Min(p1.Y, p2.Y), Math.Abs(p2.X - p1.X) + 1, Math.Abs(p2.Y - p1.Y) + 1);
+                        Rectangle rec2 = new Rectangle(Math.Min(p3.X, p4.X), Math.Min(p3.Y, p4.Y), Math.Abs(p4.X - p3.X) + 1, Math.Abs(p4.Y - p3.Y) + 1);
                         return rec1.Intersects(rec2);
                     }
                     else
@@ -213,13 +214,12 @@ namespace LORDELOR.agent
                 {
                     if (onlyForSegment)
                     {
-                        if (p3.X <= p2.X && p4.X >= p1.X)
-                        {
-                            if (p3.X <= p1.X)
-                                returnValue = p4;
-                            else
-                                returnValue = p3;
-                        }
+                        if (inBounds(p3, p1, p2))
+                            returnValue = p3;
+                        else if (inBounds(p4, p1, p2))
+                            returnValue = p4;
+                        else if (inBounds(p1, p3, p4))
+                            returnValue = p1;
                     }
                     else
                     {
@@ -229,6 +229,11 @@ namespace LORDELOR.agent
             }
 
             return returnValue;
+        }
+
+        private static bool inBounds(Vector2 p, Vector2 a, Vector2 b)
+        {
+            return p.X >= Math.Min(a.X, b.X) && p.X <= Math.Max(a.X, b.X) && p.Y >= Math.Min(a.Y, b.Y) && p.Y <= Math.Max(a.Y, b.Y);
         }
         
         public override Collisionable clone()
