@@ -65,16 +65,17 @@ namespace LORDELOR.agent
             }
 
             timeBetweenTicks = new GameTime(gameTime.TotalGameTime, new TimeSpan(0, 0, 0, 0, Game2D.TimeBetweenTicks));
+            Vector2 tickTranslation = NextTranslation;
 
             for (int i = 0; i < updateTimes; i++)
             {
                 int jUpdateTimes = 1;
-                Vector2 tmpNextTranslation = new Vector2(NextTranslation.X, NextTranslation.Y);
+                Vector2 tmpNextTranslation = i == 0 ? NextTranslation : NextTranslation + tickTranslation;
 
                 while (tmpNextTranslation.Length() > maxMovementLength)
                 {
                     tmpNextTranslation = new Vector2(tmpNextTranslation.X / 2f, tmpNextTranslation.Y / 2f);
-                    jUpdateTimes++;
+                    jUpdateTimes *= 2;
                 }
 
                 for (int j = 0; j < jUpdateTimes; j++)
