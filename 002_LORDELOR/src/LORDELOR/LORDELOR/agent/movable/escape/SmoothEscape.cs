@@ -166,7 +166,7 @@ namespace LORDELOR.agent.movable.escape
 
         public override EscapeComponent clone(Movable parent)
         {
-            return new SmoothEscape(parent, isBlockedBy, hasGravitation);
+            return new SmoothEscape(parent, isBlockedBy, currentCollisionState, hasGravitation);
         }
     }
 }
