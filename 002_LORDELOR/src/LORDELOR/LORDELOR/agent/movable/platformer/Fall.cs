@@ -73,7 +73,7 @@ namespace LORDELOR.agent.movable.platformer
 
         public override MovableComponent clone()
         {
-            return new Fall(holder, new CollisionState(), FallingSpeed.clone());
+            return new Fall(holder, currentCollisionState, FallingSpeed.clone());
         }
     }
 }
