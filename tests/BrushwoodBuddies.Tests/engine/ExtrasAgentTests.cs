@@ -68,7 +68,7 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.Equal(1, jump.JumpCounter);
             ground.resetCollidedBorders();
             float highest = 0;
-            for (int i = 0; i < 40; i++)
+            for (int i = 0; i < 70; i++)
             {
                 movable.update(tick);
                 highest = Math.Min(highest, hero.BodilyPart.Position.Y);

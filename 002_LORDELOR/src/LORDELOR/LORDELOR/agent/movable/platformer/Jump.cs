@@ -42,8 +42,6 @@ namespace LORDELOR.agent.movable.platformer
         {
             base.update(gameTime);
 
-            JumpingSpeed.update(gameTime);
-
             if (isJumping)
             {
                 JumpingSpeed.update(gameTime);
