@@ -114,6 +114,7 @@ namespace LORDELOR.agent.visual
             );
 
             clone.tintDurationCounter = tintDurationCounter;
+            clone.useTinting = useTinting;
 
             if (Tinting != null)
             {
