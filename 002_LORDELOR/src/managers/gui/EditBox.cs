@@ -692,7 +692,7 @@ namespace LORDELOR.managers.gui
             }
             else
             {
-                this.Block = null;
+                this.Block.setText(this.OriginPosition, "");
             }
 
 

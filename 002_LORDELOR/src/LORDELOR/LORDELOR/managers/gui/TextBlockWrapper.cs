@@ -81,8 +81,8 @@ namespace LORDELOR.managers.gui {
 		public void parseText() {
 			if (fontId >= 0 && text != null) {
 				Block.setText(OriginPosition, text);
-			} else {
-				Block = null;
+			} else if (fontId >= 0) {
+				Block.setText(OriginPosition, string.Empty);
 			}
 			ReparseText = false;
 		}
