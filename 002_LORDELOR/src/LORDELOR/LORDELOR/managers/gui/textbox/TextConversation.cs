@@ -100,18 +100,18 @@ namespace LORDELOR.managers.gui.textbox {
 			if (useOption) { sourceOptionId = evaluatedOptionId(); }
 			if (sourceTextBoxId >= 0) {
 				if (!useOption || (useOption && sourceOptionId >= 0)) {
-					var oldId = sourceTextBoxId;
-					var targetTextBoxId = hierarchie.getFollower(sourceTextBoxId, sourceOptionId);
+					var oldId = textBoxPointer;
+					var targetTextBoxId = hierarchie != null ? hierarchie.getFollower(sourceTextBoxId, sourceOptionId) : (oldId + 1 < textBoxes.Length ? textBoxes[oldId + 1].TextboxId : -1);
 					if (targetTextBoxId >= 0) {
 						for (var i = 0; i < textBoxes.Length; i++) {
 							if (textBoxes[i].TextboxId == targetTextBoxId) {
 								textBoxPointer = i;
 								currentTextBox.reset(true);
+								if (textBoxes[i].AppearingCall != null) {
+									textBoxes[i].AppearingCall(this, textBoxes[i]);
+								}
 								break;
 							}
-						}
-						if (textBoxes[targetTextBoxId].AppearingCall != null) {
-							textBoxes[targetTextBoxId].AppearingCall(this, textBoxes[targetTextBoxId]);
 						}
 					} else {
 						hide();
