@@ -278,8 +278,8 @@ namespace LORDELOR.agent.visual{
 		}
 		
 		public Row clone(){
-			int[] speeds = new int[FrameSpeeds.Length];
-			for(int cc=0;cc<FrameSpeeds.Length;cc++){
+			int[] speeds = FrameSpeeds == null ? null : new int[FrameSpeeds.Length];
+			for(int cc=0;speeds != null && cc<speeds.Length;cc++){
 				speeds[cc] = FrameSpeeds[cc];
 			}
 			return new Row("", CurrentAnimationType, new Point(RowOrigin.X, RowOrigin.Y), new Point(FrameSize.X, FrameSize.Y), FrameOrientation, FrameCount, Reversed, speeds, AnimationTimes){
