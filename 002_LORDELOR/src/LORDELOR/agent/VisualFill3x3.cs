@@ -171,11 +171,11 @@ namespace LORDELOR.agent{
 		
 		public override Visual clone(){
 			if(positionProperties != null && effectProperties != null){
-				return new VisualFill3x3(basicProperties.clone(), positionProperties.clone(), effectProperties.clone(), FillProps);
+				return new VisualFill3x3(basicProperties.clone(), positionProperties.clone(), effectProperties.clone(), FillProps.clone());
 			}else if(effectProperties != null){
-				return new VisualFill3x3(basicProperties.clone(), effectProperties.clone(), FillProps);
+				return new VisualFill3x3(basicProperties.clone(), effectProperties.clone(), FillProps.clone());
 			}else{
-				return new VisualFill3x3(basicProperties.clone(), positionProperties.clone(), FillProps);
+				return new VisualFill3x3(basicProperties.clone(), positionProperties.clone(), FillProps.clone());
 			}
 		}
 		
