@@ -120,7 +120,7 @@ namespace LORDELOR.agent.movable.platformer
 
         public override MovableComponent clone()
         {
-            return new Move(holder, Speed, DownSpeed);
+            return new Move(holder, Speed, DownSpeed, flippedHorizontalSpriteEffects);
         }
     }
 }
