@@ -129,7 +129,7 @@ namespace LORDELOR.agent.movable.platformer
                                 JumpingSpeed.clone(),
                                 JumpIntensity,
                                 JumpCountMax,
-                                new CollisionState(),
+                                currentCollisionState,
                                 WalljumpDuration,
                                 WalljumpSpeedX);
         }
