@@ -58,6 +58,7 @@ namespace LORDELOR.agent
             Font = other.Font;
             SilhouetteTexture = other.SilhouetteTexture;
             HasSilhouette = other.HasSilhouette;
+            OriginAffectsDrawPosition = other.OriginAffectsDrawPosition;
         }
 
         ////////////////////
