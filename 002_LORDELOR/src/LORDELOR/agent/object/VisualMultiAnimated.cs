@@ -113,6 +113,10 @@ namespace LORDELOR.agent
         {
             rowIndex = remapAnimationIndex(rowIndex);
 
+            animateRemapped(rowIndex);
+        }
+        private void animateRemapped(int rowIndex)
+        {
             rowIndex = UtilMath.force(rowIndex, 0, Rows.Length - 1);
             foreach (Row r in Rows) { r.stop(); }
             Rows[rowIndex].animate();
@@ -144,7 +148,7 @@ namespace LORDELOR.agent
         {
             rowIndex = remapAnimationIndex(rowIndex);
 
-            animateIfNotAlready(rowIndex, false);
+            animateRemappedIfNotAlready(rowIndex, false);
         }
         /// <summary>
         /// Starts the animation of a certain row if not already animating, stops all others.
@@ -156,10 +160,14 @@ namespace LORDELOR.agent
         {
             rowIndex = remapAnimationIndex(rowIndex);
 
+            animateRemappedIfNotAlready(rowIndex, interruptOthers);
+        }
+        private void animateRemappedIfNotAlready(int rowIndex, bool interruptOthers)
+        {
             rowIndex = UtilMath.force(rowIndex, 0, Rows.Length - 1);
             if ((!Rows[rowIndex].Active && (!IsAnimating || CurrentRowIndex != rowIndex)) || (interruptOthers && CurrentRowIndex != rowIndex))
             {
-                animate(rowIndex);
+                animateRemapped(rowIndex);
             }
         }
         /// <summary>
@@ -271,7 +279,7 @@ namespace LORDELOR.agent
                 if (NextRandomAnimationIn <= 0)
                 {
                     NextRandomAnimationIn = RandomAnimationInterval.X + UtilRandom.randomInt(RandomAnimationInterval.Y - RandomAnimationInterval.X);
-                    animateIfNotAlready(currentRowIndex);
+                    animateRemappedIfNotAlready(currentRowIndex, false);
                 }
             }
         }
