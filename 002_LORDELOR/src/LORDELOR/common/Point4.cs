@@ -52,7 +52,15 @@ namespace LORDELOR.common
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + this.A;
+                hash = hash * 31 + this.B;
+                hash = hash * 31 + this.C;
+                hash = hash * 31 + this.D;
+                return hash;
+            }
         }
     }
 }
