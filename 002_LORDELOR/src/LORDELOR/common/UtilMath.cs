@@ -973,13 +973,14 @@ namespace LORDELOR.common
                 randoms.Add(UtilRandom.randomInt(inclusiveMax + 1));
             }
             
+            randoms.Sort();
             int sumRest = 0;
             
             for (int i = 0; i < randoms.Count; i++)
             {
                 int rest = randoms.ElementAt(i) - sumRest;
                 list.Add(rest);
-                sumRest = rest;
+                sumRest = randoms.ElementAt(i);
             }
             
             list.Add(inclusiveMax - sumRest);
