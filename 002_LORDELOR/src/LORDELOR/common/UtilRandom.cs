@@ -457,6 +457,7 @@ namespace LORDELOR.common
         /// <param name="list">List.</param>
         public static List<T> randomize<T>(List<T> list)
         {
+            list = new List<T>(list);
             List<T> newList = new List<T>();
             
             while (list.Count > 0)
