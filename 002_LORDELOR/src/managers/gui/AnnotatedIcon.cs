@@ -180,6 +180,7 @@ namespace LORDELOR.managers.gui
 			TooltipOffset = other.TooltipOffset;
 			
 			InputAreaGrow = other.InputAreaGrow.clone();
+			GlobalBlockIndex = other.GlobalBlockIndex;
 		}
 		
 		#endregion

@@ -295,6 +295,7 @@ namespace LORDELOR.managers.gui
             this.TextLocalizationId = other.TextLocalizationId;
             this.ReparseText = true;
             this.IsTextCentered = other.IsTextCentered;
+            this.GlobalBlockIndex = other.GlobalBlockIndex;
 
             if (other.Tooltip != null)
             {
@@ -352,7 +353,7 @@ namespace LORDELOR.managers.gui
         public void parseText()
         {
             this.ReparseText = false;
-            Vector2 size = Manager2D.DrawManager.Fonts.get(this.fontId).MeasureString(this.text);
+            Vector2 size = Manager2D.DrawManager.Fonts.get(this.fontId).MeasureString(this.text) * this.scale;
             this.Size = new Point((int)size.X, (int)size.Y);
         }
 

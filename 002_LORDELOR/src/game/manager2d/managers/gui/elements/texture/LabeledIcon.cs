@@ -223,6 +223,7 @@ namespace LORDELOR.managers.gui
             TooltipOffset = other.TooltipOffset;
 
             InputAreaGrow = other.InputAreaGrow.clone();
+            GlobalBlockIndex = other.GlobalBlockIndex;
 
             IsCentered = other.IsCentered;
             IsIconLeft = other.IsIconLeft;
