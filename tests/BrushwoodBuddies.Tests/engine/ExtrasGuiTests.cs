@@ -119,7 +119,7 @@ namespace BrushwoodBuddies.Tests.engine
             arranger.Remove(small);
             arranger.setPosition(new Vector2(0, 0));
             Assert.Equal(new[] { new Vector2(0, 0), new Vector2(35, 0) }, arranger.Select(e => e.Position));
-            Assert.Equal(new Point(40, 35), arranger.Size);
+            Assert.Equal(new Point(45, 30), arranger.Size);
         }
 
         [Fact]

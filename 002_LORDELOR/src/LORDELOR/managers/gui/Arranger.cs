@@ -211,6 +211,14 @@ namespace LORDELOR.managers.gui
             : base(other)
         {
             this.elements = new List<Element>();
+            this.Arrangement = other.Arrangement;
+            this.Gap = other.Gap;
+            this.visible = other.visible;
+            this.color = other.color;
+            this.rotation = other.rotation;
+            this.scale = other.scale;
+            this.spriteEffects = other.spriteEffects;
+            this.layer = other.layer;
 
             //the elements are added bare, since they get validated when this element is validate[d]
             for (int i = 0; i < other.elements.Count; i++)
@@ -286,7 +294,7 @@ namespace LORDELOR.managers.gui
         /// </summary>
         public void validate()
         {
-            int accumW = 0, accumH = 0;
+            int accumW = 0, accumH = 0, maxW = 0, maxH = 0;
 
             for (int i = 0; i < this.elements.Count; i++)
             {
@@ -295,6 +303,8 @@ namespace LORDELOR.managers.gui
 
                 accumW += this.elements[i].Size.X;
                 accumH += this.elements[i].Size.Y;
+                maxW = Math.Max(maxW, this.elements[i].Size.X);
+                maxH = Math.Max(maxH, this.elements[i].Size.Y);
 
                 //the vertical arrangement places each element one on top of the other
                 if (this.Arrangement == ArrangementType.Vertical)
@@ -322,7 +332,10 @@ namespace LORDELOR.managers.gui
                 }
             }
 
-            this.size = new Point(accumW, accumH);
+            int gaps = this.elements.Count > 1 ? (int)((this.elements.Count - 1) * this.Gap) : 0;
+            this.size = this.Arrangement == ArrangementType.Vertical
+                ? new Point(maxW, accumH + gaps)
+                : new Point(accumW + gaps, maxH);
         }
 
         public override Element clone()
