@@ -290,7 +290,7 @@ namespace LORDELOR.managers.gui
             }
             else
             {
-                this.Block = null;
+                this.Block.setText(this.OriginPosition, "");
             }
 
             this.ReparseText = false;
