@@ -192,7 +192,11 @@ namespace LORDELOR.managers.gui.text.textelements
             List<TextElement> result = new List<TextElement>();
             foreach (string text in texts)
             {
-                result.Add(new TextElementText(ParserReference, Font, text.Trim()));
+                TextElementText splitElem = (TextElementText)clone();
+                splitElem.Text = text.Trim();
+                splitElem.EncodedText = splitElem.Text;
+                splitElem.setSize();
+                result.Add(splitElem);
             }
 
             return result;
