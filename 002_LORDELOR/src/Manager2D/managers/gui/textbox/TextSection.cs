@@ -197,7 +197,18 @@ namespace LORDELOR.managers.gui.textbox
 
         public void applyConfiguration(TextConfiguration config)
         {
+            string[] keptVariants = variants;
+            List<Highlight>[] keptHighlights = VariantHighlights;
+            int keptIndex = _variantIndex;
             init(TrueText, config.ForegroundColor, config.Font, config.SectionWidth, config.SectionPaddingTop, config.SectionPaddingLeft, config.LineSpacing, config.FullyProgressed, config.WrapWords, config.Centered, null, 0, -1);
+            variants = keptVariants;
+            VariantHighlights = keptHighlights;
+            _variantIndex = keptIndex;
+            if (config.FullyProgressed) {
+                setFullyProgressed();
+            } else {
+                Progress = 0;
+            }
         }
 
         #endregion
@@ -223,7 +234,7 @@ namespace LORDELOR.managers.gui.textbox
                 variants[i] = parseHighlights(i, variants[i]);
             }
             CurrentProgressText = variants[_variantIndex];
-            _sectionWidth = sectionWidth - SectionPaddingLeft;
+            _sectionWidth = sectionWidth - sectionPaddingLeft;
             SectionPaddingTop = sectionPaddingTop;
             SectionPaddingLeft = sectionPaddingLeft;
             LineSpacing = lineSpacing;

@@ -279,7 +279,7 @@ namespace LORDELOR.managers.gui.textbox
             else {
                 TextSection firstSection = textSections.First();
                 updateText(new TextSection(text, firstSection.ForegroundColor, firstSection.Font,
-                                           firstSection.SectionWidth, firstSection.SectionPaddingTop,
+                                           firstSection.SectionWidth + firstSection.SectionPaddingLeft, firstSection.SectionPaddingTop,
                                            firstSection.SectionPaddingLeft));
                 show();
             }
