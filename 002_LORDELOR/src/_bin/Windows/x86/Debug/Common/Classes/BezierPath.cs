@@ -107,11 +107,17 @@ namespace LORDELOR.common {
 						currentT = 1;
 					}
 					else {
-						while (advT > 1) {
+						while (advT > 1 && currSeg < bcs.Length - 1) {
 							// Navigate down the path to the relevant segment
 							advT = (advT - 1);
 							++currSeg;
 							p = updatePathT(currSeg, passedDistance, advT, true);
+						}
+						if (advT > 1) {
+							// End of the path
+							bcs[bcs.Length - 1].CurrentT = 1;
+							p = bcs[bcs.Length - 1].getPointOnCurve(1);
+							currentT = 1;
 						}
 					}
 				}
@@ -122,12 +128,18 @@ namespace LORDELOR.common {
 						currentT = 0;
 					}
 					else {
-						while (advT < 0) {
+						while (advT < 0 && currSeg > 0) {
 							advT += 1;
 							--currSeg;
 
 							p = updatePathT(currSeg, passedDistance, advT, true);
 
+						}
+						if (advT < 0) {
+							// Start of the path
+							bcs[0].CurrentT = 0;
+							p = bcs[0].getPointOnCurve(0);
+							currentT = 0;
 						}
 					}
 				}
@@ -150,8 +162,11 @@ namespace LORDELOR.common {
 			if (segment >= 0 && segment < bcs.Length) {
 				if (reset) {
 					bcs[segment].CurrentT = advT;
+					p = bcs[segment].getPointOnCurve(advT);
 				}
-				p = bcs[segment].advanceDistance(passedDistance);
+				else {
+					p = bcs[segment].advanceDistance(passedDistance);
+				}
 				currentT = (segment * (1.0f / bcs.Length)) + (advT / bcs.Length);
 			}
 			return p;
