@@ -80,7 +80,11 @@ namespace LORDELOR.common {
 				target = standard;
 				return false;
 			}
-			return Dic2.TryGetValue(t, out target);
+			if (Dic2.TryGetValue(t, out target)) {
+				return true;
+			}
+			target = standard;
+			return false;
 		}
 
 		/// <summary>
@@ -125,7 +129,11 @@ namespace LORDELOR.common {
 				target = standard;
 				return false;
 			}
-			return Dic1.TryGetValue(t, out target);
+			if (Dic1.TryGetValue(t, out target)) {
+				return true;
+			}
+			target = standard;
+			return false;
 		}
 
 
