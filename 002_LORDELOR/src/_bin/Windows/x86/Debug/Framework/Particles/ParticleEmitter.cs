@@ -285,6 +285,7 @@ namespace LORDELOR.managers.draw.particle
                             if (emitsLeft < 0)
                             {
                                 reset();
+                                break;
                             }
                         }
                     }
