@@ -56,7 +56,7 @@ namespace LORDELOR.managers.draw.particle
                 var oldSource = Source.Value;
                 newSource = new Rectangle(oldSource.X, oldSource.Y, oldSource.Width, oldSource.Height);
             }
-            return new ParticleType(TextureId, newSource);
+            return new ParticleType(TextureId, newSource, AnimationFrameCount, AnimationFrameSpeeds);
         }
     }
 }
