@@ -13,7 +13,7 @@ namespace LORDELOR.agent.collision {
 		///
 		/// Attention: Resets after every update.
 		/// </summary>
-		public bool NotCollided { get { return (collidedBorders & UtilFlags.Borders.None) == UtilFlags.Borders.None; } }
+		public bool NotCollided { get { return collidedBorders == UtilFlags.Borders.None; } }
 
 		/// <summary>
 		/// Used for checking if the agent collides at the given side.
