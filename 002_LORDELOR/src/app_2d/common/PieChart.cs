@@ -204,6 +204,7 @@ namespace LORDELOR.common
                 this.hoverPies[i].update(gameTime);
             }
             if (this.innerPie.inRange(vec, 0f)) {
+                this.IsHovering = true;
                 this.notifyHoverInnerPie();
             }
 
