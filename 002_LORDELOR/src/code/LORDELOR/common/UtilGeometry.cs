@@ -57,6 +57,13 @@ namespace LORDELOR.common
                     return true;
                 }
 
+                var t2 = (-b + discriminant) / (2 * a);
+
+                if (t2 >= 0 && t2 <= 1)
+                {
+                    return true;
+                }
+
                 return false;
             }
         }
