@@ -43,12 +43,14 @@ namespace LORDELOR.managers.gui
         public AnnotatedElement(AnnotatedElement other) :
             base(other)
         {
-            InputHover = other.InputHover;
+            InputHover = new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
 
             InputOriginRelated = other.InputOriginRelated;
 
             Tooltip = other.Tooltip.clone();
             DrawTooltip = other.DrawTooltip;
+
+            GlobalBlockIndex = other.GlobalBlockIndex;
         }
 
         public override void update(GameTime gameTime)
