@@ -322,6 +322,7 @@ namespace LORDELOR.managers.gui
 			GlobalBlockIndex = -1;
 			IsIgnoringGlobalBlock = false;
 			HasEffectHighlight = true;
+			SelectionEffectAlpha = 0.1f;
 
 			IsFocused = false;
 			FocusOrderIndex = -1;
