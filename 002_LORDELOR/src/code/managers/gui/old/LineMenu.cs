@@ -66,7 +66,7 @@ namespace LORDELOR.managers.gui.old
 
         protected void drawLine(String text, int line)
         {
-            Vector2 position = new Vector2(30, 30 + line * 30);
+            Vector2 position = new Vector2(BodilyPart.Position.X, BodilyPart.Position.Y + line * SpaceBetweenLines);
             Vector2 textSize = UtilText.measure(VisualPart.Font, text);
 
             /* background */
