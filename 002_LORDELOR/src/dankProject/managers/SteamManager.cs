@@ -80,9 +80,16 @@ namespace LORDELOR.managers {
       this.IsActiveByGame = this.IsActiveByGameAllowed ? Manager2D.Opts.Steam : false;
 
       if (IsActiveByGame) {
-        sanityChecks();
+        try {
+          sanityChecks();
 
-        this.IsActiveByServer = SteamAPI.Init();
+          this.IsActiveByServer = SteamAPI.Init();
+        }
+        catch (DllNotFoundException dllException) {
+          //If the game is started with wrong dlls present after compile-time this exception will fire
+          addToErrorLog("Could not load SteamAPI:" + dllException.ToString());
+          Game2D.DoExit = true;
+        }
 
         if (!IsActiveByServer) {          
           addToErrorLog("Steam initialization error.");
@@ -291,7 +298,7 @@ namespace LORDELOR.managers {
     public void changeStat(string flag, float offset) {
       if (IsActive) {
         this.Stats.changeStatValue(flag, offset);
-        SteamUserStats.SetStat(flag, Stats.getStatValue(flag) + offset);
+        SteamUserStats.SetStat(flag, Stats.getStatValue(flag));
       }
     }
 
