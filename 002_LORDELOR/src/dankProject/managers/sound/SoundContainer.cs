@@ -81,7 +81,12 @@ namespace LORDELOR.managers.sound {
 
         if (NextPlayIn <= 0) {
 
-          play(true, this.Sounds.ElementAt(UtilRandom.randomInt(Sounds.Count)).Id, false, true);
+          if (NextPlayIsRandom) {
+            play(false, NextPlaySoundId, false, true);
+          } else {
+            Sounds.ElementAt(NextPlaySoundId).play();
+            NextPlayIn = NextPlayDuration;
+          }
         }
       }
     }
@@ -164,7 +169,7 @@ namespace LORDELOR.managers.sound {
         NextPlayDuration = 
           duration + (int)sound.Effect.Duration.TotalMilliseconds;
         NextPlayIn = NextPlayDuration;
-        NextPlaySoundId = realSoundId;
+        NextPlaySoundId = mySoundId;
 
         sound.play();
       }
@@ -178,7 +183,7 @@ namespace LORDELOR.managers.sound {
         NextPlayDuration =
           duration + (int)sound.Effect.Duration.TotalMilliseconds;
         NextPlayIn = NextPlayDuration;
-        NextPlaySoundId = (int)soundId;
+        NextPlaySoundId = Sounds.IndexOf(sound);
 
         sound.play();
       }
