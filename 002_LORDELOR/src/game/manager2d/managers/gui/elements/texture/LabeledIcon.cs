@@ -346,7 +346,7 @@ namespace LORDELOR.managers.gui
 
         public override void update(GameTime gameTime)
         {
-            if (RefreshInputAreas)
+            if (RefreshInputAreas && Source.HasValue)
             {
                 RefreshInputAreas = false;
                 foreach (PlayerInput input in Inputs)
@@ -369,11 +369,11 @@ namespace LORDELOR.managers.gui
 
             if (textBlock != null)
             {
-                Vector2 textOffset = new Vector2(IconTextGap + Source.Value.Width,
-                    -textBlock.UsedSize.Y / 2 - Source.Value.Height / 2);
+                Vector2 textOffset = new Vector2(IconTextGap + Source.GetValueOrDefault().Width,
+                    -textBlock.UsedSize.Y / 2 - Source.GetValueOrDefault().Height / 2);
                 textOffset += TextOffset;
 
-                if (!IsIconLeft) textOffset += new Vector2(-2 * IconTextGap - Source.Value.Width - textBlock.UsedSize.X, 0);
+                if (!IsIconLeft) textOffset += new Vector2(-2 * IconTextGap - Source.GetValueOrDefault().Width - textBlock.UsedSize.X, 0);
 
                 textBlock.setPosition(Position + textOffset);
                 textBlock.ForegroundColor = TextColor;
