@@ -140,18 +140,18 @@ namespace LORDELOR.managers.gui
             RightButton.IsAltSourceInUse = StateId == States.Length - 1;
             RightButton.update(gameTime);
 
-            Block.CombinedAlpha = Color.A / 255f;
+            if (Block != null) Block.CombinedAlpha = Color.A / 255f;
 
             if (oldPosition != Position)
             {
                 setPosition();
             }
-            if (!IsFocused && IsFocused) Block.overwriteScale(new Vector2(1.2f), true);
+            if (Block != null) Block.overwriteScale(new Vector2(IsFocused ? 1.2f : 1f), true);
 
-            Block.update(gameTime);
+            if (Block != null) Block.update(gameTime);
             oldPosition = UtilClone.clone(Position);
 
-            Size = new Point(LeftButton.Size.X + RightButton.Size.X + (int)ButtonToButtonDistance, (int)UtilMath.max(Block.UsedSize.Y, 1));
+            Size = new Point(LeftButton.Size.X + RightButton.Size.X + (int)ButtonToButtonDistance, (int)UtilMath.max(Block != null ? Block.UsedSize.Y : 1, 1));
         }
         private void setPosition()
         {
@@ -159,7 +159,7 @@ namespace LORDELOR.managers.gui
             RightButton.Position = Position + new Vector2(LeftButton.Size.X / 2f + RightButton.Size.X / 2f + ButtonToButtonDistance, 0);
 
             float textOffsetDown = 0;
-            Block.setPosition(Position + TextOffset + new Vector2(LeftButton.Size.X / 2f + ButtonToButtonDistance / 2,
+            if (Block != null) Block.setPosition(Position + TextOffset + new Vector2(LeftButton.Size.X / 2f + ButtonToButtonDistance / 2,
                 -textOffsetDown));
         }
 
@@ -168,7 +168,7 @@ namespace LORDELOR.managers.gui
             base.draw(gameTime);
             LeftButton.draw(gameTime);
             RightButton.draw(gameTime);
-            Block.draw(gameTime);
+            if (Block != null) Block.draw(gameTime);
         }
 
         public void reloadLocalization()
