@@ -31,7 +31,7 @@ namespace LORDELOR.managers.gui.old {
 
         public bool VisibleButtonHighlight;
 
-        public Menu(string name, bool isVertical, float positionX, float offsetY, int width, Visual visualBackground, Visual visualButton, SpriteFont font, Point buttonSize, int buttonGap, VisualEffect clickEffect, VisualEffect hoverEffect, string[] labels, int clickSoundId, int hoverSoundId) : base(name, null, new BodilyInterface(positionX, 0, width, 0), visualBackground) {
+        public Menu(string name, bool isVertical, float positionX, float offsetY, int width, Visual visualBackground, Visual visualButton, SpriteFont font, Point buttonSize, int buttonGap, VisualEffect clickEffect, VisualEffect hoverEffect, string[] labels, int clickSoundId, int hoverSoundId) : base(name, null, new BodilyInterface(positionX, offsetY, width, 0), visualBackground) {
             ClickedEntry = -1;
             HoveredEntry = -1;
 
