@@ -214,8 +214,8 @@ namespace LORDELOR.managers.draw.particle
       public void changeSignY(int fac) {
         // change start and end if their sign is not equal to the given sign
         if (UtilMath.sign(fac) != UtilMath.sign(this.SampleStart.Y)) {
-          float start = this.SampleStart.Y * fac;
-          float end = this.SampleEnd.Y * fac;
+          float start = this.SampleStart.Y * -1;
+          float end = this.SampleEnd.Y * -1;
           this.SampleStart = new Vector2(this.SampleStart.X, UtilMath.min(start, end));
           this.SampleEnd = new Vector2(this.SampleEnd.X, UtilMath.max(start, end));
         }
@@ -279,8 +279,8 @@ namespace LORDELOR.managers.draw.particle
       public void changeSignY(int fac) {
         // change start and end if their sign is not equal to the given sign
         if (UtilMath.sign(fac) != UtilMath.sign(this.SampleStart.Y)) {
-          float start = this.SampleStart.Y * fac;
-          float end = this.SampleEnd.Y * fac;
+          float start = this.SampleStart.Y * -1;
+          float end = this.SampleEnd.Y * -1;
           this.SampleStart = new Vector2(this.SampleStart.X, UtilMath.min(start, end));
           this.SampleEnd = new Vector2(this.SampleEnd.X, UtilMath.max(start, end));
         }
@@ -592,7 +592,7 @@ namespace LORDELOR.managers.draw.particle
     
     
     public EmitterType clone() { // also clones Dynamic encapsulations
-      return new EmitterType(this.Amount.clone(), this.Chance.clone(), this.Time.clone(), this.Lifespan.clone(), this.Velocity.clone(), this.Acceleration.clone(), this.ParticleColor.clone(), this.Scale.clone(), this.Rotation.clone(), this.Displacement.clone());
+      return new EmitterType(this.Amount.clone(), this.Chance.clone(), this.Time.clone(), this.Lifespan.clone(), this.SourceOffset != null ? this.SourceOffset.clone() : null, this.Velocity.clone(), this.Acceleration.clone(), this.ParticleColor.clone(), this.Scale.clone(), this.Rotation.clone(), this.Displacement.clone(), this.Behavior);
     }
   }
 }
