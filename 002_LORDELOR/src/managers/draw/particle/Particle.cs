@@ -69,7 +69,7 @@ namespace LORDELOR.managers.draw.particle
         /* take sample values */
         this.Location += holder.sampleDisplacement();
         this.Lifespan = holder.sampleLifespan();
-        if (particleType.Source.HasValue) {
+        if (particleType != null && particleType.Source.HasValue) {
           this.Source = holder.sampleSource(particleType.Source.Value);
         }
         this.Velocity = holder.sampleVelocity();
