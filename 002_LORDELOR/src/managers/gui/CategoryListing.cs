@@ -208,7 +208,7 @@ namespace LORDELOR.managers.gui
 
         private void drawCategory(int index)
         {
-            Manager2D.DrawManager.drawText(Manager2D.DrawManager.Fonts.get(this.CategoryFontId), this.CategoryTitles[index], CategoryButtons[index].OriginPosition + this.ElementTextOffset, CategoryTextColor, 0f, Vector2.Zero, new Vector2(CategoryButtons[index].EffectPop.Current), SpriteEffects.None, this.Layer);
+            Manager2D.DrawManager.drawText(Manager2D.DrawManager.Fonts.get(this.CategoryFontId), this.CategoryTitles[index], CategoryButtons[index].OriginPosition + this.CategoryTextOffset, CategoryTextColor, 0f, Vector2.Zero, new Vector2(CategoryButtons[index].EffectPop.Current), SpriteEffects.None, this.Layer);
             Manager2D.DrawManager.draw(Manager2D.DrawManager.Textures.get(this.CategoryBackgroundTextureId), CategoryButtons[index].OriginPosition + this.CategoryVisOffset, CategoryVisSource, CategoryVisColor, 0f, Vector2.Zero, Vector2.One, CategoryButtons[index].IsSelected ? SpriteEffects.None : SpriteEffects.FlipHorizontally, this.Layer);
         }
 
