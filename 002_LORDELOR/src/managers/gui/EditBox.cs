@@ -229,6 +229,9 @@ namespace LORDELOR.managers.gui
         public EditBox(EditBox other)
             : base(other)
         {
+            this.fontId = other.fontId;
+            this.layer = other.layer;
+            this.text = other.text;
             this.init();
 
             this.OnEnter = other.OnEnter;
@@ -280,6 +283,7 @@ namespace LORDELOR.managers.gui
             this.TextLocalizationId = other.TextLocalizationId;
 
             this.FocusOrderIndex = other.FocusOrderIndex;
+            this.ReparseText = true;
         }
 
         public void addLetterSet(KeyboardHandler.LetterSetType letterSet)
@@ -335,7 +339,7 @@ namespace LORDELOR.managers.gui
             t = this.validate(t);
             if (this.text.Length + t.Length <= MaxLength)
             {
-                this.text = this.PreCursorText + t + this.AfterCursorText;
+                this.text = this.text.Insert(this.Cursor, t);
 
                 this.Cursor += t.Length;
                 this.ReparseText = true;
