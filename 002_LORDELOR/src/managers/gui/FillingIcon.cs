@@ -457,7 +457,7 @@ namespace LORDELOR.managers.gui
 				// Empty.
 				Manager2D.DrawManager.draw(
 					Manager2D.DrawManager.Textures.get( TextureId ),
-					Position + new Vector2( CurrentEmptySource.X, CurrentEmptySource.Y ),
+					Position + new Vector2( CurrentEmptySource.X, CurrentEmptySource.Y ) * popScale,
 					new Rectangle(
 						Source.Value.X + CurrentEmptySource.X,
 						Source.Value.Y + CurrentEmptySource.Y,
@@ -475,7 +475,7 @@ namespace LORDELOR.managers.gui
 				// Full.
 				Manager2D.DrawManager.draw(
 					Manager2D.DrawManager.Textures.get( TextureId ),
-					Position + new Vector2( CurrentFullSource.X, CurrentFullSource.Y ),
+					Position + new Vector2( CurrentFullSource.X, CurrentFullSource.Y ) * popScale,
 					new Rectangle(
 						FullSource.X + CurrentFullSource.X,
 						FullSource.Y + CurrentFullSource.Y,
