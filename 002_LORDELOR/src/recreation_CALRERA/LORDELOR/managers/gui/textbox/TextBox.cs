@@ -63,7 +63,7 @@ namespace LORDELOR.managers.gui.textbox
         }
         public float Transparency {
             get {
-                return VisualPart.TextureColor.A;
+                return VisualPart.TextureColor.A / 255f;
             }
             set {
                 VisualPart.TextureColor = new Color(VisualPart.TextureColor.R / 255f, VisualPart.TextureColor.G / 255f, VisualPart.TextureColor.B / 255f, UtilMath.force(value, 0, 1));
@@ -274,7 +274,7 @@ namespace LORDELOR.managers.gui.textbox
         public void updateText(string text)
         {
             if (textSections.Count == 0) {
-                updateText(new TextSection(text, Color.White, Manager2D.DrawManager.Fonts.StandardFont, 200));
+                updateText(new List<TextSection> { new TextSection(text, Color.White, Manager2D.DrawManager.Fonts.StandardFont, 200) });
             }
             else {
                 TextSection firstSection = textSections.First();
