@@ -63,7 +63,7 @@ namespace LORDELOR.managers.gui.toolbox
 
         public override void update(GameTime gameTime)
         {
-            if (hoverMethod != null) {
+            if (hoverMethod != null || hookedHoverMethod != null) {
                 // update input
                 input.check(gameTime, PlayerIndex.One);
                 if (input.Active) {
@@ -81,7 +81,12 @@ namespace LORDELOR.managers.gui.toolbox
         }
         public void hover()
         {
-            hoverMethod(buttonName, SubEvent.In);
+            if (hoverMethod != null) {
+                hoverMethod(buttonName, SubEvent.In);
+            }
+            if (hookedHoverMethod != null) {
+                hookedHoverMethod(buttonName, SubEvent.In);
+            }
             if (SoundId >= 0) {
                 Manager2D.SoundManager.play(SoundId);
             }
