@@ -109,7 +109,9 @@ namespace LORDELOR.managers.gui.toolbox
         }
         public void slide(float state)
         {
-            slideMethod(buttonName, state);
+            if (slideMethod != null) {
+                slideMethod(buttonName, state);
+            }
             if (hookedSlideMethod != null) {
                 hookedSlideMethod(buttonName, state);
             }
