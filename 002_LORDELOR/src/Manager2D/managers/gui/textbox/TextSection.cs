@@ -325,7 +325,7 @@ namespace LORDELOR.managers.gui.textbox
                                 case "offset":
                                     string[] offs = value.Split(',');
                                     try {
-                                        highlightOffset = (offs.Length >= 2 ? new Vector2((float)Convert.ToDouble(offs[0]), (float)Convert.ToDouble(offs[1])) : highlightOffset);
+                                        highlightOffset = (offs.Length >= 2 ? new Vector2(UtilFormat.parseFloat(offs[0]), UtilFormat.parseFloat(offs[1])) : highlightOffset);
                                     } catch (FormatException e) {
                                         temp = e.Message;
                                         highlightOffset = Vector2.Zero;
