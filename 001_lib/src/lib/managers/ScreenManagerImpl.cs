@@ -42,10 +42,10 @@ namespace BrushwoodBuddies.lib.managers
 
         public override void notifyMapChange(Point mapSize)
         {
-            Point tileSize = UtilMath.sub(mapSize, RealScreenSize);
+            Point cameraRange = UtilMath.sub(mapSize, RealScreenSize);
 
-            CameraRangeX = new Point(0, tileSize.X);
-            CameraRangeY = new Point(0, tileSize.Y);
+            CameraRangeX = new Point(0, cameraRange.X);
+            CameraRangeY = new Point(0, cameraRange.Y);
         }
 
         protected override void changedScreenSettings()

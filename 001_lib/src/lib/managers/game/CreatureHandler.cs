@@ -145,13 +145,13 @@ namespace BrushwoodBuddies.lib.managers.game
         {
             this.WinningBoardState = 0;
             this.WinningBoardStateCounter = 0;
-            int board_rightmost_col_index = M.Game.State.Board.Tiles.Count - 1;
+            int lastTileIndex = M.Game.State.Board.Tiles.Count - 1;
             foreach (Creature c in Creatures)
             {
                 if (c.IsControlledByPlayer)
                 {
-                    c.setMoveTarget(Creature.MoveStateType.Tile, board_rightmost_col_index);
-                    this.bindTileAndCreature(c, board_rightmost_col_index);
+                    c.setMoveTarget(Creature.MoveStateType.Tile, lastTileIndex);
+                    this.bindTileAndCreature(c, lastTileIndex);
                 }
             }
         }
@@ -398,17 +398,17 @@ namespace BrushwoodBuddies.lib.managers.game
                 return false;
             }
 
-            bool writingAllowed = false;
+            bool isTileFree = false;
             if (targetTileID != -1)
             {
                 Tile t = M.Game.State.Board.Tiles[targetTileID];
                 if (t.IsSelected && !t.IsInvalidSelected && t.getControlledCreatureCount() == 0)
                 {
-                    writingAllowed = true;
+                    isTileFree = true;
                 }
             }
 
-            return (writingAllowed
+            return (isTileFree
                 && (creature.BoundTileID == -1
                     || !M.Game.State.Board.Tiles[creature.BoundTileID].IsSelected
                     || M.Game.State.Board.Tiles[creature.BoundTileID].IsInvalidSelected));

@@ -337,8 +337,8 @@ namespace BrushwoodBuddies.lib.managers.game {
             return UtilText.toLower(BitConverter.ToString(md5Hasher.ComputeHash(inputBytes)).Replace("-", ""));
         }
 
-        private void addForeignEntry(int modeId, string uid, string name, int score, int timestamp, int onlineId, bool doSortAndTrim, ulong _id = 0, Texture2D avatar = null) {
-            getOrCreateLeaderboard(modeId).addForeignEntry(uid, name, score, timestamp, onlineId, doSortAndTrim, _id, avatar);
+        private void addForeignEntry(int modeId, string uid, string name, int score, int timestamp, int onlineId, bool doSort, ulong steamId = 0, Texture2D avatar = null) {
+            getOrCreateLeaderboard(modeId).addForeignEntry(uid, name, score, timestamp, onlineId, doSort, steamId, avatar);
         }
         public void addEntry(int modeId, int score) {
             LeaderboardManager leaderboard = getOrCreateLeaderboard(modeId);

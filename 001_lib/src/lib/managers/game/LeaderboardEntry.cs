@@ -27,7 +27,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 
 
         protected LeaderboardEntry() { }
-        public LeaderboardEntry(string uid, int onlineId, string name, int score, long timestamp, int modeId, ulong _id = 0, Texture2D avatar = null) {
+        public LeaderboardEntry(string uid, int onlineId, string name, int score, long timestamp, int modeId, ulong steamId = 0, Texture2D avatar = null) {
             UID = uid;
             OnlineId = onlineId;
             Name = name;
@@ -35,7 +35,7 @@ namespace BrushwoodBuddies.lib.managers.game {
             Timestamp = timestamp;
             ModeId = modeId;
             WasUploaded = false;
-            SteamID = _id;
+            SteamID = steamId;
             Avatar = avatar;
             refresh();
         }

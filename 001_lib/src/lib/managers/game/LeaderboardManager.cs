@@ -24,10 +24,10 @@ namespace BrushwoodBuddies.lib.managers.game {
             Entries = new List<LeaderboardEntry>();
         }
 
-        public void addForeignEntry(string uid, string name, int score, int timestamp, int onlineId, bool doSort, ulong _id = 0, Texture2D avatar = null) {
-            LeaderboardEntry foreignEntry = new LeaderboardEntry(uid, onlineId, name, score, timestamp, ModeId, _id, avatar);
+        public void addForeignEntry(string uid, string name, int score, int timestamp, int onlineId, bool doSort, ulong steamId = 0, Texture2D avatar = null) {
+            LeaderboardEntry foreignEntry = new LeaderboardEntry(uid, onlineId, name, score, timestamp, ModeId, steamId, avatar);
 
-            bool isStillOwnEntry = false;
+            bool isAlreadyListed = false;
             foreach (LeaderboardEntry entry in Entries) {
                 if (entry.isOwnEntry() && !M.Steam.IsActive) {
                     if ((entry.OnlineId == -1 || onlineId == -1 || entry.OnlineId != onlineId) && (entry.OnlineId != -1 || onlineId == -1 || entry.ModeId != ModeId || entry.Name != name || entry.Score != score || entry.WasUploaded)) {
@@ -35,21 +35,21 @@ namespace BrushwoodBuddies.lib.managers.game {
                     }
 
                     entry.Timestamp = timestamp;
-                    isStillOwnEntry = true;
+                    isAlreadyListed = true;
 
                     BestScoreEver = UtilMath.max(BestScoreEver, entry.Score);
                     BestMedalEver = UtilMath.max(BestMedalEver, entry.Medal);
                     break;
                 } else {
 
-                    if ((onlineId != -1 && entry.OnlineId == onlineId && entry.UID == uid) || (entry.SteamID > 0 && entry.SteamID == _id)) {
-                        isStillOwnEntry = true;
+                    if ((onlineId != -1 && entry.OnlineId == onlineId && entry.UID == uid) || (entry.SteamID > 0 && entry.SteamID == steamId)) {
+                        isAlreadyListed = true;
                         break;
                     }
                 }
             }
 
-            if (!isStillOwnEntry) {
+            if (!isAlreadyListed) {
                 foreignEntry.WasUploaded = true;
                 Entries.Add(foreignEntry);
 

@@ -34,16 +34,16 @@ namespace BrushwoodBuddies.lib.managers.game
                 return 0;
 
             var totalTokens = 0;
-            var asRawTokens = new int[Outcomes.Count];
+            var tokensPerOutcome = new int[Outcomes.Count];
             for (var i = 0; i < Outcomes.Count; i++) {
                 var tokens = Outcomes[i].Tokens;
                 totalTokens += tokens;
-                asRawTokens[i] = tokens;
+                tokensPerOutcome[i] = tokens;
             }
             if (totalTokens <= 0)
                 return 0; //no tokens - loading should detect this already
 
-            var sampleIndex = UtilRandom.sample(M.Game.getRandomGenerator(RandomGenerator, RandomGeneratorDataIndex), asRawTokens);
+            var sampleIndex = UtilRandom.sample(M.Game.getRandomGenerator(RandomGenerator, RandomGeneratorDataIndex), tokensPerOutcome);
             resetOutcomeWeight();
             foreach (var outcome in Outcomes) {
                 outcome.SampleWeightOffset = 1; //assume change is increase

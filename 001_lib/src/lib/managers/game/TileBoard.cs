@@ -490,7 +490,7 @@ namespace BrushwoodBuddies.lib.managers.game
             }
 
 
-            bool isFinally = false;
+            bool isTravelItemOnBoard = false;
 
             // update single tiles
             foreach (Tile tile in Tiles)
@@ -499,11 +499,11 @@ namespace BrushwoodBuddies.lib.managers.game
 
                 // check travel
                 if (tile.ItemTypeIndex == TravelItem)
-                    isFinally = true;
+                    isTravelItemOnBoard = true;
             }
 
             // manage travel            
-            if (isFinally && !IsInTravelingMode)
+            if (isTravelItemOnBoard && !IsInTravelingMode)
             {
                 IsInTravelingMode = true;
                 M.Game.State.notifyTravel();

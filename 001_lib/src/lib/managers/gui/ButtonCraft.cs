@@ -93,8 +93,8 @@ namespace BrushwoodBuddies.lib.managers.gui
 			#endregion
 			NextCraftScore = 0;
 			if (M.Game.State.Scenario.IsScoreMode && M.Game.State.Board.IsSelectionPerfect) 
-			{ Recipe craftedItem = M.Game.Recipes.getPerfectFit(M.Game.State.Board.SelectedItems);
-				NextCraftScore = craftedItem.getScore();
+			{ Recipe perfectFit = M.Game.Recipes.getPerfectFit(M.Game.State.Board.SelectedItems);
+				NextCraftScore = perfectFit.getScore();
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		{ return M.Params.ItemOutcomeButtonOffsetYMin+(M.Params.ItemOutcomeButtonOffsetYMax-M.Params.ItemOutcomeButtonOffsetYMin)*M.Screen.ResolutionTrimFactorY;
 		}
 
-		float getIngameButtonScale()
+		float getItemOutcomeScale()
 		{ return M.Params.ItemOutcomeScaleMin+(M.Params.ItemOutcomeScaleMax-M.Params.ItemOutcomeScaleMin)*M.Screen.ResolutionTrimFactor;
 		}
 					

@@ -46,14 +46,14 @@ namespace BrushwoodBuddies.lib.managers.gui
 			Glow.update(gameTime);
 			Color = Util.setAlpha(Color, FadeIn.Current*FadeIn.Current);
 			Visible = M.Gui.RecipeScreen.isAllowed();
-			Position = new Vector2(M.Screen.RealScreenSizeHalf.X,M.Screen.RealScreenSize.Y+M.Params.getIngameButtonOffset().Y*FadeIn.Current+getItemOutcomeButtonOffsetY())+
+			Position = new Vector2(M.Screen.RealScreenSizeHalf.X,M.Screen.RealScreenSize.Y+M.Params.getIngameButtonOffset().Y*FadeIn.Current+getRecipesButtonOffsetY())+
 				new Vector2(DynJitter.Current*M.Params.ButtonJittering,0);
 			base.update(gameTime);
 			if (InputHover.IsActive) IsGlowing = false;
 			#endregion
 		}
 
-		float getItemOutcomeButtonOffsetY()
+		float getRecipesButtonOffsetY()
 		{ return M.Params.RecipesButtonOffsetMin+(M.Params.RecipesButtonOffsetMax-M.Params.RecipesButtonOffsetMin)*M.Screen.ResolutionTrimFactorY;
 		}
 					

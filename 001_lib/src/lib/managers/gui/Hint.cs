@@ -150,12 +150,12 @@ namespace BrushwoodBuddies.lib.managers.gui
 						{
 							if (b.SelectedItems.Count == Data.Count)
 							{
-								bool isOk = false;
+								bool selectionDiffers = false;
 								foreach (int id in b.SelectedItems)
 								{
 									if (!Data.Contains(id))
 									{
-										isOk = true;
+										selectionDiffers = true;
 										break;
 									}
 								}
@@ -163,11 +163,11 @@ namespace BrushwoodBuddies.lib.managers.gui
 								{
 									if (!b.SelectedItems.Contains(id))
 									{
-										isOk = true;
+										selectionDiffers = true;
 										break;
 									}
 								}
-								if (!isOk)
+								if (!selectionDiffers)
 								{
 									if (M.Game.State.Creatures.getSadCreatures(true).Count == 0 && DockType == HintManager.HintDockType.ButtonCraft)
 									{

@@ -33,7 +33,7 @@ namespace BrushwoodBuddies.lib.managers.gui {
         public Slider Scrollbar;
         public float ScrollOffset;
 
-        public int LastResetModId;
+        public int LastResetModIndex;
         public bool IsMenuFocused;
         public int CurrentMenuPointer;
         public int FocusElementCount;
@@ -63,7 +63,7 @@ namespace BrushwoodBuddies.lib.managers.gui {
 
         public OptionsManager() {
             Fade = new Dynamic(Dynamic.Style.Relaxing, new float[] { 0f, 0.8f, 0.9f, 0.95f, 1f }, new float[] { 0.05f, 0.04f, 0.03f, 0.02f });
-            LastResetModId = -1;
+            LastResetModIndex = -1;
 
             IsMenuFocused = false;
             CurrentMenuPointer = -1;
@@ -747,18 +747,18 @@ namespace BrushwoodBuddies.lib.managers.gui {
         }
 
         private void clickResetPlayerProfileDataOfMod(Element sender) {
-            LastResetModId = sender.Tag;
+            LastResetModIndex = sender.Tag;
             M.Gui.Messages.show(performResetPlayerProfileDataOfMod, 4);
         }
 
         private void performResetPlayerProfileDataOfMod(int action) {
             if (action == 1) {
-                int modId = LastResetModId;
-                if (M.Opts.LoadMods && modId >= 0 && modId < M.Modding.Mods.Count) {
-                    M.Game.resetModDataOfPlayerProfile(M.Modding.Mods[modId]);
+                int modIndex = LastResetModIndex;
+                if (M.Opts.LoadMods && modIndex >= 0 && modIndex < M.Modding.Mods.Count) {
+                    M.Game.resetModDataOfPlayerProfile(M.Modding.Mods[modIndex]);
                 }
             }
-            LastResetModId = -1;
+            LastResetModIndex = -1;
         }
 
         private void onEditBoxFocus(bool forced) {

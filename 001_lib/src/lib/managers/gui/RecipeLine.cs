@@ -66,7 +66,7 @@ namespace BrushwoodBuddies.lib.managers.gui
             for (int i = 0; i < ItemButtons.Count; i++)
             {
                 ItemButtons[i].Position = Position + new Vector2(offsetX + i * (M.Params.ItemOutcomeButtonSize + itemGap), 0);
-                ItemButtons[i].BaseScale = new Vector2(getIngameButtonScale());
+                ItemButtons[i].BaseScale = new Vector2(getItemOutcomeScale());
                 if (ItemButtons.Count <= 6)
                 {
                     ItemButtons[i].update(gameTime);
@@ -79,7 +79,7 @@ namespace BrushwoodBuddies.lib.managers.gui
             return M.Params.ItemOutcomeButtonGapMin + (M.Params.ItemOutcomeButtonGapMax - M.Params.ItemOutcomeButtonGapMin) * M.Screen.ResolutionTrimFactor;
         }
 
-        private float getIngameButtonScale()
+        private float getItemOutcomeScale()
         {
             return M.Params.ItemOutcomeScaleMin + (M.Params.ItemOutcomeScaleMax - M.Params.ItemOutcomeScaleMin) * M.Screen.ResolutionTrimFactor;
         }

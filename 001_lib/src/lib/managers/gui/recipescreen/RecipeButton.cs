@@ -66,7 +66,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
             OnLeftClick = click;
 
             Point columnRow = LORDELOR.common.Util.breakIndex(positionIndex, M.Params.RecipeIconsPerRow);
-            ScrollbarPosition = ((float)columnRow.Y / (float)P.ColumnCount);
+            ScrollbarPosition = ((float)columnRow.Y / (float)P.RowCount);
 
             IsSelected = false;
             IsMenuSelected = false;

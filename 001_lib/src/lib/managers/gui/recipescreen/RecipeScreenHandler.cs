@@ -54,8 +54,8 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
         /// <summary>The current offset (position) of the scrolling content beyond the scene.</summary>
         public float ScrollOffset;
 
-        /// <summary>The column count of the recipes overview as item list to be able to determinate the scrolling depth.</summary>
-        public int ColumnCount;
+        /// <summary>The row count of the recipes overview as item list to be able to determinate the scrolling depth.</summary>
+        public int RowCount;
         
         /// <summary>The ingredients of a recipe are created to this line and represented through it.</summary>
         public RecipeLine Recipe;
@@ -133,7 +133,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
 
             List<int> itemIndexes = M.Game.Items.generateItemIndexList();
             
-            ColumnCount = Util.breakIndex(itemIndexes.Count, M.Params.RecipeIconsPerRow).Y;
+            RowCount = Util.breakIndex(itemIndexes.Count, M.Params.RecipeIconsPerRow).Y;
 
             for (int i = 0; i < itemIndexes.Count; i++)
             {
@@ -341,7 +341,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
 
             Scrollbar.update(gameTime);
 
-            ScrollOffset = -Scrollbar.Progress * (ColumnCount * 50 + (ColumnCount - 1) * M.Params.RecipeGap);
+            ScrollOffset = -Scrollbar.Progress * (RowCount * 50 + (RowCount - 1) * M.Params.RecipeGap);
             
 
             // ======================================================================
