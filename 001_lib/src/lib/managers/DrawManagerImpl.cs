@@ -117,7 +117,7 @@ namespace BrushwoodBuddies.lib.managers
 							new EmitterType.EmittingAcceleration(new Vector2(0, 0.01f)),
 							new EmitterType.EmittingColor(),
 							new EmitterType.EmittingScale(2, 3),
-							new EmitterType.EmittingRotation(0, 6.2831855f),
+							new EmitterType.EmittingRotation(0, LORDELOR.common.UtilMath.Rotation360),
 							new EmitterType.EmittingDisplacement(new Vector2(-10, 0), new Vector2(10, 0))
 
 						),

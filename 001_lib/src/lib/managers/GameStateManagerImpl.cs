@@ -189,7 +189,7 @@ namespace BrushwoodBuddies.lib.managers
 
 		public GameState tempLoadSaveGame()
 		{
-			GameState tempState = GameStateFile.load(M.Game.Scenarios.Scenarios[1].Identifier);
+			GameState tempState = GameStateFile.load(M.Game.Scenarios.Scenarios[(int)ScenarioHandler.ScenarioType.Campaign1].Identifier);
 			if (tempState != null)
 			{
 				tempState.prepareAfterLoading();

@@ -139,7 +139,7 @@ namespace BrushwoodBuddies.lib.managers
 			if(TravelTileBubble != null)
 			{
 				
-				if (M.Game.State.ScenarioTypeIndex == 1 && M.Game.State.BoardIndex == 5 && !forceStop) TravelTileBubble.Vis.Pulse.ProgressFactor = 30;
+				if (M.Game.State.ScenarioTypeIndex == (int)game.ScenarioHandler.ScenarioType.Campaign1 && M.Game.State.BoardIndex == 5 && !forceStop) TravelTileBubble.Vis.Pulse.ProgressFactor = 30;
 				else TravelTileBubble.Vis.Pulse.ProgressFactor = 1;
 
 			}

@@ -66,7 +66,7 @@ namespace BrushwoodBuddies.lib.agent.creatures
                 // Show hearts & stories until selection is not flawless anymore when selection is perfect
                 if (M.Game.State.Board.IsSelectionPerfect)
                 {
-                    if (M.Game.State.Board.SelectedItems.Count == 1 && M.Game.State.Board.SelectedItems.First() == 113)
+                    if (M.Game.State.Board.SelectedItems.Count == 1 && M.Game.State.Board.SelectedItems.First() == (int)ItemHandler.ItemType.HealthPotion)
                     {
                         showHeartStory(-1, true);
                     }

@@ -92,7 +92,7 @@ namespace BrushwoodBuddies.lib.managers.game {
                 switch (Achievement) {
                     case AchievementType.Vagabond:
                         Min = 0;
-                        Max = M.Game.Scenarios.Scenarios[1].MaxBoardCount;
+                        Max = M.Game.Scenarios.Scenarios[(int)ScenarioHandler.ScenarioType.Campaign1].MaxBoardCount;
                         break;
                     case AchievementType.Challenger:
                         Min = 0;

@@ -97,7 +97,7 @@ namespace BrushwoodBuddies.lib.managers.game
                 }
             }
 
-            if (M.Game.State.Scenario.TypeIndex == 1)
+            if (M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 this.campaignHackForHearts();
             }
@@ -171,7 +171,7 @@ namespace BrushwoodBuddies.lib.managers.game
             {
                 c.update(gameTime);
             }
-            if (M.Game.State.ScenarioTypeIndex == 1
+            if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1
                 && M.Game.State.BoardIndex == 45)
             {
                 this.NextGlitchBeamCounter += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
@@ -269,8 +269,8 @@ namespace BrushwoodBuddies.lib.managers.game
                     if (crea.Reference.IsControlledByPlayer)
                     {
                         if ((trPos - crea.BodilyPart.Center).Length() > 200
-                            || (crea.Vis.CurrentRowIndex != 0
-                            && crea.Vis.CurrentRowIndex != 1))
+                            || (crea.Vis.CurrentRowIndex != (int)BrushwoodBuddies.lib.agent.creatures.VisualCreature.AnimationType.StandHappy
+                            && crea.Vis.CurrentRowIndex != (int)BrushwoodBuddies.lib.agent.creatures.VisualCreature.AnimationType.StandSad))
                         {
                             everyCreatureAtEnd = false;
                         }
@@ -282,7 +282,7 @@ namespace BrushwoodBuddies.lib.managers.game
                     this.WinningBoardStateCounter = M.Params.CreaturesWaitingForTraveling;
                     foreach (BrushwoodBuddies.lib.agent.creatures.AgentCreature crea in M.Map.Creatures.Creatures)
                     {
-                        crea.Vis.animate(4);
+                        crea.Vis.animate((int)BrushwoodBuddies.lib.agent.creatures.VisualCreature.AnimationType.Cheering);
                         if (crea.Reference.CreatureTypeIndex != (int)CreatureHandler.CreatureType.BossSkull)
                         {
                             crea.Log.showHeart(M.Params.CreaturesWaitingForTraveling, true);

@@ -63,7 +63,7 @@ namespace BrushwoodBuddies.lib.managers.game {
 
         public int getTextureId() {
             if (!IsModded) {
-                return 7;
+                return (int)TextureName.Items;
             }
             return -ModdedTextureId;
         }

@@ -244,7 +244,7 @@ namespace BrushwoodBuddies.lib.managers.game
         public List<int> generateItemIndexList()
         {
             List<int> indexList = new List<int>();
-            if (M.Game.State.ScenarioTypeIndex == 0)
+            if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.MainMenu)
             {
                 for (int i = 0; i < ItemsByOrder.Count; i++)
                 {

@@ -131,19 +131,19 @@ namespace BrushwoodBuddies.lib.managers.game
 
         public int sampleOutcome()
         {
-            if (M.Game.State.Scenario.TypeIndex == 1)
+            if (M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 return getCampaignHack();
             }
-            else if (M.Game.State.Scenario.TypeIndex == 7
-                || M.Game.State.Scenario.TypeIndex == 8
-                || M.Game.State.Scenario.TypeIndex == 9
-                || M.Game.State.Scenario.TypeIndex == 10
-                || M.Game.State.Scenario.TypeIndex == 2
-                || M.Game.State.Scenario.TypeIndex == 3
-                || M.Game.State.Scenario.TypeIndex == 4
-                || M.Game.State.Scenario.TypeIndex == 5
-                || M.Game.State.Scenario.TypeIndex == 6)
+            else if (M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreTimeForest
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreTimeSteppe
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreTimeVillage
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreTimeMagicalForest
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardForest
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardSteppe
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardVillage
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardMagicalForest
+                || M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardMageTower)
             {
                 return getScoreModeHack(true);
             }

@@ -116,7 +116,7 @@ namespace BrushwoodBuddies.lib.managers.game
         {
             if (IsModded && !M.Game.Player.SolvedModdedScenarios.Contains(Identifier))
                 M.Game.Player.SolvedModdedScenarios.Add(Identifier);
-            if (TypeIndex == 1 && !IsModded) {
+            if (TypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1 && !IsModded) {
                 M.Game.Player.Achievements.notifyState(AchievementManager.AchievementType.Vagabond, MaxBoardCount, true);
                 M.Steam.setStat(SteamManagerImpl.SteamStatFlagType.CampaignBoardsSolved.ToString(), MaxBoardCount);
             }

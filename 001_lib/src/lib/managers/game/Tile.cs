@@ -247,7 +247,7 @@ namespace BrushwoodBuddies.lib.managers.game
                 sampleCampaignHack(tileTypeIndex);
             }
             else if (M.Game.State.Scenario.IsModded ||
-                     M.Game.State.Scenario.TypeIndex == 3)
+                     M.Game.State.Scenario.TypeIndex == (int)ScenarioHandler.ScenarioType.ScoreDiscardSteppe)
             {
                 sampleScoreModeHack(tileTypeIndex);
             }

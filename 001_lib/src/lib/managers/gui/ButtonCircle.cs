@@ -24,7 +24,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		public int MenuOrderIndex;
 		
 		public ButtonCircle(Rectangle source, float scale, bool adaptScreenSize)
-			: base (9, Vector2.Zero, new Point (150, 150), 6)
+			: base ((int)TextureName.Interface, Vector2.Zero, new Point (150, 150), 6)
 		{
 			IsAdaptingScaleToScreenSize = adaptScreenSize;
 

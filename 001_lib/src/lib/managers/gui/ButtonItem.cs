@@ -21,7 +21,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 		public int MenuOrderIndex;
 
 		public ButtonItem (int itemID, bool showBackground, bool isIngameButton, bool respectsDiscovery)
-			: base (9, Vector2.Zero, new Point (M.Params.ItemOutcomeButtonSize, M.Params.ItemOutcomeButtonSize), isIngameButton ? 6 : 7)
+			: base ((int)TextureName.Interface, Vector2.Zero, new Point (M.Params.ItemOutcomeButtonSize, M.Params.ItemOutcomeButtonSize), isIngameButton ? 6 : 7)
 		{
 			ItemID = itemID;
 			IsIngameButton = isIngameButton;
@@ -34,7 +34,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 			IsIconShown = true;
 			IconOffset = new Vector2 (10f);
-			IconTextureId = 7;
+			IconTextureId = (int)TextureName.Items;
 			setIcon (itemID);
 
 			BaseScale = Vector2.One;

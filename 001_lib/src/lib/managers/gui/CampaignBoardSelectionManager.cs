@@ -61,7 +61,7 @@ namespace BrushwoodBuddies.lib.managers.gui
                 BoardButtons.Clear();
                 IsActive = true;
                 Fade.swapSmart(false);
-                Scenario scenario = M.Game.Scenarios.Scenarios[1];
+                Scenario scenario = M.Game.Scenarios.Scenarios[(int)ScenarioHandler.ScenarioType.Campaign1];
 
                 if (RequestedIndex >= 0)
                 {
@@ -231,7 +231,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
             if (sender.Tag <= campaignPlayedMax && Alpha == 1)
             {
-                M.Game.load(M.Game.Scenarios.Scenarios[1].Identifier);
+                M.Game.load(M.Game.Scenarios.Scenarios[(int)ScenarioHandler.ScenarioType.Campaign1].Identifier);
                 if (sender.Tag != campaignIndex)
                 {
                     M.Game.State.changeBoard(sender.Tag, true);

@@ -203,7 +203,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 				M.Gui.ScoreSlides.Slides.Clear ();
 
-				ScoreTextWidth = (int)M.Draw.Fonts.get (2).MeasureString (UtilFormat.toString (Score)).X;
+				ScoreTextWidth = (int)M.Draw.Fonts.get ((int)FontName.BigNumbers).MeasureString (UtilFormat.toString (Score)).X;
 
 				foreach (LORDELOR.common.Dynamic effect in Effects) {
 					effect.update (gameTime);
@@ -738,7 +738,7 @@ namespace BrushwoodBuddies.lib.managers.gui
 
 				TextRank = UtilFormat.toString (parent.Rank) + ".";
 				TextScore = UtilFormat.toString (parent.Score);
-				TextScoreLength = (int)UtilText.measure (4, TextScore).X;
+				TextScoreLength = (int)UtilText.measure ((int)FontName.MediumText, TextScore).X;
 				TextName = parent.Name;
 				Avatar = parent.Avatar;
 			}

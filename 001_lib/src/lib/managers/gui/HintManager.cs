@@ -34,7 +34,7 @@ namespace BrushwoodBuddies.lib.managers.gui
             Hints.Clear();
             State = 0;
 
-            if (M.Game.State.ScenarioTypeIndex == 1)
+            if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1)
             {
                 int boardI = M.Game.State.BoardIndex;
 

@@ -96,7 +96,7 @@ namespace BrushwoodBuddies.lib.managers.gui {
                         }
                     }
                 }
-                if ((M.Game.State.ScenarioTypeIndex == 1)) {
+                if ((M.Game.State.ScenarioTypeIndex == (int)game.ScenarioHandler.ScenarioType.Campaign1)) {
                     TextFontDescriptor descriptor = new TextFontDescriptor(0, M.Gui.Localization.get(TextFlag.Labels, 17).Replace("#1", UtilFormat.toString(M.Game.State.BoardIndex)).Replace("#2", M.Gui.Localization.get(TextFlag.CampaignNames, (M.Game.State.BoardIndex - 1))));
                     M.Draw.drawTextCentered(descriptor.Font, descriptor.Text, new Vector2(((M.Screen.RealScreenSize.X - (descriptor.Bounds.X / 2f)) - 30f), (M.Screen.RealScreenSize.Y - 45f)), new Color(1f, 1f, 1f, M.Gui.IngameMenu.CraftButton.FadeIn.Current), this.StageNameRotation.Current, Vector2.One, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 6, 2, Util.setAlpha(new Color(18, 24, 33), M.Gui.IngameMenu.CraftButton.FadeIn.Current));
                     if (this.StageNameSlide.Active) {

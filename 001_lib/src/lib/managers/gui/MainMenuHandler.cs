@@ -369,7 +369,7 @@ namespace BrushwoodBuddies.lib.managers.gui {
                     }
                 }
                 M.Game.Mode = GameStateManagerImpl.GameMode.MainMenu;
-                CampaignDeleteButton.Visible = M.Game.GameStateFile.exists(M.Game.Scenarios.Scenarios[1].Identifier);
+                CampaignDeleteButton.Visible = M.Game.GameStateFile.exists(M.Game.Scenarios.Scenarios[(int)game.ScenarioHandler.ScenarioType.Campaign1].Identifier);
                 M.Sound.stopMusic();
                 M.Game.Player.Leaderboards.refreshMedalAchievement();
                 int item_number = M.Game.Player.getContainer(M.Params.DefaultDiscoveredItemsContainerIdentifier).DiscoveredItems.Count;
@@ -493,7 +493,7 @@ namespace BrushwoodBuddies.lib.managers.gui {
 
         public void deleteCampaign(int action) {
             if (action == 1) {
-                M.Game.GameStateFile.delete(M.Game.Scenarios.Scenarios[1].Identifier);
+                M.Game.GameStateFile.delete(M.Game.Scenarios.Scenarios[(int)game.ScenarioHandler.ScenarioType.Campaign1].Identifier);
                 CampaignDeleteButton.Visible = false;
                 CampaignBoardSelection.hide();
                 CurrentMenuLine = 0;

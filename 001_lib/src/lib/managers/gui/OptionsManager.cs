@@ -289,9 +289,9 @@ namespace BrushwoodBuddies.lib.managers.gui {
         }
 
         private CheckBox createCheckBox(int textId) {
-            CheckBox checkBox = new CheckBox(new Button(9, Vector2.Zero, new Point(34, 34), 6) { Source = new Rectangle(697, 590, 34, 34), AltSource = new Rectangle(662, 590, 34, 34), ClickSoundId = 0, EffectHighlightColor = new Color(36, 114, 231, 120) }, 0, new Vector2(30f, -6f), 400, 6, null);
+            CheckBox checkBox = new CheckBox(new Button((int)TextureName.Interface, Vector2.Zero, new Point(34, 34), 6) { Source = new Rectangle(697, 590, 34, 34), AltSource = new Rectangle(662, 590, 34, 34), ClickSoundId = 0, EffectHighlightColor = new Color(36, 114, 231, 120) }, 0, new Vector2(30f, -6f), 400, 6, null);
             checkBox.IsTextLocalized = true;
-            checkBox.TextLocalizationFlag = 4;
+            checkBox.TextLocalizationFlag = (int)TextFlag.Options;
             checkBox.TextLocalizationId = textId;
             checkBox.reloadLocalization();
             return checkBox;
@@ -402,8 +402,8 @@ namespace BrushwoodBuddies.lib.managers.gui {
                 }
 
                 if (SliderMusicVolume.IsDragging) {
-                    if (!M.Sound.Containers[1].isPlayingAnything()) {
-                        M.Sound.Containers[1].play(false, 0);
+                    if (!M.Sound.Containers[(int)SoundManagerImpl.ContainerName.Music].isPlayingAnything()) {
+                        M.Sound.Containers[(int)SoundManagerImpl.ContainerName.Music].play(false, 0);
                     }
                 }
 
@@ -522,8 +522,8 @@ namespace BrushwoodBuddies.lib.managers.gui {
                 IsMenuFocused = false;
 
                 applyOptions();
-                if (M.Sound.Containers[1].isPlayingAnything()) {
-                    M.Sound.Containers[1].stopAll();
+                if (M.Sound.Containers[(int)SoundManagerImpl.ContainerName.Music].isPlayingAnything()) {
+                    M.Sound.Containers[(int)SoundManagerImpl.ContainerName.Music].stopAll();
                 }
                 unfocusAll();
             }

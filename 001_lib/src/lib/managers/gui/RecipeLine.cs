@@ -204,7 +204,7 @@ namespace BrushwoodBuddies.lib.managers.gui
         {
             for (int i = items.Count - 1; i >= 0; i--)
             {
-                if (items.ElementAt(i) == 142 || items.ElementAt(i) == 143)
+                if (items.ElementAt(i) == (int)game.ItemHandler.ItemType.Upstairs || items.ElementAt(i) == (int)game.ItemHandler.ItemType.Downstairs)
                 {
                     items.RemoveAt(i);
                 }

@@ -50,7 +50,7 @@ namespace BrushwoodBuddies.lib.managers.gui
         {
             TutorialIndex = -1;
 
-            if (M.Game.State.ScenarioTypeIndex == 1)
+            if (M.Game.State.ScenarioTypeIndex == (int)game.ScenarioHandler.ScenarioType.Campaign1)
             {
                 int boardId = M.Game.State.BoardIndex;
 

@@ -171,7 +171,7 @@ namespace BrushwoodBuddies.lib.managers.map
             }
 
             // 2. Special rule: Forbid decoration on travel tile
-            if (M.Game.State.Scenario.TypeIndex == 1 && M.Game.State.BoardIndex == 45)
+            if (M.Game.State.Scenario.TypeIndex == (int)game.ScenarioHandler.ScenarioType.Campaign1 && M.Game.State.BoardIndex == 45)
             {
                 var relDistance = (Tiles.TravelTile.BodilyPart.Center + new Vector2(200f, 50f) - pos).Length(); //Magic numbers are displacement for position (due to tile origin)
                 if (relDistance < nearest)

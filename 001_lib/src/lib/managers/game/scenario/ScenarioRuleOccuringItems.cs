@@ -64,7 +64,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                                         specialTileID = j;
                                         specialValue = specialRuleValue;
                                     }
-                                } else if (itemType == 87 && board.Tiles[j].TileTypeIndex == 18) {
+                                } else if (itemType == (int)ItemHandler.ItemType.Zombie && board.Tiles[j].TileTypeIndex == (int)TileHandler.TileType.VillageBattlefield) {
                                     board.Tiles[j].ItemTypeIndex = itemType;
                                     foundValidTile = true;
                                 } else {
@@ -98,7 +98,7 @@ namespace BrushwoodBuddies.lib.managers.game.scenario {
                 return false;
             }
             foreach(OccuringItemRule rule in SpecialRules) {
-                if(rule.ItemTypeIndex == item && rule.TileTypeIndex == tile && tile != 36 && tile != 37) {
+                if(rule.ItemTypeIndex == item && rule.TileTypeIndex == tile && tile != (int)TileHandler.TileType.MageTowerStairsUp && tile != (int)TileHandler.TileType.MageTowerStairsDown) {
                     return true;
                 }
             }

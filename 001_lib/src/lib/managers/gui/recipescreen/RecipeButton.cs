@@ -45,7 +45,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
         /// <summary>Creates a new recipe button for the recipe screen.</summary>
         /// <param name="positionIndex">The ordered index of the recipe's appearance.</param>
         /// <param name="itemIndex">The Id of the recipe's item (used for database).</param>
-        public RecipeButton(int positionIndex, int itemIndex, bool isIngredient) : base(7, Vector2.Zero, new Point(50, 50), 7)
+        public RecipeButton(int positionIndex, int itemIndex, bool isIngredient) : base((int)TextureName.Items, Vector2.Zero, new Point(50, 50), 7)
         {
             PositionIndex = positionIndex;
             ItemIndex = itemIndex;

@@ -400,7 +400,7 @@ namespace BrushwoodBuddies.lib.managers.gui.recipescreen
             Recipe.Position = new Vector2(M.Screen.RealScreenSizeHalf.X, Scrollbar.Position.Y + Scrollbar.Length + getRecipeListOffsetY());
             Recipe.update(gameTime);
 
-            if (M.Game.State.ScenarioTypeIndex == 1 && M.Game.State.Board.BoardIndex >= 5)
+            if (M.Game.State.ScenarioTypeIndex == (int)ScenarioHandler.ScenarioType.Campaign1 && M.Game.State.Board.BoardIndex >= 5)
             {
                 foreach (ButtonItem button in Recipe.ItemButtons)
                 {
