@@ -623,11 +623,10 @@ namespace BrushwoodBuddies.lib.managers.game
             //record it in every itemtype incoming list pretty much
             foreach (var income in recipe.Incomes)
             {
-                ItemHandler.ItemType type = (ItemHandler.ItemType)(income);
                 List<Recipe> incomingRecipe = null;
-                ItemTypeToIncomings.TryGetValue((int)type, out incomingRecipe);
+                ItemTypeToIncomings.TryGetValue(income, out incomingRecipe);
                 if (incomingRecipe != null) incomingRecipe.Add(recipe);
-                else ItemTypeToIncomings.Add((int)type, new List<Recipe>() { recipe });
+                else ItemTypeToIncomings.Add(income, new List<Recipe>() { recipe });
             }
             //up the recipe id
             NextUnusedRecipeId++;

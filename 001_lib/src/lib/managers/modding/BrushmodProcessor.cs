@@ -468,8 +468,7 @@ namespace BrushwoodBuddies.lib.managers.modding
                 }
 
 
-                var isSteam = false;
-                scenario.IsSavingAllowed = scenarioDescriptor.CanBeSaved && !isSteam;
+                scenario.IsSavingAllowed = scenarioDescriptor.CanBeSaved;
                 M.Game.Scenarios.Scenarios.Add(scenario);
             }
         }

@@ -43,11 +43,10 @@ namespace BrushwoodBuddies.lib.agent.tiles.decorations
 
         public DecorationSet copy(int tokens)
         {
-            DecorationSet copy = new DecorationSet(this.Entries)
+            return new DecorationSet(this.Entries)
             {
                 Tokens = tokens
             };
-            return copy;
         }
 
         public DecorationSetEntry sampleEntry()
