@@ -143,8 +143,7 @@ namespace LORDELOR.agent{
 		}
 		
 		private void drawPart(UtilFlags.Grid grid, Vector2 position){
-			Vector2 offset = Vector2.Zero;
-			drawPart(grid, position, FillProps.BackgroundFillTextureSquareSize.X + (int)offset.X, FillProps.BackgroundFillTextureSquareSize.Y + (int)offset.Y);
+			drawPart(grid, position, FillProps.BackgroundFillTextureSquareSize.X, FillProps.BackgroundFillTextureSquareSize.Y);
 		}
 		
 		private void drawPart(UtilFlags.Grid grid, Vector2 position, int lengthX, int lengthY){

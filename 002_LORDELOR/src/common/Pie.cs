@@ -93,10 +93,9 @@ namespace LORDELOR.common
         /// </summary>
         public void validate() {
             List<VertexPositionColor> vertices = new List<VertexPositionColor>();
-            int trangles = this.tesselation;
             for (int i = 0; i < this.tesselation * 2; i++) {
                 // rotation has to be calculated from triangle's numbe rbut must move between 0 and angle!
-                float rotation = UtilMath.lerp(0f, trangles, 0f, this.angle, i); // counter-clock-wise!
+                float rotation = UtilMath.lerp(0f, this.tesselation, 0f, this.angle, i); // counter-clock-wise!
                 vertices.Add(new VertexPositionColor(new Vector3((float)Math.Cos(rotation), (float)Math.Sin(rotation), 0f), this.color));
                 vertices.Add(new VertexPositionColor(new Vector3(0f, 0f, 0f), this.color)); // center of pie
             }

@@ -145,15 +145,14 @@ namespace LORDELOR.common
             for (int i = 0; i < this.values.Length; i++) {
                 float angle = UtilMath.forceBottom(this.values[i] * UtilMath.Rotation360, 0f);
                 float overlayAngle = UtilMath.forceBottom(this.overlayValues[i] * UtilMath.Rotation360, 0f);
-                float rot = rotation; 
                 this.pies[i].Angle = angle; 
-                this.pies[i].Rotation = rot;
+                this.pies[i].Rotation = rotation;
                 this.overlayPies[i].Angle = overlayAngle; 
-                this.overlayPies[i].Rotation = rot;
+                this.overlayPies[i].Rotation = rotation;
                 this.hoverPies[i].Angle = angle;
-                this.hoverPies[i].Rotation = rot;
+                this.hoverPies[i].Rotation = rotation;
                 
-                this.pieBorderRotations[i] = rot;
+                this.pieBorderRotations[i] = rotation;
 
                 Vector2 centerVector = new Vector2(this.pies[i].Radius + 2, 0);
                 float centerAngle = rotation + 0.5f * angle;
@@ -162,8 +161,8 @@ namespace LORDELOR.common
                 rotation += angle;
             }
 
-            foreach (Pie innerPie in this.pies) {
-                innerPie.validate();
+            foreach (Pie pie in this.pies) {
+                pie.validate();
             }
             foreach (Pie pie in this.overlayPies) {
                 pie.validate();

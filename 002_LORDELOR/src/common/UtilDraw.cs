@@ -34,31 +34,31 @@ namespace LORDELOR.common
     }
     public static void drawLine(Line line, Vector2 position, Color color, int thickness, int layer)
     {
-      int num1 = 2048;
-      float num2 = 0.0f;
+      int maxLength = 2048;
+      float rotation = 0.0f;
       float increase = line.Increase;
-      float num3 = (double) line.Length < 1.0 ? 1f : line.Length;
+      float length = (double) line.Length < 1.0 ? 1f : line.Length;
       Rectangle source;
       if (float.IsInfinity(increase))
       {
-        source = new Rectangle(0, 0, thickness, (int) Math.Min(num3, (float) num1));
+        source = new Rectangle(0, 0, thickness, (int) Math.Min(length, (float) maxLength));
         if (line.GoesTop)
-          num2 = 3.14159274f;
+          rotation = UtilMath.Rotation180;
       }
       else if ((double) increase == 0.0)
       {
-        source = new Rectangle(0, 0, (int) Math.Min(num3, (float) num1), thickness);
+        source = new Rectangle(0, 0, (int) Math.Min(length, (float) maxLength), thickness);
         if (line.GoesLeft)
-          num2 = 3.14159274f;
+          rotation = UtilMath.Rotation180;
       }
       else
       {
-        source = new Rectangle(0, 0, (int) Math.Min(num3, (float) num1), thickness);
-        num2 = (float) Math.Atan((double) increase);
+        source = new Rectangle(0, 0, (int) Math.Min(length, (float) maxLength), thickness);
+        rotation = (float) Math.Atan((double) increase);
         if (line.GoesLeft)
-          num2 += 3.14159274f;
+          rotation += UtilMath.Rotation180;
       }
-      Manager2D.DrawManager.draw(Manager2D.DebugManager.DebugTexture, position + line.P1, new Rectangle?(source), color, num2, Vector2.Zero, Vector2.One, SpriteEffects.None, layer);
+      Manager2D.DrawManager.draw(Manager2D.DebugManager.DebugTexture, position + line.P1, new Rectangle?(source), color, rotation, Vector2.Zero, Vector2.One, SpriteEffects.None, layer);
     }
     public static void drawVector(Vector2 vector, Vector2 position)
     {
@@ -138,36 +138,36 @@ namespace LORDELOR.common
         size = new Point(2 * squareSize.X, size.Y);
       if (size.Y < 2 * squareSize.Y)
         size = new Point(size.X, 2 * squareSize.Y);
-      int num1 = (int) UtilMath.ceiling((float) size.X / (float) squareSize.X);
-      int num2 = (int) UtilMath.ceiling((float) size.Y / (float) squareSize.Y);
-      int num3 = squareSize.X * num1 - size.X;
-      int num4 = squareSize.Y * num2 - size.Y;
-      int num5 = squareSize.X - num3;
-      int num6 = squareSize.Y - num4;
-      int middleCount1 = UtilMath.max(0, num1 - 2);
-      int middleCount2 = UtilMath.max(0, num2 - 2);
-      int reducedSize1 = middleCount1 * squareSize.X - num3;
-      int reducedSize2 = middleCount2 * squareSize.Y - num4;
+      int columns = (int) UtilMath.ceiling((float) size.X / (float) squareSize.X);
+      int rows = (int) UtilMath.ceiling((float) size.Y / (float) squareSize.Y);
+      int excessX = squareSize.X * columns - size.X;
+      int excessY = squareSize.Y * rows - size.Y;
+      int lastColumnWidth = squareSize.X - excessX;
+      int lastRowHeight = squareSize.Y - excessY;
+      int middleCount1 = UtilMath.max(0, columns - 2);
+      int middleCount2 = UtilMath.max(0, rows - 2);
+      int reducedSize1 = middleCount1 * squareSize.X - excessX;
+      int reducedSize2 = middleCount2 * squareSize.Y - excessY;
       UtilDraw.drawBox3x3Piece(position, scale, color, sourcePosition, squareSize, textureId, layer);
       UtilDraw.drawBox3x3Piece(position + new Vector2((float) (squareSize.X + reducedSize1), 0.0f), scale, color, sourcePosition + new Vector2((float) (2 * squareSize.X), 0.0f), squareSize, textureId, layer);
       UtilDraw.drawBox3x3Piece(position + new Vector2((float) (squareSize.X + reducedSize1), (float) (squareSize.Y + reducedSize2)), scale, color, sourcePosition + new Vector2((float) (2 * squareSize.X), (float) (2 * squareSize.Y)), squareSize, textureId, layer);
       UtilDraw.drawBox3x3Piece(position + new Vector2(0.0f, (float) (squareSize.Y + reducedSize2)), scale, color, sourcePosition + new Vector2(0.0f, (float) (2 * squareSize.Y)), squareSize, textureId, layer);
-      UtilDraw.drawBox3x3Border(true, false, middleCount1, middleCount2, num5, num4, position, scale, color, sourcePosition + new Vector2((float) squareSize.X, 0.0f), squareSize, textureId, layer);
-      UtilDraw.drawBox3x3Border(false, true, middleCount2, middleCount1, num6, num3, position, scale, color, sourcePosition + new Vector2((float) (2 * squareSize.X), (float) squareSize.Y), squareSize, textureId, layer);
-      UtilDraw.drawBox3x3Border(true, true, middleCount1, middleCount2, num5, num4, position, scale, color, sourcePosition + new Vector2((float) squareSize.X, (float) (2 * squareSize.Y)), squareSize, textureId, layer);
-      UtilDraw.drawBox3x3Border(false, false, middleCount2, middleCount1, num6, num3, position, scale, color, sourcePosition + new Vector2(0.0f, (float) squareSize.Y), squareSize, textureId, layer);
-      Vector2 vector2_1 = sourcePosition + new Vector2((float) squareSize.X, (float) squareSize.Y);
-      Vector2 vector2_2 = position + new Vector2((float) squareSize.X, (float) squareSize.Y);
+      UtilDraw.drawBox3x3Border(true, false, middleCount1, middleCount2, lastColumnWidth, excessY, position, scale, color, sourcePosition + new Vector2((float) squareSize.X, 0.0f), squareSize, textureId, layer);
+      UtilDraw.drawBox3x3Border(false, true, middleCount2, middleCount1, lastRowHeight, excessX, position, scale, color, sourcePosition + new Vector2((float) (2 * squareSize.X), (float) squareSize.Y), squareSize, textureId, layer);
+      UtilDraw.drawBox3x3Border(true, true, middleCount1, middleCount2, lastColumnWidth, excessY, position, scale, color, sourcePosition + new Vector2((float) squareSize.X, (float) (2 * squareSize.Y)), squareSize, textureId, layer);
+      UtilDraw.drawBox3x3Border(false, false, middleCount2, middleCount1, lastRowHeight, excessX, position, scale, color, sourcePosition + new Vector2(0.0f, (float) squareSize.Y), squareSize, textureId, layer);
+      Vector2 middleSource = sourcePosition + new Vector2((float) squareSize.X, (float) squareSize.Y);
+      Vector2 middleStart = position + new Vector2((float) squareSize.X, (float) squareSize.Y);
       for (int x = 0; x < middleCount1; ++x)
       {
         for (int y = 0; y < middleCount2; ++y)
         {
           Point point = squareSize;
           if (x == middleCount1 - 1)
-            point = new Point(num5, squareSize.Y);
+            point = new Point(lastColumnWidth, squareSize.Y);
           if (y == middleCount2 - 1)
-            point = new Point(point.X, num6);
-          UtilDraw.drawBox3x3Piece(vector2_2 + new Vector2((float) (x * squareSize.X), (float) (y * squareSize.Y)), scale, color, new Point?(point), vector2_1, squareSize, textureId, layer);
+            point = new Point(point.X, lastRowHeight);
+          UtilDraw.drawBox3x3Piece(middleStart + new Vector2((float) (x * squareSize.X), (float) (y * squareSize.Y)), scale, color, new Point?(point), middleSource, squareSize, textureId, layer);
         }
       }
     }
@@ -180,14 +180,9 @@ namespace LORDELOR.common
         offsetValue = (float) ((otherMiddleCount + 1) * (isX ? squareSize.Y : squareSize.X) - otherExcess);
       for (int index = 0; index < middleCount - 1; ++index)
         UtilDraw.drawBox3x3Piece(position + new Vector2(isX ? (float) (squareSize.X * (index + 1)) : offsetValue, !isX ? (float) (squareSize.Y * (index + 1)) : offsetValue), scale, color, sourcePosition, squareSize, textureId, layer);
-      Vector2 position1 = position + new Vector2(isX ? (float) (squareSize.X * middleCount) : offsetValue, !isX ? (float) (squareSize.Y * middleCount) : offsetValue);
-      Point point1 = new Point(isX ? reducedSize : squareSize.X, !isX ? reducedSize : squareSize.Y);
-      Point? size = new Point?(point1);
-      Vector2 sourcePosition1 = sourcePosition;
-      Point squareSize1 = squareSize;
-      int textureId1 = textureId;
-      int layer1 = layer;
-      UtilDraw.drawBox3x3Piece(position1, scale, color, size, sourcePosition1, squareSize1, textureId1, layer1);
+      Vector2 lastPosition = position + new Vector2(isX ? (float) (squareSize.X * middleCount) : offsetValue, !isX ? (float) (squareSize.Y * middleCount) : offsetValue);
+      Point lastSize = new Point(isX ? reducedSize : squareSize.X, !isX ? reducedSize : squareSize.Y);
+      UtilDraw.drawBox3x3Piece(lastPosition, scale, color, lastSize, sourcePosition, squareSize, textureId, layer);
     }
     private static void drawBox3x3Piece(Vector2 position, Vector2 scale, Color color, Vector2 sourcePosition, Point squareSize, int textureId, int layer)
     {

@@ -308,15 +308,15 @@ namespace LORDELOR.common
         }
 
         /// <summary> Converts a given time in milliseconds into a clock-style string, e.g. 01:20:10. </summary>
-        public static string formatTime(int ticks)
+        public static string formatTime(int milliseconds)
         {
-            return formatTime((long)ticks);
+            return formatTime((long)milliseconds);
         }
 
         /// <summary> Converts a given time in milliseconds into a clock-style string, e.g. 01:20:10. </summary>
-        public static string formatTime(long ticks)
+        public static string formatTime(long milliseconds)
         {
-            long sec = ticks / 1000;
+            long sec = milliseconds / 1000;
             long min = sec / 60;
             long hou = min / 60;
             long day = hou / 24;

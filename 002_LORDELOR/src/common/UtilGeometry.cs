@@ -27,10 +27,10 @@ namespace LORDELOR.common
             var position1 = new Vector2(rect1.X + rect1.Width / 2, rect1.Y + rect1.Height / 2);
             var position2 = new Vector2(rect2.X + rect2.Width / 2, rect2.Y + rect2.Height / 2);
 
-            var sqX = (float)Math.Abs(position1.X - position2.X);
-            var sqY = (float)Math.Abs(position1.Y - position2.Y);
+            var dx = Math.Abs(position1.X - position2.X);
+            var dy = Math.Abs(position1.Y - position2.Y);
 
-            return (float)Math.Sqrt(sqX * sqX + sqY * sqY);
+            return (float)Math.Sqrt(dx * dx + dy * dy);
         }
 
         /// <summary> Returns whether a given line does intersect with a given circle. </summary>

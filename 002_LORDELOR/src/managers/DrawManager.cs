@@ -780,7 +780,7 @@ namespace LORDELOR.managers {
 					SamplerState.PointClamp,
 					DepthStencilState.Default,
 					RasterizerState.CullNone,
-					(Shaders != null) ? Shaders.ActiverShaderEffect : null,
+					(Shaders != null) ? Shaders.ActiveShaderEffect : null,
 					Resolution.getTransformationMatrix());
 
 				Game2D.graphics.GraphicsDevice.Clear(BackgroundColor);
@@ -799,10 +799,10 @@ namespace LORDELOR.managers {
 				Game2D.graphics.GraphicsDevice.Clear(Color.Black);
 
 				//set the render scene as a 2d texture
-				renderTexture = (Texture2D)renderTarget;
+				renderTexture = renderTarget;
 
 				// Screenshot was activated
-				bool prevMousePosition = Game2D.Instance.IsMouseVisible;
+				bool wasMouseVisible = Game2D.Instance.IsMouseVisible;
 				RenderTarget2D screenshotRenderTarget = null;
 				if (ScreenshotThisTurn) {
 					Game2D.Instance.IsMouseVisible = false;
@@ -819,7 +819,7 @@ namespace LORDELOR.managers {
 					null,
 					null,
 					null,
-					(Shaders != null) ? Shaders.ActiverShaderEffect : null);
+					(Shaders != null) ? Shaders.ActiveShaderEffect : null);
 
 				//start drawing the full buffer result
 				spriteBatch.Draw(
@@ -837,7 +837,7 @@ namespace LORDELOR.managers {
 					spriteBatch.Draw(screenshotTexture, Vector2.Zero, Color.White);
 					spriteBatch.End();
 
-					Game2D.Instance.IsMouseVisible = prevMousePosition;
+					Game2D.Instance.IsMouseVisible = wasMouseVisible;
 					ScreenshotCount--;
 				}
 				if (ScreenshotCount <= 0) {
@@ -849,15 +849,15 @@ namespace LORDELOR.managers {
 
 		#region Screenshot
 		private void renderScreenshot(Texture2D tex) {
-			string optionsPath = Manager2D.Opts.getOrCreateUserDataPath("screenshots");
+			string screenshotsPath = Manager2D.Opts.getOrCreateUserDataPath("screenshots");
 
-			if (Directory.Exists(optionsPath)) {
+			if (Directory.Exists(screenshotsPath)) {
 
 				Point size = Manager2D.ScreenManager.RealScreenSize;
 				TimeSpan diff = DateTime.Now - Util.TimestampStart;
 				string filename = "screenshot_" + UtilMath.roundToDouble(diff.TotalSeconds).ToString() +
 					((ScreenshotCount > 0) ? "_" + UtilFormat.toString(ScreenshotCount) : "") + ".png";
-				Stream s = File.Create(optionsPath + filename);
+				Stream s = File.Create(screenshotsPath + filename);
 				// Convert from render target
 				Game2D.graphics.GraphicsDevice.SetRenderTarget(null);
 				tex.SaveAsPng(s, size.X, size.Y);
@@ -892,7 +892,6 @@ namespace LORDELOR.managers {
 		public void reset() {
 			// reset simple render target
 			if (useRenderTarget) {
-				PresentationParameters pp = Game2D.graphics.GraphicsDevice.PresentationParameters;
 				renderTarget = new RenderTarget2D(Game2D.graphics.GraphicsDevice,
 					Manager2D.ScreenManager.WindowSize.X,
 					Manager2D.ScreenManager.WindowSize.Y,

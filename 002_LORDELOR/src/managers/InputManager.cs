@@ -219,7 +219,7 @@ namespace LORDELOR.managers
 			MouseState ms = Mouse.GetState();
 			if (ms.ScrollWheelValue != lastScrollWheelValue || ms.LeftButton == ButtonState.Pressed || ms.RightButton == ButtonState.Pressed || ms.MiddleButton == ButtonState.Pressed || MouseHandler.MouseDelta != Vector2.Zero)
 			{
-				UsedModalityThisTurn[0] = true;
+				UsedModalityThisTurn[(int)Modality.Mouse] = true;
 				CurrentModality = Modality.Mouse;
 			}
 			lastScrollWheelValue = ms.ScrollWheelValue;
@@ -229,7 +229,7 @@ namespace LORDELOR.managers
 		{
 			if (Keyboard.GetState().GetPressedKeys().Length != 0)
 			{
-				UsedModalityThisTurn[1] = true;
+				UsedModalityThisTurn[(int)Modality.Keyboard] = true;
 				CurrentModality = Modality.Keyboard;
 			}
 		}

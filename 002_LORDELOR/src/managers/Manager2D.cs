@@ -48,19 +48,19 @@ namespace LORDELOR.managers
 		/// <param name="mapMan"> The MapManager (map). </param>
 		/// <param name="playerMan"> The PlayerManager. </param>
 		/// <param name="screenMan"> The ScreenManager. </param>
-		/// <param name="musicMan"> The SoundManager. </param>
+		/// <param name="soundMan"> The SoundManager. </param>
 		/// <param name="gameStateMan"> The GameStateManager. </param>
 		/// <param name="debugMan"> The DebugManager. </param>
 		/// <param name="guiMan"> The GuiManager. </param>
 		/// <param name="drawMan"> The DrawManager. </param>
 		/// <param name="modMan"> The ModdingManager. </param>
-		public static void intialize(InputManager inputMan, MapManager mapMan, PlayerManager playerMan, ScreenManager screenMan, SoundManager musicMan, GameStateManager gameStateMan, DebugManager debugMan, GuiManager guiMan, DrawManager drawMan, ModdingManager modMan, SteamManager steam=null)
+		public static void intialize(InputManager inputMan, MapManager mapMan, PlayerManager playerMan, ScreenManager screenMan, SoundManager soundMan, GameStateManager gameStateMan, DebugManager debugMan, GuiManager guiMan, DrawManager drawMan, ModdingManager modMan, SteamManager steam=null)
 		{
 			InputManager = inputMan;
 			MapManager = mapMan;
 			PlayerManager = playerMan;
 			ScreenManager = screenMan;
-			SoundManager = musicMan;
+			SoundManager = soundMan;
 			GameStateManager = gameStateMan;
 			DebugManager = debugMan;
 			GuiManager = guiMan;

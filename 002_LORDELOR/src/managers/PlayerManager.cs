@@ -110,16 +110,16 @@ namespace LORDELOR.managers
 		/// <summary>
 		/// Gets the agent of the player at the given position in the list.
 		/// </summary>
-		/// <param name="playerId"> The position of the player in the list. </param>
+		/// <param name="playerIndex"> The position of the player in the list. </param>
 		/// <returns> The agent of the player. </returns>
-		public Agent getAgentOfPlayer(int playerId)
+		public Agent getAgentOfPlayer(int playerIndex)
 		{
-			return getAgentOfPlayer(playerId, true);
+			return getAgentOfPlayer(playerIndex, true);
 		}
 
-		public Agent getAgentOfPlayer(int playerId, bool local)
+		public Agent getAgentOfPlayer(int playerIndex, bool local)
 		{
-			return Players.ElementAt(playerId).PlayerAgent;
+			return Players.ElementAt(playerIndex).PlayerAgent;
 		}
 
 		public virtual void onExit(GameTime gameTime)

@@ -25,7 +25,7 @@ namespace LORDELOR.managers.draw {
       }
     }
 
-    public Effect ActiverShaderEffect {
+    public Effect ActiveShaderEffect {
       get {
         return this.ActiveShader == null ? null : this.ActiveShader.Effect;
       }

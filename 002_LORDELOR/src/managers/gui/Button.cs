@@ -732,9 +732,9 @@ namespace LORDELOR.managers.gui
 				if (AltSource.HasValue)
 				{
 					// Do swap
-					Rectangle wait = Source.Value.clone ();
+					Rectangle oldSource = Source.Value.clone ();
 					Source = AltSource.Value;
-					AltSource = wait.clone ();
+					AltSource = oldSource.clone ();
 					isAltSourceInUse = !isAltSourceInUse;
 				}
 			}

@@ -184,7 +184,7 @@ namespace LORDELOR.managers.gui
 				}
 			}
 			
-			SliderArrowRepetition = (InputModificatorDelayedRepetition)(object)other.SliderArrowRepetition.clone();
+			SliderArrowRepetition = other.SliderArrowRepetition.clone();
 			
 			FocusOrderIndex = other.FocusOrderIndex;
 		}

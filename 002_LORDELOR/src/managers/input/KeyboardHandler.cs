@@ -104,10 +104,10 @@ namespace LORDELOR.managers.input
 
             if (isTextInputListening)
             {
-                bool upper = isActive(Keys.LeftShift) || isActive(Keys.RightShift);
+                bool shift = isActive(Keys.LeftShift) || isActive(Keys.RightShift);
                 foreach (Keys key in state.GetPressedKeys().Where(isStarted))
                 {
-                    char? character = toCharacter(key, upper, upper != state.CapsLock);
+                    char? character = toCharacter(key, shift, shift != state.CapsLock);
                     if (character != null)
                     {
                         textInput.Append(character.Value);

@@ -39,11 +39,11 @@ namespace LORDELOR.managers.steam {
 
       StatFlags = statFlags;
       StatTypes = new Dictionary<string, DataTypeFlag>();
-      for (int statFlag = 0; statFlag < StatFlags.Length; statFlag++) {
+      for (int i = 0; i < StatFlags.Length; i++) {
         StatTypes.Add(
-          StatFlags[statFlag], 
+          StatFlags[i], 
           statFlagTypes[
-            UtilMath.min(statFlag, statFlagTypes.Length - 1)
+            UtilMath.min(i, statFlagTypes.Length - 1)
           ]
         );
       }      

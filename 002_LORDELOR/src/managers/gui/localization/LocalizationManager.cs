@@ -37,15 +37,15 @@ namespace LORDELOR.managers.gui.localization
             this.LanguageFiles = new List<string>();
 
             List<string> potentialLocations = new List<string>();
-            string[] characterFiles = Directory.GetFiles(Manager2D.Opts.getOrCreateUserDataPath("languages"));
-            if (characterFiles != null && characterFiles.Length > 0)
+            string[] files = Directory.GetFiles(Manager2D.Opts.getOrCreateUserDataPath("languages"));
+            if (files != null && files.Length > 0)
             {
-                potentialLocations.AddRange(characterFiles);
+                potentialLocations.AddRange(files);
             }
-            characterFiles = Directory.GetFiles("./Content/languages/");
-            if (characterFiles != null && characterFiles.Length > 0)
+            files = Directory.GetFiles("./Content/languages/");
+            if (files != null && files.Length > 0)
             {
-                potentialLocations.AddRange(characterFiles);
+                potentialLocations.AddRange(files);
             }
 
             foreach (string file in potentialLocations)

@@ -48,7 +48,7 @@ namespace LORDELOR.managers.gui.textbox
                 return (progressCharPointer == textLength);
             }
         }
-        public int ProgressIntveral {
+        public int ProgressInterval {
             get {
                 return _progressIntervall;
             }
@@ -187,7 +187,7 @@ namespace LORDELOR.managers.gui.textbox
             ((LORDELOR.agent.VisualFill3x3)VisualPart).BackgroundColor = config.BackgroundColor;
             VisualPart.Texture = config.BackgroundFillTexture;
             ((LORDELOR.agent.VisualFill3x3)VisualPart).BackgroundFillTextureSquareSize = config.BackgroundFillTextureSquareSize;
-            ProgressIntveral = config.ProgressInterval;
+            ProgressInterval = config.ProgressInterval;
             Position = config.Position;
             VisualPart.Layer = config.BackgroundLayer;
             textLayer = config.TextLayer;
@@ -223,10 +223,10 @@ namespace LORDELOR.managers.gui.textbox
 
                 if (progressable && progressCharPointer < textLength) {
                     progressSpeedCounter += (int)(gameTime.ElapsedGameTime.TotalMilliseconds);
-                    while (progressSpeedCounter >= ProgressIntveral &&
+                    while (progressSpeedCounter >= ProgressInterval &&
                            progressCharPointer < textLength) {
 
-                        progressSpeedCounter -= ProgressIntveral;
+                        progressSpeedCounter -= ProgressInterval;
                         progressCharPointer++;
                         updateProgress();
                     }
@@ -389,10 +389,10 @@ namespace LORDELOR.managers.gui.textbox
                 rotateVariantOfSections(defaultSelectionSet, rotateLeft);
             }
         }
-        public void rotateVariantOfSections(int[] sectionIndices, bool rotateLeft)
+        public void rotateVariantOfSections(int[] sectionIds, bool rotateLeft)
         {
             if (IsFullyProgressed) {
-                List<TextSection> selection = getAllTextSectionInSelectionSet(sectionIndices);
+                List<TextSection> selection = getAllTextSectionInSelectionSet(sectionIds);
                 if (selection.Count >= 2) {
                     int carryOver = (rotateLeft ? selection.First().VariantIndex : selection.Last().VariantIndex);
                     for (int i = 0; i < selection.Count; i++) {
@@ -416,11 +416,11 @@ namespace LORDELOR.managers.gui.textbox
                 }
             }
         }
-        private List<TextSection> getAllTextSectionInSelectionSet(int[] sectionIndices)
+        private List<TextSection> getAllTextSectionInSelectionSet(int[] sectionIds)
         {
             List<TextSection> result = new List<TextSection>();
             foreach (TextSection section in textSections) {
-                if (section.Id >= 0 && sectionIndices.Contains(section.Id)) {
+                if (section.Id >= 0 && sectionIds.Contains(section.Id)) {
                     result.Add(section);
                 }
             }

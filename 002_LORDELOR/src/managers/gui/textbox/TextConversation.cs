@@ -100,8 +100,8 @@ namespace LORDELOR.managers.gui.textbox {
 			if (useOption) { sourceOptionId = evaluatedOptionId(); }
 			if (sourceTextBoxId >= 0) {
 				if (!useOption || (useOption && sourceOptionId >= 0)) {
-					var oldId = textBoxPointer;
-					var targetTextBoxId = hierarchie != null ? hierarchie.getFollower(sourceTextBoxId, sourceOptionId) : (oldId + 1 < textBoxes.Length ? textBoxes[oldId + 1].TextboxId : -1);
+					var oldIndex = textBoxPointer;
+					var targetTextBoxId = hierarchie != null ? hierarchie.getFollower(sourceTextBoxId, sourceOptionId) : (oldIndex + 1 < textBoxes.Length ? textBoxes[oldIndex + 1].TextboxId : -1);
 					if (targetTextBoxId >= 0) {
 						for (var i = 0; i < textBoxes.Length; i++) {
 							if (textBoxes[i].TextboxId == targetTextBoxId) {
@@ -117,8 +117,8 @@ namespace LORDELOR.managers.gui.textbox {
 						hide();
 						reset();
 					}
-					if (textBoxes[oldId].ClosingCall != null) {
-						textBoxes[oldId].ClosingCall(this, textBoxes[oldId], textBoxes[oldId].evaluatedOptionId());
+					if (textBoxes[oldIndex].ClosingCall != null) {
+						textBoxes[oldIndex].ClosingCall(this, textBoxes[oldIndex], textBoxes[oldIndex].evaluatedOptionId());
 					}
 				}
 			}
@@ -198,12 +198,12 @@ namespace LORDELOR.managers.gui.textbox {
 			return result;
 		}
 
-		public void assignDelegationToTextBox(int textBoxId, TextBox.DelegateAppeared call) {
-			textBoxes[textBoxId].AppearingCall = call;
+		public void assignDelegationToTextBox(int textBoxIndex, TextBox.DelegateAppeared call) {
+			textBoxes[textBoxIndex].AppearingCall = call;
 		}
 		
-		public void assignDelegationToTextBox(int textBoxId, TextBox.DelegateClosed call) {
-			textBoxes[textBoxId].ClosingCall = call;
+		public void assignDelegationToTextBox(int textBoxIndex, TextBox.DelegateClosed call) {
+			textBoxes[textBoxIndex].ClosingCall = call;
 		}
 		
 		public override void updatePositionInformation(Vector2 position) {

@@ -604,20 +604,20 @@ namespace LORDELOR.managers.gui.textbox
 
         public static string removeCodes(string text)
         {
-            string code = "";
-            bool currentState = true;
+            string plainText = "";
+            bool outsideCode = true;
             for (int i = 0; i < text.Length; i++) {
                 if (text[i] == '[') {
-                    currentState = false;
+                    outsideCode = false;
                 }
-                if (currentState) {
-                    code += text[i].ToString();
+                if (outsideCode) {
+                    plainText += text[i].ToString();
                 }
                 if (text[i] == ']') {
-                    currentState = true;
+                    outsideCode = true;
                 }
             }
-            return code;
+            return plainText;
         }
     }
 
