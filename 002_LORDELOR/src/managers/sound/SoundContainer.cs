@@ -22,7 +22,7 @@ namespace LORDELOR.managers.sound {
 
     public int NextPlayIn;
     public int NextPlayDuration;
-    public int NextPlaySoundId;
+    public int NextPlaySoundIndex;
     public bool NextPlayIsRandom;
 
     public Range DefaultInterval;
@@ -52,7 +52,7 @@ namespace LORDELOR.managers.sound {
 
       NextPlayIn = 0;
       NextPlayDuration = 0;
-      NextPlaySoundId = -1;
+      NextPlaySoundIndex = -1;
 
       DefaultInterval = new Range(defaultIntervalMin, defaultIntervalMax);
 
@@ -76,15 +76,15 @@ namespace LORDELOR.managers.sound {
     }
 
     private void handleNextPlay(GameTime gameTime) {
-      if (NextPlayIn > 0 && NextPlaySoundId >= 0) {
+      if (NextPlayIn > 0 && NextPlaySoundIndex >= 0) {
         NextPlayIn -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
         if (NextPlayIn <= 0) {
 
           if (NextPlayIsRandom) {
-            play(false, NextPlaySoundId, false, true);
+            play(false, NextPlaySoundIndex, false, true);
           } else {
-            Sounds.ElementAt(NextPlaySoundId).play();
+            Sounds.ElementAt(NextPlaySoundIndex).play();
             NextPlayIn = NextPlayDuration;
           }
         }
@@ -142,11 +142,11 @@ namespace LORDELOR.managers.sound {
 
         if (delayed) {
           this.NextPlayIn = DefaultInterval.sampleInt();
-          this.NextPlaySoundId = soundId;
+          this.NextPlaySoundIndex = soundId;
 
         } else {
           NextPlayIn = NextPlayDuration;
-          NextPlaySoundId = UtilRandom.randomInt(Sounds.Count);
+          NextPlaySoundIndex = UtilRandom.randomInt(Sounds.Count);
 
           Sounds.ElementAt(soundId).play(Sound.InstanceType.SingleProtected);
 
@@ -154,14 +154,14 @@ namespace LORDELOR.managers.sound {
 
         if (!looped) {
           NextPlayIn = 0;
-          NextPlaySoundId = -1;
+          NextPlaySoundIndex = -1;
         }
       }
     }
 
     public void playEvery(int duration) {
-      int mySoundId = UtilRandom.randomInt(Sounds.Count);
-      int realSoundId = Sounds.ElementAt(mySoundId).Id;
+      int soundIndex = UtilRandom.randomInt(Sounds.Count);
+      int realSoundId = Sounds.ElementAt(soundIndex).Id;
       Sound sound = getBySoundId(realSoundId);
 
       if (sound != null && sound.Effect != null) {
@@ -169,7 +169,7 @@ namespace LORDELOR.managers.sound {
         NextPlayDuration = 
           duration + (int)sound.Effect.Duration.TotalMilliseconds;
         NextPlayIn = NextPlayDuration;
-        NextPlaySoundId = mySoundId;
+        NextPlaySoundIndex = soundIndex;
 
         sound.play();
       }
@@ -183,7 +183,7 @@ namespace LORDELOR.managers.sound {
         NextPlayDuration =
           duration + (int)sound.Effect.Duration.TotalMilliseconds;
         NextPlayIn = NextPlayDuration;
-        NextPlaySoundId = Sounds.IndexOf(sound);
+        NextPlaySoundIndex = Sounds.IndexOf(sound);
 
         sound.play();
       }
