@@ -200,6 +200,7 @@ namespace BrushwoodBuddies.lib.managers.modding
                         M.Game.Tiles.TileTypesProtectedFromGlitchBeam.Add(GlobalTileId);
                     }
 
+                    DecorationSuperSet deco = null;
                     if (TileMap.has1(tileDescriptor.DecorationReference))
                     {
                         // set decoration
@@ -207,18 +208,11 @@ namespace BrushwoodBuddies.lib.managers.modding
                         var decoIndex = TileMap.get2(tileDescriptor.DecorationReference);
                         if (decoIndex >= 0 && decoIndex < M.Game.Tiles.DecoObjectTileSets.Count)
                         {
-                            var deco = M.Game.Tiles.DecoObjectTileSets[decoIndex];
-                            M.Game.Tiles.DecoObjectTileSets.Add(deco);
-                        }
-                        else
-                        {
-                            M.Game.Tiles.DecoObjectTileSets.Add(null);
+                            deco = M.Game.Tiles.DecoObjectTileSets[decoIndex];
                         }
                     }
-                    else
-                    {
-                        M.Game.Tiles.DecoObjectTileSets.Add(null);
-                    }
+                    // one entry for each tile id, none where no superset is referenced
+                    M.Game.Tiles.DecoObjectTileSets.Add(deco);
 
                     int localFloorId;
                     if (UtilFormat.tryParseInt(tileDescriptor.FloorReference, out localFloorId) && localFloorId > 0)
