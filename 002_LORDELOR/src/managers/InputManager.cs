@@ -212,17 +212,14 @@ namespace LORDELOR.managers
 
 		protected virtual void checkGlobalBlocks() { }
 
-		private int lastScrollWheelValue;
-
 		private void checkIfMouseUsed()
 		{
 			MouseState ms = Mouse.GetState();
-			if (ms.ScrollWheelValue != lastScrollWheelValue || ms.LeftButton == ButtonState.Pressed || ms.RightButton == ButtonState.Pressed || ms.MiddleButton == ButtonState.Pressed || MouseHandler.MouseDelta != Vector2.Zero)
+			if (MouseHandler.MouseWheelDelta != 0 || ms.LeftButton == ButtonState.Pressed || ms.RightButton == ButtonState.Pressed || ms.MiddleButton == ButtonState.Pressed || MouseHandler.MouseDelta != Vector2.Zero)
 			{
 				UsedModalityThisTurn[(int)Modality.Mouse] = true;
 				CurrentModality = Modality.Mouse;
 			}
-			lastScrollWheelValue = ms.ScrollWheelValue;
 		}
 
 		private void checkIfKeyboardUsed()
