@@ -25,7 +25,7 @@ namespace LORDELOR.managers.gui
         public AnnotatedElement(Vector2 position, Point size, TextParser parserReference, object tooltipFontId, int tooltipLayer, TextBackground3x3 tooltipBackground, int tooltipWidth, float tooltipFadeFactor) :
             base(position, size)
         {
-            InputHover = new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
+            InputHover = createHoverInput();
 
             InputOriginRelated = true;
 
@@ -43,7 +43,7 @@ namespace LORDELOR.managers.gui
         public AnnotatedElement(AnnotatedElement other) :
             base(other)
         {
-            InputHover = new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
+            InputHover = createHoverInput();
 
             InputOriginRelated = other.InputOriginRelated;
 
@@ -51,6 +51,11 @@ namespace LORDELOR.managers.gui
             DrawTooltip = other.DrawTooltip;
 
             GlobalBlockIndex = other.GlobalBlockIndex;
+        }
+
+        private static PlayerInput createHoverInput()
+        {
+            return new PlayerInput("annotated_element_hover", 0, null, null, new InputMouse(PlayerInput.UsePressLock.DoesNotUsePressLock, new RegionBox(0,0,0,0), true, InputMouse.MouseEvent.Hover), null, null, true);
         }
 
         public override void update(GameTime gameTime)
