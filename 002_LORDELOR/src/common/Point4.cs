@@ -52,15 +52,7 @@ namespace LORDELOR.common
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hash = 17;
-                hash = hash * 31 + this.A;
-                hash = hash * 31 + this.B;
-                hash = hash * 31 + this.C;
-                hash = hash * 31 + this.D;
-                return hash;
-            }
+            return HashCode.Combine(this.A, this.B, this.C, this.D);
         }
     }
 }
