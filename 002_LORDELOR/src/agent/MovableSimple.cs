@@ -73,7 +73,9 @@ namespace LORDELOR.agent
             result.MovableComponents = new List<MovableComponent>();
             foreach (MovableComponent m in MovableComponents)
             {
-                result.MovableComponents.Add(m.clone());
+                MovableComponent component = m.clone();
+                component.holder = result;
+                result.MovableComponents.Add(component);
             }
             if(escapeStrategy != null)
                 result.escapeStrategy = escapeStrategy.clone(result);

@@ -43,7 +43,7 @@ namespace LORDELOR.agent
         public Visual(BasicProperties basicProperties, PositionProperties positionProperties, EffectProperties effectProperties) : base(typeof(Visual).ToString()) { init(basicProperties, positionProperties, effectProperties); }
         
         public Visual(object textureId, Rectangle? source, Vector2 offset, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects usedSpriteEffects, object layer) : base(typeof(Visual).ToString()) { init(new BasicProperties(textureId, source, layer), new PositionProperties(offset, origin), new EffectProperties(color, rotation, scale, usedSpriteEffects)); }
-        public Visual(SpriteFont font, string text, Vector2 offset, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects usedSpriteEffects, object layer) : base(typeof(Visual).ToString()) { init(new BasicProperties(font, text, layer), new PositionProperties(offset, origin), new EffectProperties(color, rotation, scale, usedSpriteEffects)); }
+        public Visual(SpriteFont font, string text, Vector2 offset, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects usedSpriteEffects, object layer) : base(typeof(Visual).ToString()) { init(new BasicProperties(null, text, layer), new PositionProperties(offset, origin), new EffectProperties(color, rotation, scale, usedSpriteEffects)); Font = font; }
         
         /// <summary>
         /// Copying constructur.
@@ -144,7 +144,7 @@ namespace LORDELOR.agent
                 }
             }
 
-            if (Font != null && FontId >= 0) Manager2D.DrawManager.drawText(Font, Text, DrawPosition, TextureColor, Rotation, Origin, Scale, UsedSpriteEffect, Layer);
+            if (Font != null) Manager2D.DrawManager.drawText(Font, Text, DrawPosition, TextureColor, Rotation, Origin, Scale, UsedSpriteEffect, Layer);
         }
         protected void checkForDrawing()
         {

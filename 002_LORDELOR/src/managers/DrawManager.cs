@@ -136,6 +136,7 @@ namespace LORDELOR.managers {
 		#region draw
 		protected virtual void drawAll() {
 			waitingForSpriteBatchRestart = false;
+			BlendState frameBlendState = blendState;
 			Game2D.graphics.GraphicsDevice.Clear(Color.Black);
 
 			//Start the sprite batch
@@ -229,9 +230,19 @@ namespace LORDELOR.managers {
 
 						// Mark the batch to be restarted
 						waitingForSpriteBatchRestart = true;
+
+					} else if (drawable.DrawType == Drawable.Type.BatchOperation) {
+						// Restart the batch with the queued blend state
+						if (!waitingForSpriteBatchRestart) {
+							this.spriteBatchEnd(spriteBatch, false);
+						}
+						blendState = ((DrawBatchOperation)drawable).BlendState;
+						waitingForSpriteBatchRestart = true;
 					}
 				}
 			}
+			// the queued blend states last for this frame only
+			blendState = frameBlendState;
 			// Restart the batch
 			if (waitingForSpriteBatchRestart) {
 				this.spriteBatchStart(spriteBatch, false, false, false);

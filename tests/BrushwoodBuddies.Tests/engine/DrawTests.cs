@@ -59,6 +59,29 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.Equal(SpriteEffects.FlipVertically, texture.SpriteEffects);
         }
 
+        /// <summary>Notes the blend state of each batch start; draws nothing.</summary>
+        private class BatchDrawManager : QueueDrawManager
+        {
+            public List<BlendState> Starts = new List<BlendState>();
+            public BlendState BlendState { get { return blendState; } }
+
+            public BatchDrawManager() { blendState = BlendState.NonPremultiplied; }
+            protected override void spriteBatchStart(SpriteBatch spriteBatch, bool beginning, bool resetRenderTarget, bool clear) { Starts.Add(blendState); }
+            protected override void spriteBatchEnd(SpriteBatch spriteBatch, bool renderScene) { }
+        }
+
+        [Fact]
+        public void aQueuedBlendStateRestartsTheBatchForTheRestOfTheFrame()
+        {
+            ExtrasGame.join(); // drawAll clears the game's screen
+            BatchDrawManager draw = new BatchDrawManager();
+            draw.spriteBatchOperation(BlendState.Additive, 1);
+            draw.drawDelegate(() => { }, true, 2);
+            draw.draw(new GameTime());
+            Assert.Equal(new[] { BlendState.NonPremultiplied, BlendState.Additive }, draw.Starts);
+            Assert.Same(BlendState.NonPremultiplied, draw.BlendState);
+        }
+
         [Fact]
         public void animationRowStepsItsFramesByItsType()
         {

@@ -97,6 +97,11 @@ namespace BrushwoodBuddies.Tests.engine
             move.moveForwards(); // now to the left
             move.moveDown(1f);
             Assert.Equal(new Vector2(0, 2), movable.NextTranslation);
+            movable.MovableComponents.Add(move);
+            Movable copy = movable.clone();
+            ((Move)copy.MovableComponents[0]).moveDown(1f);
+            Assert.Equal(new Vector2(0, 2), copy.NextTranslation); // the copy's move steers the copy
+            Assert.Equal(new Vector2(0, 2), movable.NextTranslation);
 
             var speeds = new[] { new MovingSpeed(100), new MovingSpeed(1000) };
             var steps = new List<int>();
@@ -188,6 +193,16 @@ namespace BrushwoodBuddies.Tests.engine
                 log.Add(set.CurrentBehavior.Signal ? set.CurrentBehavior.Name : "-");
             }
             Assert.Equal(new[] { "idle", "idle", "-", "walk", "-", "idle", "idle", "-", "walk", "-" }, log);
+        }
+
+        [Fact]
+        public void aSpawnEntrySpawnsNoMoreThanItsCount()
+        {
+            var entry = new SpawnEntry("bird", 1f, 2, 10);
+            int spawned = 0;
+            for (int i = 0; i < 5; i++)
+                if (entry.shouldSpawn(ExtrasGame.ms(10))) spawned++;
+            Assert.Equal(2, spawned);
         }
     }
 }

@@ -49,6 +49,9 @@ namespace BrushwoodBuddies.Tests.engine
             InterfaceElement[] cells = { box(20, 10), box(20, 10), box(20, 10) };
             new ContainerMatrix("matrix", cells, new Vector2(10, 10), UtilFlags.Direction.Down, 2, 5f);
             Assert.Equal(new[] { new Vector2(10, 10), new Vector2(35, 10), new Vector2(10, 25) }, cells.Select(c => c.BodilyPart.Position));
+            cells = new[] { box(20, 10), box(20, 10), box(20, 30), box(20, 10), box(20, 10) };
+            new ContainerMatrix("matrix", cells, Vector2.Zero, UtilFlags.Direction.Down, 2, 5f);
+            Assert.Equal(new[] { new Vector2(0, 15), new Vector2(0, 50) }, new[] { cells[2].BodilyPart.Position, cells[4].BodilyPart.Position }); // each row as high as its highest cell
 
             var label = new LabelLine(0, 0, new Rectangle(0, 0, 24, 24), new Point(8, 8), new Vector2(50, 50), "Hello", Color.White, new Point4(2, 3, 4, 5), 0);
             label.update(ExtrasGame.ms(16));
@@ -98,6 +101,11 @@ namespace BrushwoodBuddies.Tests.engine
             for (int i = 0; i < 3; i++) conversation.checkOkay();
             Assert.Equal(new[] { "+1", "-0", "+2", "-1", "-2" }, log);
             Assert.False(conversation.Visible); // the last box ends it
+
+            boxes[0].updateText(new List<TextSection> { new TextSection("Bye", Color.White, font, 200, 0, 0, 0, false, true, false) });
+            boxes[0].reset(true);
+            boxes[0].update(ExtrasGame.ms(20));
+            Assert.Equal("By", boxes[0].textSections[0].CurrentProgressText); // a new text is revealed as the first
         }
 
         [Fact]

@@ -46,6 +46,29 @@ namespace BrushwoodBuddies.Tests.engine
         }
 
         [Fact]
+        public void aTextVisualDrawsItsTextInTheFontItWasGiven()
+        {
+            ExtrasGame.join();
+            SpriteFont font = Manager2D.DrawManager.Fonts.get(0);
+            var visual = new Visual(font, "Hi", Vector2.Zero, Color.White, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 0);
+            new Agent("label", null, new Bodily(10, 20, 30, 30), null, null, visual, null);
+            DrawManager draw = Manager2D.DrawManager;
+            var queue = new DrawTests.QueueDrawManager();
+            try
+            {
+                Manager2D.DrawManager = queue;
+                visual.draw(ticks(1));
+            }
+            finally
+            {
+                Manager2D.DrawManager = draw;
+            }
+            var text = (DrawStringParams)Assert.Single(queue.Queue);
+            Assert.Same(font, text.Font);
+            Assert.Equal("Hi", text.Text);
+        }
+
+        [Fact]
         public void tileFactoryFindsTheNineSlicesAndMirrorsTheRightColumn()
         {
             var tiles = new TileFactory(new Point(8, 8), new Dictionary<string, Point> { { "rock", new Point(16, 0) } }, true);

@@ -3,6 +3,7 @@ using System.Linq;
 using LORDELOR.managers;
 using LORDELOR.managers.draw;
 using LORDELOR.managers.gui.text;
+using LORDELOR.managers.gui.text.parsecommands;
 using LORDELOR.managers.gui.text.textelements;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -49,6 +50,17 @@ namespace BrushwoodBuddies.Tests.engine
             Assert.Equal(new Rectangle(0, 0, 16, 16), icon.Source);
             Assert.Equal(new Vector2(16, 16), icon.ScaledSize);
             Assert.Equal("!", ((TextElementText)second[3]).Text);
+        }
+
+        [Fact]
+        public void aDoubledLineBreakCharIsKeptAsTheCharAndEachCommandSplitsAtItsOwn()
+        {
+            Assert.Equal(new[] { "|a", "b" }, parser.parse("||a|b", 0, false, 0).Select(l => l.ToString()));
+
+            var hash = (CommandLineBreak)new CommandLineBreak('#', true, true, true).clone();
+            Assert.Equal(new[] { "a", "b|c" }, hash.textsToTexts(new List<string> { "a#b|c" }));
+            Assert.Equal(new[] { "a#b", "c" }, parser.parse("a#b|c", 0, false, 0).Select(l => l.ToString())); // the others keep '|'
+            Assert.Equal('|', CommandLineBreak.CommandChar);
         }
 
         [Fact]

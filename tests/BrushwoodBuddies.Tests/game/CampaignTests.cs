@@ -158,6 +158,17 @@ namespace BrushwoodBuddies.Tests.game
         }
 
         [Fact]
+        public void theTravelBubbleTakesClicksWhereItFollowsItsTile()
+        {
+            startBoard1();
+            var bubble = M.Gui.TravelTileBubble;
+            M.Map.Board.Tiles.TravelTile.BodilyPart.Position += new Microsoft.Xna.Framework.Vector2(100, 50);
+            bubble.update(new Microsoft.Xna.Framework.GameTime());
+            Assert.True(bubble.Log.InputClick.InputMouse.Area.IsInRegion(bubble.BodilyPart.Center));
+            Assert.True(bubble.Log.InputHover.InputMouse.Area.IsInRegion(bubble.BodilyPart.Center));
+        }
+
+        [Fact]
         public void restartRebuildsTheBoardWithoutSaving()
         {
             startBoard1();

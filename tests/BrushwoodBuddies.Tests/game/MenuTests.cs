@@ -42,6 +42,10 @@ namespace BrushwoodBuddies.Tests.game
             options.EditMaximalParticleCount.Text = "123";
             options.EditHeartChangeDuration.Text = "2000000";
             options.EditPlayerName.Text = "Tester";
+            options.CheckVSync.FontId = (int)FontName.BigText;
+            GameRun.frames(1);
+            Assert.Same(M.Draw.Fonts.get((int)FontName.BigText), ((LORDELOR.managers.gui.text.textelements.TextElementText)options.CheckVSync.Block.Lines[0].Elements[0]).Font);
+            options.CheckVSync.FontId = (int)FontName.Normal;
             Assert.False(M.Opts.HideBirds);
             mainMenu.CreditsButton.click(); // any other main-menu button closes the panel
             GameRun.frames(5);

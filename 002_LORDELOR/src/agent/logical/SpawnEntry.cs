@@ -93,8 +93,8 @@ namespace LORDELOR.agent.logical {
 			
 			// Closed gate mechanism: If the maximum is reached, the agent will not spawn any more.
 			if (
-				// spawn count max will not be used
-				!useSpawnCountMax ||
+				// spawn count max will not be used, but still too few agents are spawned
+				( !useSpawnCountMax && totalSpawned < spawnCount ) ||
 				
 				// spawn count max is used, but still too few agents are spawned
 				( useSpawnCountMax && totalSpawned < SpawnCountMax )

@@ -5,7 +5,7 @@ namespace LORDELOR.agent.movable
 {
     public class MovableComponent
     {
-        protected Movable holder;
+        protected internal Movable holder;
 
         public MovableComponent(Movable holder)
         {

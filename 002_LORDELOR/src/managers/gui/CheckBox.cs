@@ -284,6 +284,8 @@ namespace LORDELOR.managers.gui
         /// </summary>
         public void parseText()
         {
+            this.Block.DefaultFontId = this.fontId;
+            this.Block.Layer = this.layer;
             if (this.fontId >= 0 && this.text != null)
             {
                 this.Block.setText(this.OriginPosition, this.text);

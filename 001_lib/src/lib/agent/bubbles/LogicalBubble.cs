@@ -92,6 +92,8 @@ namespace BrushwoodBuddies.lib.agent.bubbles
       InputClick.update(gameTime);
 
       setPosition();
+      InputHover.InputMouse.Area.updatePositionInformation(P.BodilyPart.Position);
+      InputClick.InputMouse.Area.updatePositionInformation(P.BodilyPart.Position);
     }
 
     public void setPosition()

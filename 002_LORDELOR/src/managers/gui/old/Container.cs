@@ -73,15 +73,6 @@ namespace LORDELOR.managers.gui.old
 
             for (int i = 0; i < children.Length; i++)
             {
-                if (expandDirection == UtilFlags.Direction.Down || expandDirection == UtilFlags.Direction.Up)
-                {
-                    if (children[i].Bounds.Height > maxCellSize) maxCellSize = children[i].Bounds.Height;
-                }
-                else if (expandDirection == UtilFlags.Direction.Left || expandDirection == UtilFlags.Direction.Right)
-                {
-                    if (children[i].Bounds.Width > maxCellSize) maxCellSize = children[i].Bounds.Width;
-                }
-
                 bool firstHorizontalAppears = i % broadness == 0;
 
                 if (firstHorizontalAppears)
@@ -117,6 +108,15 @@ namespace LORDELOR.managers.gui.old
                         currentOffsetResize = 0;
                         maxCellSize = 0;
                     }
+                }
+
+                if (expandDirection == UtilFlags.Direction.Down || expandDirection == UtilFlags.Direction.Up)
+                {
+                    if (children[i].Bounds.Height > maxCellSize) maxCellSize = children[i].Bounds.Height;
+                }
+                else if (expandDirection == UtilFlags.Direction.Left || expandDirection == UtilFlags.Direction.Right)
+                {
+                    if (children[i].Bounds.Width > maxCellSize) maxCellSize = children[i].Bounds.Width;
                 }
 
                 Vector2 normalize = Vector2.Zero; //top left

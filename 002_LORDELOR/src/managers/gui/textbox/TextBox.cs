@@ -294,6 +294,7 @@ namespace LORDELOR.managers.gui.textbox
         }
         public void updateText(List<TextSection> sections, bool centered, bool overwriteCentering)
         {
+            bool wasProgressable = progressable;
             progressable = false;
             if (textSections == null) {
                 textSections = new List<TextSection>();
@@ -318,6 +319,7 @@ namespace LORDELOR.managers.gui.textbox
             if (VisualPart != null) {
                 VisualPart.initializeTextures(_width, _height);
             }
+            progressable = wasProgressable;
             reset(_Visible);
         }
 

@@ -9,6 +9,8 @@ namespace LORDELOR.managers.gui.text.parsecommands
         public static char CommandChar = '|';
         public static String EmptyLine = " " + CommandChar;
 
+        private char commandChar = CommandChar;
+
         public bool TrimStart;
         public bool TrimEnd;
         public bool RemoveEmptyLines;
@@ -23,7 +25,7 @@ namespace LORDELOR.managers.gui.text.parsecommands
         public CommandLineBreak(char commandChar, bool trimStart, bool trimEnd, bool removeEmptyLines)
             : base(CommandType.TextToTexts)
         {
-            CommandChar = commandChar;
+            this.commandChar = commandChar;
             TrimStart = trimStart;
             TrimEnd = trimEnd;
             RemoveEmptyLines = removeEmptyLines;
@@ -31,6 +33,7 @@ namespace LORDELOR.managers.gui.text.parsecommands
         public CommandLineBreak(CommandLineBreak other)
             :base(other)
         {
+            commandChar = other.commandChar;
             TrimStart = other.TrimStart;
             TrimEnd = other.TrimEnd;
             RemoveEmptyLines = other.RemoveEmptyLines;
@@ -42,7 +45,7 @@ namespace LORDELOR.managers.gui.text.parsecommands
 
             foreach(string text in texts)
             {
-                List<string> texts2 = text.Split(CommandChar).ToList();
+                List<string> texts2 = text.Split(commandChar).ToList();
 
                 List<string> finalTexts = new List<string>();
                 bool skipOne = false;
@@ -54,7 +57,11 @@ namespace LORDELOR.managers.gui.text.parsecommands
                         int lastIndex = finalTexts.Count;
                         if (lastIndex > 0)
                         {
-                            finalTexts[lastIndex-1] = finalTexts[lastIndex - 1] + "|" + texts2[i + 1];
+                            finalTexts[lastIndex-1] = finalTexts[lastIndex - 1] + commandChar + texts2[i + 1];
+                        }
+                        else
+                        {
+                            finalTexts.Add(commandChar + texts2[i + 1]);
                         }
                         skipOne = true;
                     }
